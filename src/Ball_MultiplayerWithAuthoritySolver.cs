@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Ball_MultiplayerWithAuthoritySolver : MonoBehaviour, IBallSolver
+{
+    /// <summary>
+    /// Grabbing a loose ball triggers no action in this solver.
+    /// </summary>
+    public void OnGrabLooseBall()
+    {
+    }
+}
