@@ -1,0 +1,82 @@
+// The start: does Unity's part for the game. It registers the scenes and prefabs (built in code,
+// see Scenes.cs), loads "Main Menu", then runs frames and reads input lines from standard input:
+//   press [player] Action | hold [player] Action | release [player] Action
+//   axis [player] Name value | key KeyCode | wait seconds | quit
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace GameHost
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			Scenes.RegisterAll();
+			SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name);
+			SceneManager.LoadScene("Main Menu");
+			EngineLoop.Step();
+
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				if (!Run(line))
+				{
+					break;
+				}
+			}
+
+			return 0;
+		}
+
+		/// <summary>
+		/// Carries out one input line, then runs the frames it asks for; false on quit.
+		/// </summary>
+		public static bool Run(string line)
+		{
+			string[] words = line.Split((char[]) null, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+			{
+				return true;
+			}
+
+			int player = 0;
+			int next = 1;
+			if (words.Length > 2 && int.TryParse(words[1], out player))
+			{
+				next = 2;
+			}
+
+			switch (words[0])
+			{
+				case "quit":
+					return false;
+				case "press":
+					Rewired.ReInput.Press(player, words[next]);
+					break;
+				case "hold":
+					Rewired.ReInput.Hold(player, words[next]);
+					break;
+				case "release":
+					Rewired.ReInput.Release(player, words[next]);
+					break;
+				case "axis":
+					Rewired.ReInput.SetAxis(player, words[next], float.Parse(words[next + 1], CultureInfo.InvariantCulture));
+					break;
+				case "key":
+					Input.PressKey((KeyCode) Enum.Parse(typeof(KeyCode), words[1], true));
+					break;
+				case "wait":
+					EngineLoop.RunFor(float.Parse(words[1], CultureInfo.InvariantCulture));
+					return true;
+				default:
+					Console.WriteLine("unknown input line: " + line);
+					return true;
+			}
+
+			EngineLoop.Step();
+			return true;
+		}
+	}
+}

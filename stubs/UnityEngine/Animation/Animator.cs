@@ -1,0 +1,113 @@
+// Stand-in for Unity's Animator (UnityEngine): keeps parameters and the state last played; there is
+// no controller asset, so tags never match, clip infos are empty and each state lasts 1 s.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        static readonly List<Animator> live = new List<Animator>();
+        static readonly Dictionary<int, string> names = new Dictionary<int, string>();
+        static bool hooked;
+        readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        [System.NonSerialized] string state;       // short name of the state last played, null before any
+        [System.NonSerialized] float stateTime;    // normalized time of that state
+        [System.NonSerialized] bool playback;      // in playback mode the state does not advance by itself
+
+        public float speed { get; set; } = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        public Animator()
+        {
+            if (!hooked)
+            {
+                hooked = true;
+                EngineLoop.FrameUpdate += Advance;
+                EngineLoop.Resetting += () => live.Clear();
+            }
+            live.Add(this);
+        }
+
+        // Every enabled animator on an active object moves its state on by the frame's time.
+        static void Advance()
+        {
+            live.RemoveAll(a => a == null);
+            foreach (var a in live.ToArray())
+                if (a.state != null && !a.playback && a.isActiveAndEnabled) a.stateTime += Time.deltaTime * a.speed;
+        }
+
+        public static int StringToHash(string name)
+        {
+            // CRC-32 of the UTF-8 bytes, like Unity's.
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name ?? ""))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            int hash = (int)~crc;
+            lock (names) names[hash] = name;
+            return hash;
+        }
+
+        T Get<T>(string name) => parameters.TryGetValue(StringToHash(name), out object v) && v is T t ? t : default(T);
+        public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
+        public bool GetBool(string name) => Get<bool>(name);
+        public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
+        public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
+        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
+        public void ResetTrigger(string name) => parameters[StringToHash(name)] = false;
+
+        void Enter(string name, float normalizedTime)
+        {
+            if (name != null && name.StartsWith("Base Layer.")) name = name.Substring("Base Layer.".Length);
+            state = name;
+            stateTime = float.IsNegativeInfinity(normalizedTime) || float.IsNaN(normalizedTime) ? 0f : normalizedTime;
+            StringToHash(name); StringToHash("Base Layer." + name);
+        }
+        string NameOf(int hash) { lock (names) return names.TryGetValue(hash, out string n) ? n : hash.ToString(); }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Enter(stateName, normalizedTime);
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Enter(stateName, normalizedTimeOffset);
+        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Enter(NameOf(stateHashName), normalizedTimeOffset);
+
+        public void StartPlayback() => playback = true;
+        public void StopPlayback() => playback = false;
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state, stateTime);
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
+    }
+
+    public struct AnimatorStateInfo
+    {
+        readonly string name;
+        readonly float time;
+        internal AnimatorStateInfo(string name, float time) { this.name = name; this.time = time; }
+        public bool IsName(string name) => this.name != null && (name == this.name || name == "Base Layer." + this.name);
+        public bool IsTag(string tag) => false;
+        public float normalizedTime => time;
+        public float length => 1f;
+        public int fullPathHash => name == null ? 0 : Animator.StringToHash("Base Layer." + name);
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip { get; }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length { get; set; } = 1f;
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
+
+    public class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+}
