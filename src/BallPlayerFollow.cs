@@ -248,7 +248,7 @@ public class BallPlayerFollow
     /// before reparenting, and the grabbing branch reads ball.Dribbler, so Dribbler must already be
     /// set.
     /// </summary>
-    public void SetNewPlayer(Transform player, bool isGrabbing)
+    public void SetNewPlayer(Transform player, bool isGrabbing = false)
     {
         ballPoint = player.Find("finalBall");
 

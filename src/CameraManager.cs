@@ -130,7 +130,7 @@ public class CameraManager : MonoBehaviour
                     vhspro[0].enabled = true;
                     vhspro[1].enabled = false;
                     oldTV.enabled = false;
-                }else if (filter == matchData.Filter.oldTV){
+                }else if (filter == matchData.Filter.arcade){
                     vhspro[0].enabled = false;
                     vhspro[1].enabled = true;
                     oldTV.enabled = true;

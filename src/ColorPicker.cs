@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using customizales = skinnerForCustomizator;
 public class ColorPicker : MonoBehaviour
 {
     [SerializeField]

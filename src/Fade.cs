@@ -78,11 +78,11 @@ public class Fade : MonoBehaviour
 		}
 	}
 
-	public void Activate(System.Action onFade,bool startOff)
+	public void Activate(System.Action onFade,bool useDelay = false)
 	{
-		// With startOff the fade starts transparent and ramps to black; otherwise it starts
+		// With useDelay the fade starts transparent and ramps to black; otherwise it starts
 		// opaque.
-		counter = startOff? 0:1;
+		counter = useDelay? 0:1;
 		active = true;
 		fadeOut = true;
 		OnAction = onFade;

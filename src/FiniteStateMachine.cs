@@ -289,7 +289,7 @@ public class FiniteStateMachine<T> where T : State
             // The message carries this client's index, the state index and the packed parameter,
             // comma separated.
             if (multiop_app != null)
-                multiop_app.BroadCastMessageToConnectedClients(((int) MessageCode.STATEMACHINE), "·SE:" + multiop_app.GetClientIndex() + "," + stateToInt[currentState] + "," + GetParameterFromFSMData(data));
+                multiop_app.BroadCastMessageToConnectedClients(SystemEventCodes.FSM_STATES, "·SE:" + multiop_app.GetClientIndex() + "," + stateToInt[currentState] + "," + GetParameterFromFSMData(data));
             else
             {
                 Debug.LogWarning("No multiplayer app found in manager");

@@ -130,7 +130,7 @@ public class GameManagerState_End : GameManagerState
         // comienzo de los distitnos modos de juego desde aquí
         
         // modo estándar
-        if (Singleton<matchData>.Instance.gameMode == matchData.GameMode.standard)
+        if (Singleton<matchData>.Instance.gameMode == matchData.GameMode.quickMatch)
         {
             nextScreen = "Main Menu";
             Invoke("showPopUp", time);
@@ -152,7 +152,7 @@ public class GameManagerState_End : GameManagerState
             nextScreen = "Main Menu";
             // caso especial, primera partida, que se juega en fase de grupos o segundo y tercer partido que se juegan en grupo 
             // si salimos vencedores ganamos mayor recompensa
-            if(Singleton<worldCupData>.Instance.countries[0].row[0].instancia == worldCupData.cupState.mundial ||
+            if(Singleton<worldCupData>.Instance.countries[0].row[0].instancia == worldCupData.cupState.grupos ||
                 Singleton<worldCupData>.Instance.countries[0].row[0].instancia == worldCupData.cupState.segundoPartido ||
                 Singleton<worldCupData>.Instance.countries[0].row[0].instancia == worldCupData.cupState.tercerPartido)
             {

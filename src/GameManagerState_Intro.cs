@@ -81,22 +81,22 @@ public class GameManagerState_Intro : GameManagerState
         else if (matchData.Instance.playersTeam[3] == matchData.playerTeam.away) analyticsMatchStarted.AddParam("player4 team", "away");
         else if (matchData.Instance.playersTeam[3] == matchData.playerTeam.none) analyticsMatchStarted.AddParam("player4 team", "none");
         if (matchData.Instance.controllerTypes[0] == matchData.controllerType.keyboard) analyticsMatchStarted.AddParam("player1 controller", "keyboard");
-        else if (matchData.Instance.controllerTypes[0] == matchData.controllerType.NULL) analyticsMatchStarted.AddParam("player1 controller", "none");
+        else if (matchData.Instance.controllerTypes[0] == matchData.controllerType.none) analyticsMatchStarted.AddParam("player1 controller", "none");
         else if (matchData.Instance.controllerTypes[0] == matchData.controllerType.other) analyticsMatchStarted.AddParam("player1 controller", "other");
         else if (matchData.Instance.controllerTypes[0] == matchData.controllerType.psx) analyticsMatchStarted.AddParam("player1 controller", "psx");
         else if (matchData.Instance.controllerTypes[0] == matchData.controllerType.xbox) analyticsMatchStarted.AddParam("player1 controller", "xbox");
         if (matchData.Instance.controllerTypes[1] == matchData.controllerType.keyboard) analyticsMatchStarted.AddParam("player2 controller", "keyboard");
-        else if (matchData.Instance.controllerTypes[1] == matchData.controllerType.NULL) analyticsMatchStarted.AddParam("player2 controller", "none");
+        else if (matchData.Instance.controllerTypes[1] == matchData.controllerType.none) analyticsMatchStarted.AddParam("player2 controller", "none");
         else if (matchData.Instance.controllerTypes[1] == matchData.controllerType.other) analyticsMatchStarted.AddParam("player2 controller", "other");
         else if (matchData.Instance.controllerTypes[1] == matchData.controllerType.psx) analyticsMatchStarted.AddParam("player2 controller", "psx");
         else if (matchData.Instance.controllerTypes[1] == matchData.controllerType.xbox) analyticsMatchStarted.AddParam("player2 controller", "xbox");
         if (matchData.Instance.controllerTypes[2] == matchData.controllerType.keyboard) analyticsMatchStarted.AddParam("player3 controller", "keyboard");
-        else if (matchData.Instance.controllerTypes[2] == matchData.controllerType.NULL) analyticsMatchStarted.AddParam("player3 controller", "none");
+        else if (matchData.Instance.controllerTypes[2] == matchData.controllerType.none) analyticsMatchStarted.AddParam("player3 controller", "none");
         else if (matchData.Instance.controllerTypes[2] == matchData.controllerType.other) analyticsMatchStarted.AddParam("player3 controller", "other");
         else if (matchData.Instance.controllerTypes[2] == matchData.controllerType.psx) analyticsMatchStarted.AddParam("player3 controller", "psx");
         else if (matchData.Instance.controllerTypes[2] == matchData.controllerType.xbox) analyticsMatchStarted.AddParam("player3 controller", "xbox");
         if (matchData.Instance.controllerTypes[3] == matchData.controllerType.keyboard) analyticsMatchStarted.AddParam("player4 controller", "keyboard");
-        else if (matchData.Instance.controllerTypes[3] == matchData.controllerType.NULL) analyticsMatchStarted.AddParam("player4 controller", "none");
+        else if (matchData.Instance.controllerTypes[3] == matchData.controllerType.none) analyticsMatchStarted.AddParam("player4 controller", "none");
         else if (matchData.Instance.controllerTypes[3] == matchData.controllerType.other) analyticsMatchStarted.AddParam("player4 controller", "other");
         else if (matchData.Instance.controllerTypes[3] == matchData.controllerType.psx) analyticsMatchStarted.AddParam("player4 controller", "psx");
         else if (matchData.Instance.controllerTypes[3] == matchData.controllerType.xbox) analyticsMatchStarted.AddParam("player4 controller", "xbox");
@@ -200,7 +200,7 @@ public class GameManagerState_Intro : GameManagerState
         {
             if (multiplayerApp.GetClientIndex() == 0)
             {
-                multiplayerApp.BroadCastMessageToConnectedClients((int)Message.Type.GAME, NetworkGameFSM.MATCH_START);
+                multiplayerApp.BroadCastMessageToConnectedClients(SystemEventCodes.IN_GAME_EVENT, NetworkGameFSM.MATCH_START);
             }
         }
 
@@ -278,7 +278,7 @@ public class GameManagerState_Intro : GameManagerState
         GameObject tvFilter = Camera.main.GetComponentInChildren<OLDTVFilter3>().gameObject;
         postVHSPro[] postVHSarray = tvFilter.GetComponentsInChildren<postVHSPro>();
 
-        if (Singleton<matchData>.Instance.VHSFilter == matchData.Filter.glitch)
+        if (Singleton<matchData>.Instance.VHSFilter == matchData.Filter.arcade)
         {
             OLDTVFilter3 tv = tvFilter.GetComponentInChildren<OLDTVFilter3>();
             tv.enabled = true;

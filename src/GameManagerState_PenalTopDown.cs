@@ -150,14 +150,14 @@ public class GameManagerState_PenalTopDown : GameManagerState
 		game.Ball.SetPosition(fSMData.Vector3Data + Vector3.up * game.Ball.InitialPosition.y);
 		IAManager.Instance.Active = false;
 		game.Ball.Dribbler = null;
-		game.SwitchPlayerTo(currentGoalie, game.GetTeamInputID(currentGoalie.GetTeam(), 0), keepBallStatic: false, setDefault: false);
+		game.SwitchPlayerTo(currentGoalie, game.GetTeamInputID(currentGoalie.GetTeam(), 0), goAuto: false, ignoreBallDribbler: false);
 		if (currentKicker.PlayerInput is Input_Human)
 		{
-			game.SwitchPlayer(currentKicker, barPosSimetric: true);
+			game.SwitchPlayer(currentKicker);
 		}
 		// Advances the kicking team's input ID so a different controller takes each kick.
 		lastInputID[lastTeam] = game.GetTeamInputID(currentKicker.GetTeam(), lastInputID[lastTeam] + 1);
-		game.SwitchPlayerTo(currentKicker, lastInputID[lastTeam], keepBallStatic: true, setDefault: false);
+		game.SwitchPlayerTo(currentKicker, lastInputID[lastTeam], goAuto: false, ignoreBallDribbler: true);
 		game.Ball.StopBall();
 	}
 

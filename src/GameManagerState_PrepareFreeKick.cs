@@ -48,7 +48,7 @@ public class GameManagerState_PrepareFreeKick : GameManagerState
 				game.Ball.Rb.angularVelocity = Vector3.zero;
 				game.Ball.SetState<BallState_OutOfBounds>();
 				KickerNextState();
-				game.SwitchPlayerTo(player, player.manager.GetTeamInputID(player.GetTeam(), 0), keepBallStatic: true, setDefault: false);
+				game.SwitchPlayerTo(player, player.manager.GetTeamInputID(player.GetTeam(), 0), goAuto: false, ignoreBallDribbler: true);
 				NextState();
 				OnReady(player.GetTeam());
 			}, useDelay: true);

@@ -18,7 +18,7 @@ public class GameManagerState_SecondTimeEnd : GameManagerState_TimeEnd
 	public override void Enter(FSMData data = null)
 	{
 		base.Enter(data);
-		pauseManager.ActivatePause(state: false);
+		pauseManager.ActivatePause(false);
 	}
 
 	protected override void Update()
@@ -121,7 +121,7 @@ public class GameManagerState_SecondTimeEnd : GameManagerState_TimeEnd
 	private IEnumerator GotoPenalties(float time = 1f)
 	{
 		yield return new WaitForSeconds(time);
-		pauseManager.ActivatePause(state: true);
+		pauseManager.ActivatePause(true);
 		Fade.Instance.StayCounter = 3f;
 		Fade.Instance.Speed = 1f;
 		Fade.Instance.Activate(delegate

@@ -200,7 +200,7 @@ public class GamePlayerMover {
     /// untouched.
     /// </summary>
     public void SetJogging ( bool b ) {
-        if (player.CurrentState is GamePlayerState_Dribbling)
+        if (player.GetCurrentState() is GamePlayerState_Dribbling)
         {
             if (player.Mover.isRunning)
             {
@@ -303,7 +303,7 @@ public class GamePlayerMover {
     /// Unknown values leave the current method in place; case 1 clears oldDir so the next turn
     /// check starts fresh.
     /// </summary>
-    public void SetMovementMethod(int method){
+    public void SetMovementMethod(int method = 0){
         switch (method){
             case -1:
                 movementMethod = DontMove;

@@ -3,6 +3,14 @@ using UnityEngine;
 public class GamePlayerState : State {
 	protected GamePlayer player;
 
+	/// <summary>
+	/// Methods for player.SetAnimationMethod: forward/backward is the normal movement (0),
+	/// right/left the locking four-way animation (1), forward only the controlled movement (2).
+	/// </summary>
+	protected const int SetAnimationForwardBackward = 0;
+	protected const int SetAnimationRightLeft = 1;
+	protected const int SetAnimationForwardOnly = 2;
+
 	//UI
 	private int lastTime;
 

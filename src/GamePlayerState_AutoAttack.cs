@@ -75,7 +75,7 @@ public class GamePlayerState_AutoAttack : GamePlayerState
         {
             // A human-controlled player hands off to the manual state; the mover and attack
             // animation mode are only set for AI players.
-            if (player.PlayerInput as Input_Human)
+            if (player.PlayerInput as Input_Human != null)
                 player.SetState<GamePlayerState_PlayerControlled>();
             else
             {
@@ -84,9 +84,9 @@ public class GamePlayerState_AutoAttack : GamePlayerState
                 player.AnimationDemo.ModoAtk(true);
             }
 
-            // Only an AI team above sparring difficulty strikes loose balls directly; otherwise it
+            // Only an AI team above medium difficulty strikes loose balls directly; otherwise it
             // just runs to them.
-            if (ia && Singleton<matchData>.Instance.difficulty > MatchDifficulty.sparring)
+            if (ia && Singleton<matchData>.Instance.difficulty > matchData.Difficulty.medium)
                 iaLooseShot = true;
             else
                 iaLooseShot = false;
@@ -154,7 +154,7 @@ public class GamePlayerState_AutoAttack : GamePlayerState
             closesDefense = player.manager.GetClosetPlayerToPoint((player.GetTeam() + 1) % 2, player.transform.position,
                                                                     forbidden: null,
                                                                     forbidden2: null,
-                                                                    true, condition: null);
+                                                                    true);
             // Cleared before each refill so teammates from earlier ticks do not add to the dodge
             // vector.
             allysList.Clear();

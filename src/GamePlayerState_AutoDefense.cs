@@ -126,7 +126,7 @@ public class GamePlayerState_AutoDefense : GamePlayerState {
 
         player.enableAreaColliders(true);
 
-        if (player.PlayerInput as Input_Human)
+        if (player.PlayerInput as Input_Human != null)
             player.SetState<GamePlayerState_PlayerControlled>();
         else
         {
@@ -150,8 +150,8 @@ public class GamePlayerState_AutoDefense : GamePlayerState {
             blockDistance = blockDistanceDefense;
 
 
-        // The threshold here is practice, not sparring as in the attacker state.
-        if (ia && Singleton<matchData>.Instance.difficulty > MatchDifficulty.practice)
+        // The threshold here is easy, not medium as in the attacker state.
+        if (ia && Singleton<matchData>.Instance.difficulty > matchData.Difficulty.easy)
             iaLooseShot = true;
         else
             iaLooseShot = false;
@@ -195,7 +195,7 @@ public class GamePlayerState_AutoDefense : GamePlayerState {
             closesAttaker = player.manager.GetClosetPlayerToPoint((player.GetTeam() + 1) % 2, refPoint,
                                                                         forbidden: null,
                                                                         forbidden2: null,
-                                                                        true, condition: null);
+                                                                        true);
 
             player.manager.GetClosetPlayersToPoint(player.transform.position, player.GetTeam(), player.GetTeam() == 0,
                                                     20 * player.CourtSide, sqrDistToDodgeTeammates, ref teammateList);
@@ -207,7 +207,7 @@ public class GamePlayerState_AutoDefense : GamePlayerState {
                 || player.manager.GetClosetPlayerToPoint(player.GetTeam(), closesAttaker.transform.position,
                 player.manager.players[player.GetTeam()][0],
                 forbidden2: null,
-                true, condition: null) != player || closesAttaker.CurrentState as GamePlayerState_Lateral)
+                true) != player || closesAttaker.CurrentState as GamePlayerState_Lateral)
                 closesAttaker = null;
         }
 
@@ -310,7 +310,7 @@ public class GamePlayerState_AutoDefense : GamePlayerState {
             {
 
                 // Only the teammate nearest to the ball runs at it; the rest hold their waypoints.
-                if (player.manager.GetClosetPlayerToPoint(player.GetTeam(), player.manager.Ball.transform.position, forbidden: null, forbidden2: null, true, condition: null) == player)
+                if (player.manager.GetClosetPlayerToPoint(player.GetTeam(), player.manager.Ball.transform.position, forbidden: null, forbidden2: null, true) == player)
                 {
                     player.Mover.SetRunning(true);
                     player.Mover.MoveFunction = getBallDirection;

@@ -57,7 +57,7 @@ public class GamePlayerState_AutoDefenseBlock : GamePlayerState
             player.transform.position = Vector3.right * player.transform.position.x + Vector3.forward * player.transform.position.z;
         }
 
-        if (player.PlayerInput as Input_Human)
+        if (player.PlayerInput as Input_Human != null)
             player.SetState<GamePlayerState_PlayerControlled>();
         else
             player.AnimationDemo.ModoAtk(false);

@@ -784,7 +784,7 @@ public class GamePlayerState_Dribbling : GamePlayerState
             // Closer enemies push harder: weight = aggro range minus squared distance, which turns
             // into a pull if the enemy is outside the range.
             var dist = iaAggroDistSqr - (player.transform.position - enemyPlayer.transform.position).sqrMagnitude;
-            if (matchData.Instance.difficulty > matchData.Dificulty.EASY)
+            if (matchData.Instance.difficulty > matchData.Difficulty.easy)
                 dodgeBias += (Vector3.right * enemyPlayer.transform.position.x + Vector3.forward * enemyPlayer.transform.position.z - (Vector3.right * player.transform.position.x + Vector3.forward * player.transform.position.z)).normalized * dist * aggroMultiplierVariation;
         }
         dir -= dodgeBias;

@@ -39,7 +39,7 @@ public class GamePlayerState_DribblingUTurn : GamePlayerState
 
         // Reuses the shooting state's charge time so the bar fill here matches a full charge
         // there.
-        chargeTime = player.GetState<GamePlayerState_Shooting>().chargeTime;
+        chargeTime = ((GamePlayerState_Shooting)player.GetState<GamePlayerState_Shooting>()).chargeTime;
         isMoving = false;
         player.AnimationDemo.SetBallPosession(true);
         player.Mover.UpdateRunning(false);

@@ -89,7 +89,7 @@ public class GamePlayerState_FreeKick : GamePlayerState
             // peers receive a single message.
             if (SimpleGameManager.Instance.Ball.HasAuthorityOverBall())
             {
-                SimpleGameManager.Instance.multiplayerApp.BroadCastMessageToConnectedClients((int)NetworkMessageCodes.GAME_CHANGE_FSM, NetworkGameFSM.TO_PLAY_ON);
+                SimpleGameManager.Instance.multiplayerApp.BroadCastMessageToConnectedClients(SystemEventCodes.IN_GAME_EVENT, NetworkGameFSM.TO_PLAY_ON);
             }
         }
     }

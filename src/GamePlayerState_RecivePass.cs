@@ -94,7 +94,7 @@ public class GamePlayerState_RecivePass : GamePlayerState
                     // (team + 1) % 2 picks the other of the two teams.
                     closestEnemy = player.manager.GetClosetPlayerToPoint((player.GetTeam() + 1) % 2, destiny);
                 }
-                if (Singleton<matchData>.Instance.difficulty != Difficulty.easy)
+                if (Singleton<matchData>.Instance.difficulty != matchData.Difficulty.easy)
                 {
                     shoot = true;
                 }

@@ -1,6 +1,4 @@
 using UnityEngine;
-using FSM;
-using Manager.Types;
 
 /// <summary>
 /// Sliding tackle state: the player slides along its facing direction, slowing in steps, and then

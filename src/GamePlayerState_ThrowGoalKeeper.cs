@@ -1,5 +1,4 @@
 using UnityEngine;
-using FSM;
 
 /// <summary>
 /// Goalkeeper dive: the keeper moves along its facing direction toward the point where that line

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FSM;
 
 /// <summary>
 /// Tutorial opponent that runs at a given player and then pushes or slide-tackles once it is within

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Galdavo.Multiplayer;
 
 /// <summary>
 /// Game rules handler for the host in networked play: applies restarts and scoring locally and

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
-using Boomlagoon.JSON;
 
 using UnityEngine.Networking.Match;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Networking;
-using Boomlagoon.JSON;
 
 using UnityEngine.Networking.Match;
 using System.Collections.Generic;
@@ -289,7 +288,7 @@ public class NetworkTestGuest : Guest
         List<PacketSerializer.InitIntValue> intValues = new List<PacketSerializer.InitIntValue>();
         intValues.Add(localNumPlayersValue);
         guestformation = Singleton<matchData>.Instance.awayTeam.formation;
-        var GuestFormation = new PacketSerializer.InitIntValue("guestFormation", guestformation);
+        var GuestFormation = new PacketSerializer.InitIntValue("guestformation", guestformation);
         intValues.Add(GuestFormation);
 
         guestcountry = Singleton<matchData>.Instance.awayTeam.country.ID;

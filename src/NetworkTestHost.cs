@@ -317,13 +317,10 @@ public class NetworkTestHost : Host
 
     protected override void PrimitiveUpdateConfiguration() 
     {
-        // The loop stops at "numCubes". Formation or country values that come after it in the list
-        // are never read, and the guest fields keep their earlier values, zero at first.
         foreach (PacketSerializer.InitIntValue iv in receivedInitIntValues)  
 		{
 			if (iv.name.Equals ("numCubes")) {
 				remoteNumCubes = iv.value;
-				break;
 			} else if (iv.name.Equals ("guestformation")) {
 				remoteguestformation = iv.value;
 			} else if (iv.name.Equals ("guestcountry")) {

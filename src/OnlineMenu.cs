@@ -380,7 +380,7 @@ public class OnlineMenu : MonoBehaviour
                         updateCountry();
                         // homeTeam.country was just updated, so the event carries the newly shown
                         // country.
-                        EventManager.TriggerEvent("UIPrevCountry", EventManager.Instance.GetEventData(value_string: Singleton<matchData>.Instance.homeTeam.country.shortName));
+                        EventManager.TriggerEvent("UIPrevCountry", EventManager.Instance.GetEventData(stringData: Singleton<matchData>.Instance.homeTeam.country.shortName));
                     }
                     else if (active_section == section.continent)
                     {
@@ -404,7 +404,7 @@ public class OnlineMenu : MonoBehaviour
                     {
                         nextCountry();
                         updateCountry();
-                        EventManager.TriggerEvent("UINextCountry", EventManager.Instance.GetEventData(value_string: Singleton<matchData>.Instance.homeTeam.country.shortName));
+                        EventManager.TriggerEvent("UINextCountry", EventManager.Instance.GetEventData(stringData: Singleton<matchData>.Instance.homeTeam.country.shortName));
                     }
                     else if (active_section == section.continent)
                     {
@@ -452,7 +452,7 @@ public class OnlineMenu : MonoBehaviour
                         // Each continent is entered at its first country.
                         countrySelected = 0;
                         updateCountry();
-                        EventManager.TriggerEvent("UISelectContinent", EventManager.Instance.GetEventData(value_int: (int)continentSelected));
+                        EventManager.TriggerEvent("UISelectContinent", EventManager.Instance.GetEventData(intData: (int)continentSelected));
                     }
                     else if (active_section == section.country)
                     {

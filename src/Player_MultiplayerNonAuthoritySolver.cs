@@ -1,5 +1,4 @@
 using UnityEngine;
-using Galdavo.Multiplayer;
 
 /// <summary>
 /// Multiplayer non authority solver.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Galdavo.Multiplayer;
 
 /// <summary>
 /// Host-side player handler: detects pushes and tackles and sends them to clients as network ids.

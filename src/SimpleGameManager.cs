@@ -242,9 +242,7 @@ public class SimpleGameManager : MonoBehaviour
 	}
 	public bool FirstPenaltyTutorial
 	{
-		// The getter reads "firtsPenalty" but the setter writes "firsPenalty", so the two keys
-		// differ.
-		get { return Singleton<PrefsContainer>.Instance.GetInt("firtsPenalty", 0) == 0; }
+		get { return Singleton<PrefsContainer>.Instance.GetInt("firsPenalty", 0) == 0; }
 		set { Singleton<PrefsContainer>.Instance.SetInt("firsPenalty", value ? 1 : 0, true); }
 	}
 
@@ -772,7 +770,7 @@ public class SimpleGameManager : MonoBehaviour
 		{
             referee.SetSide(ball.LastPlayerTouched.GetTeam());
 
-            EventManager.TriggerEvent("changeteamside", EventManager.Instance.GetEventData(team: ball.LastPlayerTouched.GetTeam()));
+            EventManager.TriggerEvent("changeteamside", EventManager.Instance.GetEventData(intData: ball.LastPlayerTouched.GetTeam()));
 		}
 	}
 	internal void OnGoal(bool right)
@@ -800,7 +798,7 @@ public class SimpleGameManager : MonoBehaviour
 				if (IsTeamIA(IAteam) == false && IsTeamIA(HumanTeam) == true && score[IAteam] < score[HumanTeam])
 				{
 					iaDificultyIncremented = true;
-					if (Singleton<matchData>.Instance.difficulty < matchData.Difficulty.high)
+					if (Singleton<matchData>.Instance.difficulty < matchData.Difficulty.hard)
 					{
 						++Singleton<matchData>.Instance.difficulty;
 						UpdateDificulty();
@@ -813,7 +811,7 @@ public class SimpleGameManager : MonoBehaviour
 			if (score[0] - score[1] == 0)
 			{
 				iaDificultyIncremented = false;
-				if (Singleton<matchData>.Instance.difficulty > matchData.Difficulty.low)
+				if (Singleton<matchData>.Instance.difficulty > matchData.Difficulty.easy)
 				{
 					--Singleton<matchData>.Instance.difficulty;
 					UpdateDificulty();
@@ -1038,8 +1036,8 @@ public class SimpleGameManager : MonoBehaviour
 		}
 	}
 	public GamePlayer GetClosetPlayerToPoint(int team, Vector3 point, 
-		GamePlayer excludePlayer = null, 
-		GamePlayer excludePlayer2 = null,
+		GamePlayer forbidden = null, 
+		GamePlayer forbidden2 = null,
 		bool anyInput = true,
 		GamePlayer excludePlayer3 = null)
 	{
@@ -1049,7 +1047,7 @@ public class SimpleGameManager : MonoBehaviour
 		{
 			// Up to three players can be excluded; a lateral uses this to pick a taker and then a
 			// second receiver.
-			if (p != excludePlayer && p != excludePlayer2 && p != excludePlayer3)
+			if (p != forbidden && p != forbidden2 && p != excludePlayer3)
 			{
 				if (anyInput || !(p.PlayerInput is Input_Human))
 				{
@@ -1654,7 +1652,7 @@ public class SimpleGameManager : MonoBehaviour
 	{
 		CurrentState.OnManagerTriggerEnter(other);
 	}
-	public bool IsOnArea(Vector3 point, bool right, bool useCenterArea)
+	public bool IsOnArea(Vector3 point, bool right, bool useCenterArea = false)
 	{
 		Transform area;
 		if (right)

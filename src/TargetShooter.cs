@@ -1,5 +1,4 @@
 using UnityEngine;
-using Galdavo.Multiplayer;
 using System;
 
 // This manages a single passer

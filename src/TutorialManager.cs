@@ -462,7 +462,7 @@ public class TutorialManager : MonoBehaviour
 
 	private void SetVHSFilterForTutorial(matchData.Filter VHSFilter)
 	{
-		if (VHSFilter == matchData.Filter.old)
+		if (VHSFilter == matchData.Filter.arcade)
 		{
 			// GetComponentInChildren returns null when the filter is absent, which would throw
 			// here.

@@ -778,7 +778,7 @@ public class WorldCupMenu : MonoBehaviour {
 
                     animateRight();
 
-                    EventManager.TriggerEvent("UINextCountry", EventManager.Instance.GetEventData(eventDataString : matchData.Instance.homeTeam.country.shortName));
+                    EventManager.TriggerEvent("UINextCountry", EventManager.Instance.GetEventData(stringData : matchData.Instance.homeTeam.country.shortName));
                 }
 
                 if (controlsUIP.GetButtonDown("UILeft"))
@@ -793,7 +793,7 @@ public class WorldCupMenu : MonoBehaviour {
 
                     animateLeft();
 
-                    EventManager.TriggerEvent("UIPrevCountry", EventManager.Instance.GetEventData(eventDataString : matchData.Instance.homeTeam.country.shortName));
+                    EventManager.TriggerEvent("UIPrevCountry", EventManager.Instance.GetEventData(stringData : matchData.Instance.homeTeam.country.shortName));
                 }
 
                 if (controlsUIP.GetButtonDown("UIUp"))

@@ -70,7 +70,7 @@ public class controllersManager : MonoBehaviour
 
         if (!ssg)
         {
-            if (Singleton<matchData>.Instance.controller == matchData.controllerType.normal)
+            if (Singleton<matchData>.Instance.controller == matchData.Controller.type1)
             {
                 Player pl = ReInput.players.GetPlayer(0);
                 pl.controllers.maps.SetMapsEnabled(true, "Game", "Default");

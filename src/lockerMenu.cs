@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Rewired;
-using Smart_Assets;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

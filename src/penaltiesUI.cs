@@ -130,11 +130,11 @@ public class penaltiesUI : MonoBehaviour
 	/// team 1 is home, any other value away. Home always kicks first in a round, so the slot
 	/// advances only on the away kick.
 	/// </summary>
-	public void Goal(int team, bool areGoal)
+	public void Goal(int team, bool goal)
 	{
 		if (team == 1)
 		{
-			if (areGoal)
+			if (goal)
 			{
 				homeGoalsSprites[actualGoal].color = onGoalColor;
 				homeScore++;
@@ -147,7 +147,7 @@ public class penaltiesUI : MonoBehaviour
 			homePointsText.text = homeScore.ToString();
 			return;
 		}
-		if (areGoal)
+		if (goal)
 		{
 			awayGoalsSprites[actualGoal].color = onGoalColor;
 			awayScore++;

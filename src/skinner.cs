@@ -8,7 +8,7 @@ using UnityEngine;
 public class skinner : MonoBehaviour
 {
     UnityEngine.Transform[] pelos;
-    UnityEngine.Transform[] accesorios;
+    UnityEngine.Transform[] accesorios { get { return accessories; } }
     UnityEngine.Transform[] narices;
     UnityEngine.Transform[] accessories;
     UnityEngine.Transform[] wristbandleft;

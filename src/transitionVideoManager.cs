@@ -22,7 +22,7 @@ public class transitionVideoManager : Singleton<transitionVideoManager>
         }
     }
 
-    public void PlayFastTransition(System.Action onFadeInComplete, System.Action onFadeOutBegin, System.Action onFadeOutComplete, int numLoops, bool showProgressBar = false, int instructionsNumber = 0, bool showInstructions = true, float waitSeconds = 1f)
+    public void PlayFastTransition(System.Action onFadeInComplete, System.Action onFadeOutBegin, System.Action onFadeOutComplete, int numLoops = 0, bool showProgressBar = false, int instructionsNumber = 0, bool showInstructions = true, float waitSeconds = 1f)
     {
         if (playing == false)
         {
@@ -38,7 +38,7 @@ public class transitionVideoManager : Singleton<transitionVideoManager>
         playing = false;
     }
 
-    public void GoToScene(string scene, int instructionsNumber, System.Action OnChangeScene = null, bool showIntructions = true)
+    public void GoToScene(string scene, int instructionsNumber = 0, System.Action OnChangeScene = null, bool showIntructions = true)
     {
         if (playing == false)
         {
