@@ -14,6 +14,8 @@ namespace GameHost
 		public static int Main(string[] args)
 		{
 			Scenes.RegisterAll();
+			// The game's web servers: stand-ins on this machine, the code's host names pointed at them.
+			GameStandIns.GameWebServers.Start("ranking.example", "scores.example");
 			SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name);
 			SceneManager.LoadScene("Main Menu");
 			EngineLoop.Step();
