@@ -1,7 +1,7 @@
 // The start: does Unity's part for the game. It registers the scenes and prefabs (built in code,
 // see Scenes.cs), loads "Main Menu", then runs frames and reads input lines from standard input:
 //   press [player] Action | hold [player] Action | release [player] Action
-//   axis [player] Name value | key KeyCode | wait seconds | quit
+//   axis [player] Name value | key KeyCode | connect PadName | disconnect padId | wait seconds | quit
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -68,6 +68,19 @@ namespace GameHost
 					break;
 				case "key":
 					Input.PressKey((KeyCode) Enum.Parse(typeof(KeyCode), words[1], true));
+					break;
+				case "connect":
+					Rewired.ReInput.ConnectJoystick(line.Trim().Substring("connect".Length).Trim());
+					break;
+				case "disconnect":
+					foreach (Rewired.Joystick joystick in Rewired.ReInput.controllers.Joysticks)
+					{
+						if (joystick.id == int.Parse(words[1]))
+						{
+							Rewired.ReInput.DisconnectJoystick(joystick);
+							break;
+						}
+					}
 					break;
 				case "wait":
 					EngineLoop.RunFor(float.Parse(words[1], CultureInfo.InvariantCulture));

@@ -133,6 +133,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // Like Unity's player quitting, live objects get OnDisable and OnDestroy before they go.
+            foreach (var g in objects.ToArray()) if (!g.destroyed && !g.isAsset && g.transform.parent == null) Object.DestroyNow(g);
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroys.Clear(); invokes.Clear();
             time = unscaledTime = fixedTime = levelLoadTime = 0;
@@ -143,6 +145,7 @@ namespace UnityEngine
             SceneManager.ResetScenes();
             Resources.ResetCache();
             PlayerPrefs.ResetCache();
+            Debug.LogWriter = null;
             Resetting?.Invoke();
         }
     }
