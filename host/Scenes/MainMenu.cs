@@ -103,7 +103,9 @@ namespace GameHost
 			MenuField(menu.Tabs, "containers", menu.Containers);
 			MenuField(menu.Tabs, "cameraPositions", cameraPositions);
 			MenuField(menu.Tabs, "tabs", Blanks<buttonMenu>(tabBar, "Tab", MenuTabs.Length));
-			MenuField(menu.Tabs, "exitButton", Fill(Child(menu.Canvas, "Exit Button").AddComponent<buttonMenu>()));
+			buttonMenu exitButton = Fill(Child(menu.Canvas, "Exit Button").AddComponent<buttonMenu>());
+			exitButton.state = button_state.active;
+			MenuField(menu.Tabs, "exitButton", exitButton);
 			MenuField(menu.Tabs, "controllersMan", menu.Controllers);
 			MenuField(menu.Tabs, "cam", menu.Camera);
 			MenuField(menu.Tabs, "backgroundColorChanger", colors);
