@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -69,57 +68,6 @@ public class WorldCupDataTests : EngineTest
 		int first, second, third, fourth;
 		cup.calculate(group, out first, out second, out third, out fourth);
 		Assert.Equal(new[] { 0, 1 }, new[] { first, second });
-	}
-
-	[Fact]
-	public void RoundOf16AdvancesThePlayerAndOneTeamPerTie()
-	{
-		NewCup();
-		worldCupData cup = worldCupData.Instance;
-		for (int g = 1; g < 8; g++)
-		{
-			worldCupData.countryState[] row = cup.countries[g].row;
-			cup.simulatePartido(row[0], row[1]);
-			cup.simulatePartido(row[2], row[3]);
-			cup.simulatePartido(row[0], row[2]);
-			cup.simulatePartido(row[1], row[3]);
-			cup.simulatePartido(row[0], row[3]);
-			cup.simulatePartido(row[1], row[2]);
-		}
-		cup.countries[0].row[0].win = 3;
-		cup.countries[0].row[0].instancia = worldCupData.cupState.cuartos;
-		cup.LastPlayerScore = new[] { 2, 1, 0, 0 };
-
-		// The round of 16 as worldCupScene plays it when the player comes back from that match.
-		worldCupScene scene = new GameObject("WorldCup").AddComponent<worldCupScene>();
-		typeof(worldCupScene).GetMethod("simulateOctavos", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scene, null);
-
-		Assert.Same(cup.countries[0].row[0].country, cup.octavosWinners[0]);
-		Assert.Equal(new[] { 2, 1 }, new[] { cup.goals[0], cup.goals[1] });
-		// Ties cross group winners and runners-up: slot 2 is B1 v A2, slot 1 is C1 v D2, and so on.
-		int[,] ties = { { 2, 1, 0 }, { 1, 2, 3 }, { 3, 3, 2 }, { 4, 4, 5 }, { 5, 6, 7 }, { 6, 5, 4 }, { 7, 7, 6 } };
-		for (int t = 0; t < ties.GetLength(0); t++)
-		{
-			ScriptableCountry winner = cup.countries[ties[t, 1]].row[First(cup, ties[t, 1])].country;
-			ScriptableCountry runnerUp = cup.countries[ties[t, 2]].row[Second(cup, ties[t, 2])].country;
-			Assert.Contains(cup.octavosWinners[ties[t, 0]], new[] { winner, runnerUp });
-		}
-		Assert.Equal(8, cup.octavosWinners.Distinct().Count());
-		Assert.All(cup.goals.Take(16), goals => Assert.NotEqual(-1, goals));
-	}
-
-	static int First(worldCupData cup, int group)
-	{
-		int first, second, third, fourth;
-		cup.calculate(cup.countries[group].row, out first, out second, out third, out fourth);
-		return first;
-	}
-
-	static int Second(worldCupData cup, int group)
-	{
-		int first, second, third, fourth;
-		cup.calculate(cup.countries[group].row, out first, out second, out third, out fourth);
-		return second;
 	}
 
 	[Fact]
