@@ -501,7 +501,7 @@ public abstract class Host : MultiplayerApplication
                 // Clearing client_host makes the next call poll all hosts again, so a reconnecting
                 // client can be latched.
                 client_host = -1;
-                DisconnectClient(recHostId);
+                DisconnectClient(connectionId);
                 Debug.Log("Disconnecting " + recHostId);
             }
             else

@@ -784,9 +784,8 @@ public abstract class MultiplayerApplication : MonoBehaviour
         
         if (action.Equals(NetworkGameFSM.MATCH_START))
         {
-            // The match start, goal, kick-off and last-player branches act only when the active
-            // scene name differs from "Soccer Ingame Online". In that scene they return without
-            // doing anything.
+            // The match start and goal branches act only when the active scene name differs
+            // from "Soccer Ingame Online"; the kick-off and last-player branches only in it.
             if (SceneManager.GetActiveScene().name != "Soccer Ingame Online")
             {
                 print("RECIBIDO match_start EN GUEST, llamar simpleGameManager");
@@ -806,7 +805,7 @@ public abstract class MultiplayerApplication : MonoBehaviour
         }
         if (action.Equals(NetworkGameFSM.KICK_OFF))
         {
-            if (SceneManager.GetActiveScene().name != "Soccer Ingame Online")
+            if (SceneManager.GetActiveScene().name == "Soccer Ingame Online")
             {
                 print("RECIBIDO KICK_OFF isHost: " + (context.GetClientIndex() == 0) + " pasar a estado GameManagerState_PlayOn");
                 SimpleGameManager.Instance.PlayOnFromKickOff();
@@ -913,7 +912,7 @@ public abstract class MultiplayerApplication : MonoBehaviour
 
         if (action.Contains(NetworkGameFSM.LASTPLAYER))
         {
-            if (SceneManager.GetActiveScene().name != "Soccer Ingame Online")
+            if (SceneManager.GetActiveScene().name == "Soccer Ingame Online")
             {
                 print("RECIBIDO LASTPLAYER isHost: " + (context.GetClientIndex() == 0) + " string: " + action);
                 // Same '_' suffix rule. An invalid index leaves lastPlayerTouched unchanged.

@@ -55,6 +55,7 @@ public class MultiplayerManager : MonoBehaviour {
 		var host = managersParent.AddComponent<NetworkTestHost>();
 		host.enabled = true;
 		host.context = ctx;
+		ctx.manager.multiplayerApp = host;
 		
 		showButtons = false;
 		// The match is created only after the context is set on the host.
@@ -68,6 +69,7 @@ public class MultiplayerManager : MonoBehaviour {
 		var guest = managersParent.AddComponent<NetworkTestGuest>();
 		guest.enabled = true;
 		guest.context = ctx;
+		ctx.manager.multiplayerApp = guest;
 		
 		showButtons = false;
 		// Rooms are listed only after the context is set on the guest.

@@ -469,6 +469,7 @@ public class OnlineMenu : MonoBehaviour
                     DevToDev.CustomEventParams eventParams = new DevToDev.CustomEventParams();
                     eventParams.AddParam("mode", "online");
                     DevToDev.Analytics.CustomEvent("Game mode", eventParams);
+                    Singleton<matchData>.Instance.gameMode = matchData.GameMode.Online;
                     // Integer Random.Range excludes the upper bound, so this passes 1 to 4.
                     Singleton<transitionVideoManager>.Instance.GoToScene("Formaciones", UnityEngine.Random.Range(1, 5));
                 }

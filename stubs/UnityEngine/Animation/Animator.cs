@@ -1,5 +1,6 @@
-// Stand-in for Unity's Animator (UnityEngine): keeps parameters and the state last played; there is
-// no controller asset, so tags never match, clip infos are empty and each state lasts 1 s.
+// Stand-in for Unity's Animator (UnityEngine): keeps parameters and the state last played; clip infos
+// are empty and each state lasts 1 s. Without a controller tags never match; a controller given by
+// the host names the states' tags, the triggers that lead to a state and where tagged states end.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,7 +34,12 @@ namespace UnityEngine
         {
             live.RemoveAll(a => a == null);
             foreach (var a in live.ToArray())
-                if (a.state != null && !a.playback && a.isActiveAndEnabled) a.stateTime += Time.deltaTime * a.speed;
+                if (a.state != null && !a.playback && a.isActiveAndEnabled)
+                {
+                    a.stateTime += Time.deltaTime * a.speed;
+                    var c = a.runtimeAnimatorController;   // a tagged state goes on to the exit state when it ends
+                    if (c != null && c.exitState != null && a.stateTime >= 1f && c.tags.ContainsKey(a.state)) a.Enter(c.exitState, 0f);
+                }
         }
 
         public static int StringToHash(string name)
@@ -55,7 +61,11 @@ namespace UnityEngine
         public bool GetBool(string name) => Get<bool>(name);
         public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
         public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
-        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
+        public void SetTrigger(string name)
+        {
+            if (runtimeAnimatorController != null && runtimeAnimatorController.triggers.TryGetValue(name, out string to)) Enter(to, 0f);
+            else parameters[StringToHash(name)] = true;
+        }
         public void ResetTrigger(string name) => parameters[StringToHash(name)] = false;
 
         void Enter(string name, float normalizedTime)
@@ -74,7 +84,7 @@ namespace UnityEngine
         public void StartPlayback() => playback = true;
         public void StopPlayback() => playback = false;
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state, stateTime);
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state, stateTime, state != null && runtimeAnimatorController != null && runtimeAnimatorController.tags.TryGetValue(state, out string tag) ? tag : null);
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
     }
 
@@ -82,9 +92,10 @@ namespace UnityEngine
     {
         readonly string name;
         readonly float time;
-        internal AnimatorStateInfo(string name, float time) { this.name = name; this.time = time; }
+        readonly string tag;
+        internal AnimatorStateInfo(string name, float time, string tag = null) { this.name = name; this.time = time; this.tag = tag; }
         public bool IsName(string name) => this.name != null && (name == this.name || name == "Base Layer." + this.name);
-        public bool IsTag(string tag) => false;
+        public bool IsTag(string tag) => tag != null && tag == this.tag;
         public float normalizedTime => time;
         public float length => 1f;
         public int fullPathHash => name == null ? 0 : Animator.StringToHash("Base Layer." + name);
@@ -103,6 +114,11 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        // stand-in API: what the controller asset holds: state name -> tag, trigger -> state it leads to,
+        // the state that tagged states go on to when they end.
+        public Dictionary<string, string> tags = new Dictionary<string, string>();
+        public Dictionary<string, string> triggers = new Dictionary<string, string>();
+        public string exitState;
     }
 
     public class StateMachineBehaviour : ScriptableObject

@@ -114,6 +114,7 @@ namespace UnityEngine
         internal void Call(MethodInfo m, object[] args = null)
         {
             if (m == null) return;
+            EngineLoop.BeforeMessage?.Invoke(this);
             try
             {
                 var r = m.Invoke(this, args);

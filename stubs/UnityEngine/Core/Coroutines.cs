@@ -24,6 +24,7 @@ namespace UnityEngine
         // Runs until the next yield; a yielded IEnumerator (also a CustomYieldInstruction) runs nested.
         internal void Advance()
         {
+            EngineLoop.BeforeMessage?.Invoke(owner);
             while (!done)
             {
                 var top = stack.Peek();

@@ -35,6 +35,7 @@ namespace UnityEngine
         public static event Action FixedStepEnd;              // after the FixedUpdates of each fixed step
         public static event Action FrameEnd;                  // at the very end of each frame
         public static event Action Resetting;                 // Reset(): stand-ins clear their static state
+        public static Action<MonoBehaviour> BeforeMessage;    // before each message a behaviour runs (a host sets the owner's scope)
 
         internal static double time, unscaledTime, fixedTime, levelLoadTime;
         internal static int fixedSteps, defer, buildingAsset;
@@ -146,6 +147,7 @@ namespace UnityEngine
             Resources.ResetCache();
             PlayerPrefs.ResetCache();
             Debug.LogWriter = null;
+            BeforeMessage = null;
             Resetting?.Invoke();
         }
     }

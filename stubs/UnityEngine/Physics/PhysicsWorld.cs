@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics scene (UnityEngine), with Collision and ContactPoint. After each
 // fixed step's FixedUpdates it moves the rigidbodies, then finds overlapping collider pairs and sends
 // OnTriggerEnter/Stay/Exit(Collider) and OnCollisionEnter/Stay/Exit(Collision) by Unity's rules.
+// A moving sphere is kept out of static boxes (the only solid response).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -69,6 +70,7 @@ namespace UnityEngine
                     if (trigger ? a.rb == null && b.rb == null : !Dynamic(a.rb) && !Dynamic(b.rb)) continue;
                     if ((a.c - b.c).sqrMagnitude > (a.reach + b.reach) * (a.reach + b.reach) || !Overlap(a, b)) continue;
                     now[a.col.serial < b.col.serial ? (a.col, b.col) : (b.col, a.col)] = trigger;
+                    if (!trigger) { if (a.rad >= 0f && Dynamic(a.rb) && b.rb == null && b.rad < 0f) Solid(a, b); else if (b.rad >= 0f && Dynamic(b.rb) && a.rb == null && a.rad < 0f) Solid(b, a); }
                 }
 
             var old = touching;
@@ -80,6 +82,26 @@ namespace UnityEngine
         }
 
         static bool Dynamic(Rigidbody rb) => rb != null && !rb.isKinematic;
+
+        // Solid response of a moving sphere against a static box (a ball on the ground or a post):
+        // pushed out along the shortest way, the velocity into the box reflected by the bounciness.
+        static void Solid(Shape s, Shape box)
+        {
+            Vector3 p = Quaternion.Inverse(box.r) * (s.c - box.c), n;
+            Vector3 q = new Vector3(Mathf.Clamp(p.x, -box.h.x, box.h.x), Mathf.Clamp(p.y, -box.h.y, box.h.y), Mathf.Clamp(p.z, -box.h.z, box.h.z));
+            float depth;
+            if ((p - q).sqrMagnitude > 1e-8f) { n = (p - q).normalized; depth = s.rad - (p - q).magnitude; }
+            else
+            {
+                Vector3 gap = new Vector3(box.h.x - Mathf.Abs(p.x), box.h.y - Mathf.Abs(p.y), box.h.z - Mathf.Abs(p.z));
+                n = gap.x < gap.y && gap.x < gap.z ? new Vector3(Mathf.Sign(p.x), 0, 0) : gap.y <= gap.z ? new Vector3(0, Mathf.Sign(p.y), 0) : new Vector3(0, 0, Mathf.Sign(p.z));
+                depth = s.rad + Vector3.Dot(gap, new Vector3(Mathf.Abs(n.x), Mathf.Abs(n.y), Mathf.Abs(n.z)));
+            }
+            n = box.r * n;
+            s.rb.transform.position += n * depth;
+            float into = Vector3.Dot(s.rb.velocity, n);
+            if (into < 0f) s.rb.velocity -= (1f + (s.col.material.bounciness + box.col.material.bounciness) * 0.5f) * into * n;
+        }
 
         static bool Overlap(Shape a, Shape b)
         {

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Rigidbody, ForceMode, RigidbodyConstraints and Physics (UnityEngine): real.
 // In each fixed step a non-kinematic body takes its forces, gravity and drag and moves by its
-// velocity and angular velocity (see PhysicsWorld). No solid collision response.
+// velocity and angular velocity (see PhysicsWorld, which keeps spheres out of static boxes).
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,0 +1,147 @@
+using System.Collections.Generic;
+using System.Linq;
+using Rewired;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// A quick match in "Soccer Ingame" (issue 7, jobs 1 to 3), with matchData as the quick match menus
+/// leave it: player 0 on the home team.
+/// </summary>
+public class MatchTests : GameTest
+{
+	readonly List<string> scenes = new List<string>();
+
+	SimpleGameManager Game { get { return SimpleGameManager.Instance; } }
+
+	void QuickMatch()
+	{
+		matchData.Instance.gameMode = matchData.GameMode.quickMatch;
+		matchData.Instance.duration = matchData.Duration.three;
+		matchData.Instance.homeTeam.country = Resources.Load<ScriptableCountry>("Countries/Country 3");
+		matchData.Instance.awayTeam.country = Resources.Load<ScriptableCountry>("Countries/Country 7");
+		matchData.Instance.homeTeam.formation = 1;
+		matchData.Instance.playersTeam = new[] { matchData.playerTeam.home, matchData.playerTeam.none, matchData.playerTeam.none, matchData.playerTeam.none };
+		SceneManager.sceneLoaded += (scene, mode) => scenes.Add(scene.name);
+		Start("Soccer Ingame");
+		// Delay, then the intro until Select, then the kick-off pass.
+		Input("wait 2", "hold Select", "wait 0.5", "release Select", "wait 3", "press pass", "wait 1");
+	}
+
+	/// <summary>
+	/// The ball sent from a spot at a speed, as the game's own debug keys do.
+	/// </summary>
+	void Kick(Vector3 position, Vector3 velocity)
+	{
+		Game.Ball.SetState<BallState_Loose>();
+		Game.Ball.transform.position = position;
+		Game.Ball.Rb.velocity = velocity;
+	}
+
+	/// <summary>
+	/// Runs the game half a second at a time until done holds (at most seconds of game time).
+	/// </summary>
+	void WaitFor(System.Func<bool> done, float seconds)
+	{
+		for (float t = 0f; t < seconds && !done(); t += 0.5f)
+		{
+			Input("wait 0.5");
+		}
+		Assert.True(done(), Game.CurrentState + " at " + Game.GameTime + ", ball " + Game.Ball.transform.position + " " + Game.Ball.CurrentState + ", second half " + Game.IsSecondTime());
+	}
+
+	[Fact]
+	public void AMatchPlaysThroughBothHalvesToTheEndScreenAndARematch()
+	{
+		QuickMatch();
+		Assert.IsType<GameManagerState_PlayOn>(Game.CurrentState);
+		Assert.True(Game.GameTime > 0f);
+		GamePlayer human = Game.Ball.Dribbler;
+		Assert.IsType<Input_Human>(human.PlayerInput);
+
+		// The pad moves the dribbler (the host's axis line cannot name "Move Horizontal"), then shoots.
+		float x = human.transform.position.x;
+		ReInput.SetAxis(0, "Move Horizontal", 1f);
+		Input("wait 1");
+		ReInput.SetAxis(0, "Move Horizontal", 0f);
+		Assert.True(human.transform.position.x > x + 1f);
+		Input("press shot", "wait 0.5");
+		Assert.NotEqual(human, Game.Ball.Dribbler);
+
+		WaitFor(() => Game.CurrentState is GameManagerState_PlayOn, 15f);
+		Kick(new Vector3(66f, 0.11f, 0f), new Vector3(10f, 0f, 0f));
+		Input("wait 0.5");
+		Assert.Equal(new[] { 0, 1 }, Game.Score);
+		WaitFor(() => Game.CurrentState is GameManagerState_PlayOn, 20f);
+
+		// The clock runs to half time (the whistle waits for the ball away from the goals: here at
+		// midfield); the second half starts with the sides swapped.
+		Game.GameTime = 2695f;
+		Kick(new Vector3(0f, 0.11f, 0f), Vector3.zero);
+		WaitFor(() => Game.IsSecondTime() && Game.CurrentState is GameManagerState_InitialKick, 15f);
+		Input("wait 2", "press pass");
+		WaitFor(() => Game.CurrentState is GameManagerState_PlayOn, 10f);
+		// At 90 minutes the referee adds time (1 to 8 minutes); here none is played.
+		Game.GameTime = 5395f;
+		Kick(new Vector3(0f, 0.11f, 0f), Vector3.zero);
+		WaitFor(() => Game.TimeAdd, 3f);
+		Game.AditionalTime = 0f;
+		WaitFor(() => Game.CurrentState is GameManagerState_End, 10f);
+		Assert.Equal(1, Singleton<PrefsContainer>.Instance.GetInt("Score_Win"));
+		WaitFor(() => Object.FindObjectOfType<endGameUI>() != null, 6f);
+
+		// Rematch: the coins are counted and the match starts again.
+		Input("wait 1", "press Select", "wait 2");
+		Assert.Equal(250 + 25, Singleton<PrefsContainer>.Instance.GetInt("Coins"));
+		Input("press Select");
+		WaitFor(() => scenes.Count(n => n == "Soccer Ingame") == 2, 10f);
+	}
+
+	[Fact]
+	public void QuitFromTheEndScreenSavesTheDrawAndGoesToTheMainMenu()
+	{
+		QuickMatch();
+		Game.SetState<GameManagerState_End>();
+		Assert.Equal(1, Singleton<PrefsContainer>.Instance.GetInt("Score_Draw"));
+		WaitFor(() => Object.FindObjectOfType<endGameUI>() != null, 6f);
+		Input("wait 1", "press UIRight", "press Select", "wait 2");
+		Assert.Equal(100, Singleton<PrefsContainer>.Instance.GetInt("Coins"));
+		Input("press Select");
+		WaitFor(() => scenes.Last() == "Main Menu", 10f);
+	}
+
+	[Fact]
+	public void AGoalScoresShowsOnTheHudReplaysAndRestartsFromTheCentre()
+	{
+		QuickMatch();
+		bool replay = false;
+		EventManager.StartListening("startReplay", e => replay = true);
+		Kick(new Vector3(66f, 0.11f, 0f), new Vector3(10f, 0f, 0f));
+		Input("wait 0.5");
+		Assert.IsType<GameManagerState_Goal>(Game.CurrentState);
+		Assert.Equal(new[] { 0, 1 }, Game.Score);
+		Assert.Equal("1", Game.GetHudManager().teamScore.text);
+		WaitFor(() => Game.CurrentState is GameManagerState_InitialKick, 12f);
+		Assert.True(replay);
+		Assert.True(Vector3.Distance(Vector3.zero, Game.Ball.transform.position) < 0.2f);
+	}
+
+	[Theory]
+	[InlineData(10f, 35f, 0f, 10f, typeof(GameManagerState_OutOfBounds))]
+	[InlineData(66f, 20f, 10f, 0f, typeof(GameManagerState_GoalKickPrepare))]
+	[InlineData(-66f, 20f, -10f, 0f, typeof(GameManagerState_CornerKick_Prepare))]
+	public void TheBallLeavingGivesAThrowInAGoalKickOrACorner(float x, float z, float vx, float vz, System.Type restart)
+	{
+		QuickMatch();
+		Assert.Equal(0, Game.Ball.LastPlayerTouched.GetTeam());
+		Kick(new Vector3(x, 0.11f, z), new Vector3(vx, 0f, vz));
+		Input("wait 1");
+		Assert.IsType(restart, Game.CurrentState);
+		if (restart == typeof(GameManagerState_OutOfBounds))
+		{
+			Input("wait 1");
+			Assert.Contains(Game.GetPlayers(1), p => p.CurrentState is GamePlayerState_Lateral);
+		}
+	}
+}

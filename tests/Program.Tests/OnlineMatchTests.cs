@@ -1,0 +1,117 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The online match, both peers in "Soccer Ingame Online": the room, the join and the exchange of
+/// initialization values; the state updates and system events of the running match; its end.
+/// </summary>
+public class OnlineMatchTests : GameTest
+{
+	void StartOnline()
+	{
+		matchData.Instance.gameMode = matchData.GameMode.Online;
+		matchData.Instance.homeTeam.country = GameHost.Scenes.LoadCountry(5);
+		matchData.Instance.homeTeam.formation = 1;
+		matchData.Instance.awayTeam.country = GameHost.Scenes.LoadCountry(7);
+		matchData.Instance.awayTeam.formation = 3;
+		matchData.Instance.playersTeam = new[] { matchData.playerTeam.home, matchData.playerTeam.none, matchData.playerTeam.none, matchData.playerTeam.none };
+		Start("Soccer Ingame Online");
+	}
+
+	static T Peer<T>(string side) where T : Component
+	{
+		return GameObject.Find(side).GetComponent<T>();
+	}
+
+	static string State(string side)
+	{
+		FieldInfo fsm = typeof(MultiplayerApplication).GetField("gameFSM", BindingFlags.Instance | BindingFlags.NonPublic);
+		return ((NetworkGameFSM) fsm.GetValue(Peer<MultiplayerApplication>(side))).CurrentState;
+	}
+
+	static MultiplayerContextConfiguration Configuration(string side)
+	{
+		FieldInfo configuration = typeof(MultiplayerApplication).GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic);
+		return (MultiplayerContextConfiguration) configuration.GetValue(Peer<MultiplayerApplication>(side));
+	}
+
+	[Fact]
+	public void HostCreatesTheRoomGuestJoinsAndBothMaterializeTheSameCubes()
+	{
+		Start();
+		// The online tab (fifth): the country (America, its second), the ranked match, a formation.
+		Input("press Next", "press Next", "press Next", "press Next");
+		Input("press Select", "press Select", "press UIRight", "press Select", "press Select", "wait 2.5");
+		Assert.Equal("Formaciones", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Input("wait 0.6", "press UIDown", "press Select", "press Select", "wait 2.5");
+		Assert.Equal("Soccer Ingame Online", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+		Assert.Equal(NetworkGameFSM.RUNNING_ST, State("Host"));
+		Assert.Equal(NetworkGameFSM.RUNNING_ST, State("Guest"));
+		// Each side sent its own values (the away team, with no pad, got a formation drawn by the match).
+		int awayFormation = matchData.Instance.awayTeam.formation;
+		foreach (string side in new[] { "Host", "Guest" })
+		{
+			MultiplayerContextConfiguration configuration = Configuration(side);
+			Assert.Equal(new[] { 1, awayFormation, 32, matchData.Instance.awayTeam.country.ID }, new[] { configuration.HostFormation, configuration.GuestFormation, configuration.HostCountry, configuration.GuestCountry });
+		}
+		NetworkTestContext host = Peer<NetworkTestContext>("Host");
+		NetworkTestContext guest = Peer<NetworkTestContext>("Guest");
+		for (int cube = 0; cube < 14; cube++)
+		{
+			Assert.NotSame(host.GetCube(cube), guest.GetCube(cube));
+			Assert.Equal(host.GetCube(cube).name, guest.GetCube(cube).name);
+			Assert.Equal(host.GetCube(cube).transform.position, guest.GetCube(cube).transform.position);
+		}
+		Assert.Equal("Ball", host.GetCube(14).name);
+		Assert.Equal("Guest Ball", guest.GetCube(14).name);
+	}
+
+	[Fact]
+	public void TheKickOffAndTheStatesOfTheHostsCubesReachTheGuest()
+	{
+		StartOnline();
+		// The intro, then the home pad takes the kick-off.
+		Input("wait 3", "press Select", "wait 2.5", "press pass", "wait 1.5");
+
+		SimpleGameManager host = Peer<NetworkTestContext>("Host").manager;
+		SimpleGameManager guest = Peer<NetworkTestContext>("Guest").manager;
+		// KICK_OFF, the last touches and the dribbling came as system events.
+		Assert.IsType<GameManagerState_PlayOn>(host.CurrentState);
+		Assert.IsType<GameManagerState_PlayOn>(guest.CurrentState);
+		Assert.IsType<BallState_Dribbling>(host.Ball.CurrentState);
+		Assert.IsType<BallState_Dribbling_Remote>(guest.Ball.CurrentState);
+		Assert.Equal(NetworkSyncOf(host).gamePlayers.IndexOf(host.Ball.Dribbler), NetworkSyncOf(guest).gamePlayers.IndexOf(guest.Ball.Dribbler));
+		// The host has the ball; the guest's ball and the host's team follow the host's states.
+		Assert.Equal(1, host.Ball.networkInfo.GetAuthorityIndex());
+		Assert.Equal(1, guest.Ball.networkInfo.GetAuthorityIndex());
+		Assert.NotEqual(Vector3.zero, host.Ball.transform.position);
+		Assert.True(Vector3.Distance(host.Ball.transform.position, guest.Ball.transform.position) < 0.3f);
+		NetworkTestContext hostContext = Peer<NetworkTestContext>("Host");
+		NetworkTestContext guestContext = Peer<NetworkTestContext>("Guest");
+		for (int cube = 0; cube < 7; cube++)
+		{
+			Assert.True(Vector3.Distance(hostContext.GetCube(cube).transform.position, guestContext.GetCube(cube).transform.position) < 0.3f);
+		}
+	}
+
+	[Fact]
+	public void TheGuestShuttingDownEndsTheMatchOnBothSides()
+	{
+		StartOnline();
+		// The guest's "Shutdown": it disconnects, leaves the room and times out.
+		Input("wait 0.5", "key F1", "wait 0.5");
+
+		Assert.Equal(NetworkGameFSM.DISCONNECTED_ST, State("Guest"));
+		Assert.Equal(NetworkGameFSM.REMOTE_DISCONN_ST, State("Host"));
+		// The host let the guest's slot go: its cubes have no authority any more.
+		NetworkTestContext host = Peer<NetworkTestContext>("Host");
+		Assert.Equal(0, host.GetCube(7).GetComponent<NetworkInfo>().GetAuthorityIndex());
+	}
+
+	static NetworkSync NetworkSyncOf(SimpleGameManager game)
+	{
+		return game.transform.parent.GetComponentInChildren<NetworkSync>();
+	}
+}
