@@ -55,16 +55,16 @@ namespace GameHost
 				case "quit":
 					return false;
 				case "press":
-					Rewired.ReInput.Press(player, words[next]);
+					Rewired.ReInput.Press(player, Name(words, next, words.Length));
 					break;
 				case "hold":
-					Rewired.ReInput.Hold(player, words[next]);
+					Rewired.ReInput.Hold(player, Name(words, next, words.Length));
 					break;
 				case "release":
-					Rewired.ReInput.Release(player, words[next]);
+					Rewired.ReInput.Release(player, Name(words, next, words.Length));
 					break;
 				case "axis":
-					Rewired.ReInput.SetAxis(player, words[next], float.Parse(words[next + 1], CultureInfo.InvariantCulture));
+					Rewired.ReInput.SetAxis(player, Name(words, next, words.Length - 1), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture));
 					break;
 				case "key":
 					Input.PressKey((KeyCode) Enum.Parse(typeof(KeyCode), words[1], true));
@@ -92,6 +92,14 @@ namespace GameHost
 
 			EngineLoop.Step();
 			return true;
+		}
+
+		/// <summary>
+		/// An action or axis name may hold spaces ("Move Horizontal"): the words from start to end.
+		/// </summary>
+		static string Name(string[] words, int start, int end)
+		{
+			return string.Join(" ", words, start, end - start);
 		}
 	}
 }

@@ -19,6 +19,8 @@ public abstract class EngineTest : IDisposable
 		Directory.CreateDirectory(DataPath);
 		Application.SetPersistentDataPath(DataPath);
 		EngineLoop.Reset();
+		// The game draws from Random (AI, simulated matches): the same draws every run.
+		UnityEngine.Random.InitState(1);
 	}
 
 	public void Dispose()

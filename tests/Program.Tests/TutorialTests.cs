@@ -1,31 +1,38 @@
-using System.IO;
-using UnityEngine;
+using GameHost;
+using Rewired;
 using Xunit;
 
+/// <summary>
+/// The tutorial ("Soccer Tutorial"): the coach's lines advance with Select, a "-" entry starts its
+/// lesson, and the lesson ends when its input is done, back to the coach's next line.
+/// </summary>
 public class TutorialTests : GameTest
 {
 	[Fact]
-	public void Scratch()
+	public void CoachLinesAdvanceWithSelectAndTheWalkLessonEndsWhenThePlayerWalks()
 	{
-		StreamWriter log = new StreamWriter("/tmp/h16/log.txt");
-		Debug.LogWriter = s => { if (!s.StartsWith("FX NOT FOUND")) log.WriteLine("[" + Time.time.ToString("F2") + "] " + s); };
-		try
-		{
-			Start("Soccer Tutorial");
-			foreach (string line in File.ReadAllLines("/tmp/h16/input.txt"))
-			{
-				log.WriteLine("> " + line);
-				if (line.StartsWith("!axis ")) { string[] w = line.Split(' '); Rewired.ReInput.SetAxis(0, w[1].Replace('_', ' '), float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); } else
-				Input(line);
-				SimpleGameManager g = SimpleGameManager.Instance;
-				if (g != null && g.StateMachineInitialized())
-				{
-					log.WriteLine("# t " + Time.time.ToString("F2") + "/" + Time.unscaledTime.ToString("F2") + " ts " + Time.timeScale + " state " + g.CurrentState + " sign '" + TutorialManager.instance.signText.text + "' talk '" + g.GetComponentInChildren<GameManagerState_TutorialTalk>().text.text + "' ball " + g.Ball.transform.position + " " + g.Ball.CurrentState + " drib " + g.Ball.Dribbler);
-					if (g.players != null && line.StartsWith("#"))
-						for (int t = 0; t < 2; t++) foreach (var p in g.players[t]) if (p != null && p.Iidd == 1) log.WriteLine("#   " + t + "/" + p.Iidd + " " + p.transform.position + " " + p.CurrentState + " v " + p.Rb.velocity + " act " + p.gameObject.activeInHierarchy);
-				}
-			}
-		}
-		finally { log.Close(); }
+		Start("Soccer Tutorial");
+		GameManagerState_TutorialTalk talk = SimpleGameManager.Instance.GetComponentInChildren<GameManagerState_TutorialTalk>();
+		Input("wait 1");
+		Assert.IsType<GameManagerState_TutorialTalk>(SimpleGameManager.Instance.CurrentState);
+		Assert.Equal(Scenes.TutorialLines[0], talk.text.text);
+
+		Input("press Select");
+		Assert.Equal(Scenes.TutorialLines[1], talk.text.text);
+		Input("press Select", "press Select");
+		Assert.IsType<GameManagerState_TutorialWalk>(SimpleGameManager.Instance.CurrentState);
+
+		// Standing still does not count; three seconds of walking do ("Move Horizontal" has a
+		// space, which the host's axis line cannot carry).
+		Input("wait 1");
+		Assert.IsType<GameManagerState_TutorialWalk>(SimpleGameManager.Instance.CurrentState);
+		ReInput.SetAxis(0, "Move Horizontal", 1f);
+		Input("wait 3");
+		ReInput.SetAxis(0, "Move Horizontal", 0f);
+		Assert.Equal("great", TutorialManager.instance.signText.text);
+
+		Input("wait 2");
+		Assert.IsType<GameManagerState_TutorialTalk>(SimpleGameManager.Instance.CurrentState);
+		Assert.Equal(Scenes.TutorialLines[4], talk.text.text);
 	}
 }
