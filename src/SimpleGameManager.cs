@@ -2706,5 +2706,7 @@ public class SimpleGameManager : MonoBehaviour
 	{
 		stadium = null;
 		instance = null;
+		EventManager.StopListening("firsttimeend", OnFirstTimeEnd);
+		EventManager.StopListening("finalPenalties", OnFinalPenalties);
 	}
 }

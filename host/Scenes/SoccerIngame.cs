@@ -30,6 +30,7 @@ namespace GameHost
 
 		static partial void SoccerIngame()
 		{
+			CountryArt();
 			Match(false);
 		}
 
@@ -230,8 +231,7 @@ namespace GameHost
 			fade.AddComponent<Image>();
 			fade.AddComponent<Fade>();
 
-			GameObject penalties = Child(Child(match.Managers, "Canvas"), "BottomCenter");
-			penalties.transform.SetParent(canvas.transform, false);
+			GameObject penalties = Child(canvas, "BottomCenter");
 			Child(penalties, "Penalties").AddComponent<penaltiesUI>().gameObject.SetActive(false);
 			GameObject penaltyCanvas = Child(match.Managers, "PenaltyCanvas");
 			Tagged(penaltyCanvas, "penaltyShotBar").AddComponent<Image>();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Rewired;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -48,7 +47,7 @@ public class MatchTests : GameTest
 		{
 			Input("wait 0.5");
 		}
-		Assert.True(done(), Game.CurrentState + " at " + Game.GameTime + ", ball " + Game.Ball.transform.position + " " + Game.Ball.CurrentState + ", second half " + Game.IsSecondTime());
+		Assert.True(done(), Game == null ? SceneManager.GetActiveScene().name : Game.CurrentState + " at " + Game.GameTime + ", ball " + Game.Ball.transform.position + " " + Game.Ball.CurrentState + ", second half " + Game.IsSecondTime());
 	}
 
 	[Fact]
@@ -60,11 +59,9 @@ public class MatchTests : GameTest
 		GamePlayer human = Game.Ball.Dribbler;
 		Assert.IsType<Input_Human>(human.PlayerInput);
 
-		// The pad moves the dribbler (the host's axis line cannot name "Move Horizontal"), then shoots.
+		// The pad moves the dribbler, then shoots.
 		float x = human.transform.position.x;
-		ReInput.SetAxis(0, "Move Horizontal", 1f);
-		Input("wait 1");
-		ReInput.SetAxis(0, "Move Horizontal", 0f);
+		Input("axis Move Horizontal 1", "wait 1", "axis Move Horizontal 0");
 		Assert.True(human.transform.position.x > x + 1f);
 		Input("press shot", "wait 0.5");
 		Assert.NotEqual(human, Game.Ball.Dribbler);
