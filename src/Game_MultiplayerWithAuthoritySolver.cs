@@ -247,6 +247,7 @@ public class Game_MultiplayerWithAuthoritySolver : MonoBehaviour, IGameSolver
         // separator depends on it.
         string msg = NetworkGameFSM.THROW_IN + ";" + x.ToString() + "_" + y.ToString() + "_" + z.ToString();
         SimpleGameManager.Instance.multiplayerApp.BroadCastMessageToConnectedClients(SystemEventCodes.IN_GAME_EVENT, msg);
+        SimpleGameManager.Instance.SetSolver(false);
         // The team that touched last is sent to its defence waypoints for the throw-in.
         SimpleGameManager.Instance.SendTeamToDefWaypoints(SimpleGameManager.Instance.Ball.LastPlayerTouched.GetTeam());
         SimpleGameManager.Instance.ForceTeamDefense(SimpleGameManager.Instance.Ball.LastPlayerTouched.GetTeam());

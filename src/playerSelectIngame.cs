@@ -309,7 +309,7 @@ public class playerSelectIngame : MonoBehaviour
 				num = (num + 1) % 2;
 			}
 			gamePlayer = SimpleGameManager.Instance.GetClosetPlayerToPoint(num, SimpleGameManager.Instance.Ball.transform.position);
-			SimpleGameManager.Instance.SwitchPlayerTo(gamePlayer, num, true);
+			SimpleGameManager.Instance.SwitchPlayerTo(gamePlayer, list[m], true);
 			// A player taking a throw-in keeps that state instead of switching to player control.
 			if (!(gamePlayer.CurrentState is GamePlayerState_Lateral))
 			{

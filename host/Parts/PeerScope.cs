@@ -1,10 +1,14 @@
 // Stands in for the two game instances of an online match. On two machines each peer's code sees its
-// own SimpleGameManager.Instance and NetworkSync.instance; with both peers in one process, before each
-// message a behaviour runs (Update, a trigger, a coroutine step...) these are set to the peer the
-// behaviour belongs to: the root objects that peer's builder made, or for cubes made later, the peer
-// whose context their NetworkInfo joined. Objects of neither peer leave them as they are.
+// own singletons (SimpleGameManager.Instance, NetworkSync.instance, Fade.Instance, replayManager.Instance,
+// IAManager.Instance, GameSoundManager.Instance); with both peers in one process, before each message a
+// behaviour runs (Update, a trigger, a coroutine step...) those already set are set to the parts of the
+// peer the behaviour belongs to: the root objects that peer's builder made, or for cubes made later,
+// the peer whose context their NetworkInfo joined. Objects of neither peer leave them as they are. The
+// two peers' colliders never touch each other (on two machines they are in two worlds).
 // The component hides an object while the rest of its peer wakes (on the peer's root, it wakes first)
 // and shows it again (on the peer's last child), so that the peer's game manager finds its own ball.
+// On a peer's ball, after Ball.Awake took the scene's first game manager and IAManager (the host's),
+// it gives the ball its peer's.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -16,10 +20,17 @@ namespace GameHost
 	{
 		public GameObject hidden;
 		public GameObject shown;
+		public Ball ball;
 
-		static readonly FieldInfo instance = typeof(SimpleGameManager).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
+		const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+		static readonly FieldInfo[] singletons =
+		{
+			typeof(SimpleGameManager).GetField("instance", Static), typeof(NetworkSync).GetField("instance", Static),
+			typeof(Fade).GetField("instance", Static), typeof(replayManager).GetField("instance", Static),
+			typeof(IAManager).GetField("Instance", Static), typeof(GameSoundManager).GetField("instance", Static),
+		};
 		static readonly Dictionary<GameObject, SimpleGameManager> peers = new Dictionary<GameObject, SimpleGameManager>();
-		static readonly Dictionary<SimpleGameManager, NetworkSync> syncs = new Dictionary<SimpleGameManager, NetworkSync>();
+		static readonly Dictionary<SimpleGameManager, Component[]> parts = new Dictionary<SimpleGameManager, Component[]>();
 
 		void Awake()
 		{
@@ -30,6 +41,11 @@ namespace GameHost
 			if (shown != null)
 			{
 				shown.SetActive(true);
+			}
+			if (ball != null)
+			{
+				ball.manager = peers[ball.gameObject];
+				ball.iaMan = ball.manager.transform.root.GetComponentInChildren<IAManager>();
 			}
 		}
 
@@ -49,19 +65,20 @@ namespace GameHost
 			if (peers.Count == 0 || EngineLoop.BeforeMessage == null)
 			{
 				peers.Clear();
-				syncs.Clear();
+				parts.Clear();
 				EngineLoop.BeforeMessage = Enter;
+				Physics.IgnorePair = (a, b) => Peer(a.transform.root.gameObject) != Peer(b.transform.root.gameObject) && Peer(a.transform.root.gameObject) != null && Peer(b.transform.root.gameObject) != null;
 			}
 			foreach (GameObject root in Roots().Except(before))
 			{
 				peers[root] = game;
 			}
-			syncs[game] = game.transform.parent.GetComponentInChildren<NetworkSync>();
+			Component[] own = game.transform.parent.GetComponentsInChildren<Component>(true);
+			parts[game] = singletons.Select(field => own.FirstOrDefault(c => field.FieldType.IsInstanceOfType(c))).ToArray();
 		}
 
-		static void Enter(MonoBehaviour behaviour)
+		static SimpleGameManager Peer(GameObject root)
 		{
-			GameObject root = behaviour.transform.root.gameObject;
 			SimpleGameManager game;
 			if (!peers.TryGetValue(root, out game))
 			{
@@ -69,17 +86,28 @@ namespace GameHost
 				NetworkTestContext context = cube != null ? cube.m_context as NetworkTestContext : null;
 				if (context == null)
 				{
-					return;
+					return null;
 				}
 				game = context.manager;
 				peers[root] = game;
 			}
+			return game;
+		}
+
+		static void Enter(MonoBehaviour behaviour)
+		{
+			SimpleGameManager game = Peer(behaviour.transform.root.gameObject);
 			if (game == null)
 			{
 				return;
 			}
-			instance.SetValue(null, game);
-			NetworkSync.instance = syncs[game];
+			for (int i = 0; i < singletons.Length; i++)
+			{
+				if (singletons[i].GetValue(null) as Object != null)
+				{
+					singletons[i].SetValue(null, parts[game][i]);
+				}
+			}
 		}
 	}
 }

@@ -247,6 +247,7 @@ namespace GameHost
 			box.size = new Vector3(0.8f, 2f, 0.8f);
 			root.AddComponent<NetworkInfo>();
 			GamePlayer player = root.AddComponent<GamePlayer>();
+			root.AddComponent<GamePlayerCollider>().player = player;
 			player.TPose = Resources.Load<GameObject>("Match/PlayerModel");
 			player.speed = 8f;
 			player.dribblingSpeed = 7f;

@@ -28,6 +28,17 @@ namespace GameHost
 			public GameObject Tutorial;
 		}
 
+		/// <summary>
+		/// The names of the effects and voices that the match's sound manager plays (its fxSounds).
+		/// </summary>
+		const string MatchSoundNames = "ambiente,oleole,ambienteAbucheando,ambienteAtacando,ambienteMurmurando,alonePlayer,ball recover,ballbounce,catch,center,changeteamside,clear,coins,dtin,dtout,"
+			+ "goal,goalPost,goalkeeperImpossible,goalkeeperPass,goalkeeperclear,goalkick,great,hattrick,hurryUpVoice,lateral,lobbing,match start,matchIncredible,mustWin,nearGoal,onlyOne,"
+			+ "pase fuerte,pase medio,pase suave,pass,personajeCae,playerHeader1,playerHeader2,playerJump1,playerJump2,playerJumpTry,postSavedThem,powerUpDoubleGoal1,powerUpPowerBar1,"
+			+ "powerUpSpeed1,powerUpTackle1,powerup,pushTry,relator2goal,relatorMatch,shoot,shoot high,shoot low,shoot mid,shootOnomatopeya2,tackle,tutorialJump1,tutorialJump2,tutorialMove1,"
+			+ "tutorialMove2,tutorialPass1,tutorialPass2,tutorialRun1,tutorialRun2,tutorialShoot1,tutorialShoot2,tutorialSlideTackle,tutorialSpin1,tutorialSpin2,voice,voiceCenter,voiceCorner,"
+			+ "voiceEndMatch,voiceExit,voiceFormations,voiceGoal,voiceGoalKick,voiceHalfTime,voiceHeader,voiceKickOff,voiceNearGoal,voicePause,voicePenaltyKick,voiceReplay,voiceSecondHalf,"
+			+ "voiceShoot,voiceSuperBSave,voiceTackle,voiceThrowIn,voiceTimesUp,vs,weatherAfternoon,weatherNight,weatherRain,weatherSnow,weatherSunny,welcome,whistle,whistle2,whistle3";
+
 		static partial void SoccerIngame()
 		{
 			CountryArt();
@@ -83,6 +94,7 @@ namespace GameHost
 			sounds.music_tutorial = sounds.music;
 			sounds.music_tutorialVolume = sounds.musicVolume;
 			sounds.onomatopeyas = sounds.music;
+			sounds.fxSounds = MatchSoundNames.Split(',').Select(n => new SoundName { key = n, audioClip = AudioClip.Create(n, 44100, 1, 44100, false) }).ToList();
 			Child(match.Managers, "Stadium").AddComponent<stadiumManager>().stadium = match.Game.stadium;
 
 			Pitch(match);
@@ -103,6 +115,7 @@ namespace GameHost
 				Wire(state, match);
 				Inspector(Fill(Link(state, parts), 0));
 			}
+			PauseMenus(match);
 			return match;
 		}
 
@@ -232,11 +245,19 @@ namespace GameHost
 			fade.AddComponent<Fade>();
 
 			GameObject penalties = Child(canvas, "BottomCenter");
-			Child(penalties, "Penalties").AddComponent<penaltiesUI>().gameObject.SetActive(false);
+			penaltiesUI shootOut = Child(penalties, "Penalties").AddComponent<penaltiesUI>();
+			Set(shootOut, "homeGoalsSprites", Blanks<Image>(shootOut.gameObject, "homeGoal", 5));
+			Set(shootOut, "awayGoalsSprites", Blanks<Image>(shootOut.gameObject, "awayGoal", 5));
+			shootOut.gameObject.SetActive(false);
 			GameObject penaltyCanvas = Child(match.Managers, "PenaltyCanvas");
 			Tagged(penaltyCanvas, "penaltyShotBar").AddComponent<Image>();
 			Tagged(penaltyCanvas, "penaltyShotBarBackground").AddComponent<RawImage>();
 			Child(Tagged(penaltyCanvas, "penaltyIndicator"), "indicator");
+			// The keeper's first-penalty tip: its animator, image and text.
+			match.Game.penaltyTutorial = Child(penaltyCanvas, "penaltyTutorial");
+			match.Game.penaltyTutorial.AddComponent<Animator>();
+			match.Game.penaltyTutorial.AddComponent<Image>();
+			Child(match.Game.penaltyTutorial, "text").AddComponent<Text>();
 			foreach (string tag in new[] { "PowerUpContainerLeft", "PowerUpContainerRight" })
 			{
 				GameObject board = Tagged(canvas, tag);

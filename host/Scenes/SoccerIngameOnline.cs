@@ -17,6 +17,7 @@ namespace GameHost
 			// The guest's game manager takes its own ball (SimpleGameManager.Awake finds the first one).
 			guest.Managers.AddComponent<PeerScope>().hidden = host.Ball.gameObject;
 			Child(guest.Managers, "Peer Scope End").AddComponent<PeerScope>().shown = host.Ball.gameObject;
+			guest.Ball.gameObject.AddComponent<PeerScope>().ball = guest.Ball;
 			// The guest's IMGUI panel: "Join first found match", and "Shutdown" (key F1).
 			guest.Managers.AddComponent<JoinClick>();
 			guest.Managers.AddComponent<ShutdownClick>();

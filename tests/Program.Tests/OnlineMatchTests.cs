@@ -96,6 +96,41 @@ public class OnlineMatchTests : GameTest
 		}
 	}
 
+	/// <summary>
+	/// The host's ball sent off as the game's debug keys do: a goal counts on both sides; a throw-in,
+	/// a goal kick or a corner for the guest's team reaches the guest, which takes the ball's authority.
+	/// </summary>
+	[Theory]
+	[InlineData(66f, 0f, 10f, 0f, typeof(GameManagerState_Goal), 1)]
+	[InlineData(10f, 35f, 0f, 10f, typeof(GameManagerState_OutOfBounds), 2)]
+	[InlineData(66f, 20f, 10f, 0f, typeof(GameManagerState_GoalKickPrepare), 2)]
+	[InlineData(-66f, 20f, -10f, 0f, typeof(GameManagerState_CornerKick_Prepare), 2)]
+	public void TheHostsGoalsAndRestartsReachTheGuest(float x, float z, float vx, float vz, System.Type state, int authority)
+	{
+		StartOnline();
+		Input("wait 3", "press Select", "wait 2.5", "press pass", "wait 1.5");
+		SimpleGameManager host = Peer<NetworkTestContext>("Host").manager;
+		SimpleGameManager guest = Peer<NetworkTestContext>("Guest").manager;
+		host.Ball.SetState<BallState_Loose>();
+		host.Ball.transform.position = new Vector3(x, 0.11f, z);
+		host.Ball.Rb.velocity = new Vector3(vx, 0f, vz);
+		Input("wait 0.5");
+
+		Assert.IsType(state, guest.CurrentState);
+		Assert.Equal(host.Score, guest.Score);
+		Assert.Equal(authority, host.Ball.networkInfo.GetAuthorityIndex());
+		Assert.Equal(authority, guest.Ball.networkInfo.GetAuthorityIndex());
+		if (state == typeof(GameManagerState_OutOfBounds))
+		{
+			// The guest's team throws in and plays on; the host's ball follows its dribbler.
+			Input("wait 3");
+			Assert.IsType<BallState_Dribbling>(guest.Ball.CurrentState);
+			Assert.Equal(1, guest.Ball.Dribbler.GetTeam());
+			Assert.IsType<BallState_Dribbling_Remote>(host.Ball.CurrentState);
+			Assert.Equal(NetworkSyncOf(guest).gamePlayers.IndexOf(guest.Ball.Dribbler), NetworkSyncOf(host).gamePlayers.IndexOf(host.Ball.Dribbler));
+		}
+	}
+
 	[Fact]
 	public void TheGuestShuttingDownEndsTheMatchOnBothSides()
 	{

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using GameHost;
 using Rewired;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -34,5 +36,32 @@ public class TutorialTests : GameTest
 		Input("wait 2");
 		Assert.IsType<GameManagerState_TutorialTalk>(SimpleGameManager.Instance.CurrentState);
 		Assert.Equal(Scenes.TutorialLines[4], talk.text.text);
+	}
+
+	[Fact]
+	public void TheShotAtGoalEndsTheLastLessonAndTheCoachsLastLineEndsTheTutorial()
+	{
+		List<string> scenes = new List<string>();
+		SceneManager.sceneLoaded += (scene, mode) => scenes.Add(scene.name);
+		Start("Soccer Tutorial");
+		// The coach's list from the line before the goal lesson on.
+		TutorialManager.instance.text.RemoveRange(0, TutorialManager.instance.text.IndexOf("-goal") - 1);
+		Input("wait 1", "press Select");
+		Assert.IsType<GameManagerState_TutorialGoal>(SimpleGameManager.Instance.CurrentState);
+
+		// The kicker waits a second over the ball; the shot must reach the goal loose.
+		Input("wait 1.1", "hold shot", "wait 0.4", "release shot", "wait 1.5");
+		Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial Complete"), TutorialManager.instance.signText.text);
+		Input("wait 2");
+		GameManagerState_TutorialTalk talk = SimpleGameManager.Instance.GetComponentInChildren<GameManagerState_TutorialTalk>();
+		Assert.IsType<GameManagerState_TutorialTalk>(SimpleGameManager.Instance.CurrentState);
+		Assert.Equal(Scenes.TutorialLines[Scenes.TutorialLines.Length - 1], talk.text.text);
+
+		Input("press Select");
+		for (int i = 0; i < 10 && !scenes.Contains("Main Menu"); i++)
+		{
+			Input("wait 0.5");
+		}
+		Assert.Contains("Main Menu", scenes);
 	}
 }

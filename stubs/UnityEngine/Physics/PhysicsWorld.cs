@@ -35,7 +35,7 @@ namespace UnityEngine
             if (hooked) return;
             hooked = true;
             EngineLoop.FixedStepEnd += Step;
-            EngineLoop.Resetting += () => { bodies.Clear(); colliders.Clear(); touching.Clear(); Physics.gravity = new Vector3(0f, -9.81f, 0f); };
+            EngineLoop.Resetting += () => { bodies.Clear(); colliders.Clear(); touching.Clear(); Physics.gravity = new Vector3(0f, -9.81f, 0f); Physics.IgnorePair = null; };
         }
         internal static void Add(Rigidbody b) { Hook(); bodies.Add(b); }
         internal static int Add(Collider c) { Hook(); colliders.Add(c); return ++serials; }
@@ -68,8 +68,13 @@ namespace UnityEngine
                     if (a.rb != null && a.rb == b.rb) continue;
                     bool trigger = a.col.isTrigger || b.col.isTrigger;
                     if (trigger ? a.rb == null && b.rb == null : !Dynamic(a.rb) && !Dynamic(b.rb)) continue;
-                    if ((a.c - b.c).sqrMagnitude > (a.reach + b.reach) * (a.reach + b.reach) || !Overlap(a, b)) continue;
-                    now[a.col.serial < b.col.serial ? (a.col, b.col) : (b.col, a.col)] = trigger;
+                    // A solid contact lasts while the shapes stay within the contact offset (Unity's default
+                    // 0.01), so a resting body pushed out to just touching keeps one continuous contact.
+                    var key = a.col.serial < b.col.serial ? (a.col, b.col) : (b.col, a.col);
+                    float slack = !trigger && touching.ContainsKey(key) ? 0.01f : 0f;
+                    if ((a.c - b.c).sqrMagnitude > (a.reach + b.reach + slack) * (a.reach + b.reach + slack) || !Overlap(a, b, slack)) continue;
+                    if (Physics.IgnorePair != null && Physics.IgnorePair(a.col, b.col)) continue;
+                    now[key] = trigger;
                     if (!trigger) { if (a.rad >= 0f && Dynamic(a.rb) && b.rb == null && b.rad < 0f) Solid(a, b); else if (b.rad >= 0f && Dynamic(b.rb) && a.rb == null && a.rad < 0f) Solid(b, a); }
                 }
 
@@ -90,7 +95,7 @@ namespace UnityEngine
             Vector3 p = Quaternion.Inverse(box.r) * (s.c - box.c), n;
             Vector3 q = new Vector3(Mathf.Clamp(p.x, -box.h.x, box.h.x), Mathf.Clamp(p.y, -box.h.y, box.h.y), Mathf.Clamp(p.z, -box.h.z, box.h.z));
             float depth;
-            if ((p - q).sqrMagnitude > 1e-8f) { n = (p - q).normalized; depth = s.rad - (p - q).magnitude; }
+            if ((p - q).sqrMagnitude > 1e-8f) { n = (p - q).normalized; depth = s.rad - (p - q).magnitude; if (depth < 0f) return; }
             else
             {
                 Vector3 gap = new Vector3(box.h.x - Mathf.Abs(p.x), box.h.y - Mathf.Abs(p.y), box.h.z - Mathf.Abs(p.z));
@@ -103,11 +108,11 @@ namespace UnityEngine
             if (into < 0f) s.rb.velocity -= (1f + (s.col.material.bounciness + box.col.material.bounciness) * 0.5f) * into * n;
         }
 
-        static bool Overlap(Shape a, Shape b)
+        static bool Overlap(Shape a, Shape b, float slack)
         {
-            if (a.rad >= 0f && b.rad >= 0f) return (a.c - b.c).sqrMagnitude <= (a.rad + b.rad) * (a.rad + b.rad);
-            if (a.rad >= 0f) return SphereBox(a, b);
-            if (b.rad >= 0f) return SphereBox(b, a);
+            if (a.rad >= 0f && b.rad >= 0f) return (a.c - b.c).sqrMagnitude <= (a.rad + b.rad + slack) * (a.rad + b.rad + slack);
+            if (a.rad >= 0f) return SphereBox(a, b, slack);
+            if (b.rad >= 0f) return SphereBox(b, a, slack);
             // Separating axis test of two oriented boxes.
             Vector3[] ax = { a.r * Vector3.right, a.r * Vector3.up, a.r * Vector3.forward };
             Vector3[] bx = { b.r * Vector3.right, b.r * Vector3.up, b.r * Vector3.forward };
@@ -119,16 +124,16 @@ namespace UnityEngine
             {
                 float ra = Mathf.Abs(a.h.x * Vector3.Dot(ax[0], n)) + Mathf.Abs(a.h.y * Vector3.Dot(ax[1], n)) + Mathf.Abs(a.h.z * Vector3.Dot(ax[2], n));
                 float rb = Mathf.Abs(b.h.x * Vector3.Dot(bx[0], n)) + Mathf.Abs(b.h.y * Vector3.Dot(bx[1], n)) + Mathf.Abs(b.h.z * Vector3.Dot(bx[2], n));
-                if (Mathf.Abs(Vector3.Dot(d, n)) > ra + rb) return false;
+                if (Mathf.Abs(Vector3.Dot(d, n)) > ra + rb + slack * n.magnitude) return false;
             }
             return true;
         }
 
-        static bool SphereBox(Shape s, Shape box)
+        static bool SphereBox(Shape s, Shape box, float slack)
         {
             Vector3 p = Quaternion.Inverse(box.r) * (s.c - box.c);
             Vector3 q = new Vector3(Mathf.Clamp(p.x, -box.h.x, box.h.x), Mathf.Clamp(p.y, -box.h.y, box.h.y), Mathf.Clamp(p.z, -box.h.z, box.h.z));
-            return (p - q).sqrMagnitude <= s.rad * s.rad;
+            return (p - q).sqrMagnitude <= (s.rad + slack) * (s.rad + slack);
         }
 
         static void Send((Collider, Collider) pair, bool trigger, string phase)

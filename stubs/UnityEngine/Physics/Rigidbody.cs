@@ -17,6 +17,7 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static System.Func<Collider, Collider, bool> IgnorePair;   // stand-in API: pairs that never touch (a host's worlds that share one process)
     }
 
     public class Rigidbody : Component
