@@ -103,6 +103,10 @@ public class GamePlayerState_KickOff : GamePlayerState
         FSMData fsmData =  new FSMData("pass");
         // The pass target is fixed at index 5 of the player's own team.
         fsmData.GamePlayerData = player.manager.players[player.GetTeam()][5];
+        if (SimpleGameManager.Instance.isMultiplayer)
+        {
+            SimpleGameManager.Instance.multiplayerApp.BroadCastMessageToConnectedClients(400, NetworkGameFSM.KICK_OFF);
+        }
         player.SetState<GamePlayerState_LoosePassing>(fsmData);
         player.manager.SetState<GameManagerState_PlayOn>();
     }

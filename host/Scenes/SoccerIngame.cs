@@ -155,6 +155,9 @@ namespace GameHost
 			Set(state, "prefabEnd", Resources.Load<GameObject>(EndScreenPrefab));
 			Set(state, "menuCoinsPrefab", Resources.Load<GameObject>(CoinsPrefab));
 			Set(state, "confirmPenaltiesPrefab", Resources.Load<GameObject>(PenaltiesConfirmPrefab));
+			// The end's voice lines (a win, an elimination), one blank clip each.
+			Set(state, "winClips", new[] { AudioClip.Create("win", 44100, 1, 44100, false) });
+			Set(state, "isEliminatedClips", new[] { AudioClip.Create("eliminated", 44100, 1, 44100, false) });
 		}
 
 		/// <summary>
@@ -343,14 +346,18 @@ namespace GameHost
 			Spot(pitch, "shootingreference1", new Vector3(-70f, 0f, 0f));
 			Tagged(pitch, "freekickdistance");
 
-			// Corner layout: child 0 the attacking side, child 1 the defending side, seven spots each
-			// (keeper first) for a corner taken on the right.
+			// Corner layout: child 0 the attacking side, child 1 the defending side (keeper first) for
+			// a corner taken on the right: six attacking spots, as the taker (player 6) stays at the
+			// flag, and seven defending spots.
 			GameObject corner = Tagged(pitch, "CornerPositions");
 			GameObject attack = Child(corner, "attack");
 			GameObject defence = Child(corner, "defence");
 			for (int i = 0; i < 7; i++)
 			{
-				Child(attack, "spot" + i).transform.position = i == 0 ? new Vector3(-60f, 0f, 0f) : new Vector3(50f + i * 2f, 0f, -9f + i * 3f);
+				if (i < 6)
+				{
+					Child(attack, "spot" + i).transform.position = i == 0 ? new Vector3(-60f, 0f, 0f) : new Vector3(50f + i * 2f, 0f, -9f + i * 3f);
+				}
 				Child(defence, "spot" + i).transform.position = i == 0 ? new Vector3(68f, 0f, 0f) : new Vector3(55f + i * 1.5f, 0f, -8f + i * 3f);
 			}
 			GameObject penalty = Tagged(pitch, "PenaltyPositions");

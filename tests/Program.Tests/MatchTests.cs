@@ -124,21 +124,28 @@ public class MatchTests : GameTest
 		Assert.True(Vector3.Distance(Vector3.zero, Game.Ball.transform.position) < 0.2f);
 	}
 
+	/// <summary>
+	/// The ball out by a side line gives a throw-in, by an end line a goal kick or a corner, as the
+	/// last touch decides (the home team's, or the away team's for the pad's corner); the taker (the
+	/// AI, or the pad on pass) takes it and play resumes with the ball in play.
+	/// </summary>
 	[Theory]
-	[InlineData(10f, 35f, 0f, 10f, typeof(GameManagerState_OutOfBounds))]
-	[InlineData(66f, 20f, 10f, 0f, typeof(GameManagerState_GoalKickPrepare))]
-	[InlineData(-66f, 20f, -10f, 0f, typeof(GameManagerState_CornerKick_Prepare))]
-	public void TheBallLeavingGivesAThrowInAGoalKickOrACorner(float x, float z, float vx, float vz, System.Type restart)
+	[InlineData(10f, 35f, 0f, 10f, 0, typeof(GameManagerState_OutOfBounds))]
+	[InlineData(66f, 20f, 10f, 0f, 0, typeof(GameManagerState_GoalKickPrepare))]
+	[InlineData(-66f, 20f, -10f, 0f, 0, typeof(GameManagerState_CornerKick_Prepare))]
+	[InlineData(66f, 20f, 10f, 0f, 1, typeof(GameManagerState_CornerKick_Prepare))]
+	public void TheBallLeavingGivesAThrowInAGoalKickOrACornerThenPlayResumes(float x, float z, float vx, float vz, int lastTeam, System.Type restart)
 	{
 		QuickMatch();
-		Assert.Equal(0, Game.Ball.LastPlayerTouched.GetTeam());
+		Game.Ball.LastPlayerTouched = Game.GetPlayers(lastTeam)[3];
 		Kick(new Vector3(x, 0.11f, z), new Vector3(vx, 0f, vz));
 		Input("wait 1");
 		Assert.IsType(restart, Game.CurrentState);
+		Input("wait 1", "press pass");
 		if (restart == typeof(GameManagerState_OutOfBounds))
 		{
-			Input("wait 1");
 			Assert.Contains(Game.GetPlayers(1), p => p.CurrentState is GamePlayerState_Lateral);
 		}
+		WaitFor(() => Game.CurrentState is GameManagerState_PlayOn && (Game.Ball.CurrentState is BallState_Dribbling || Game.Ball.CurrentState is BallState_Loose && Game.Ball.Rb.velocity.magnitude > 1f), 5f);
 	}
 }

@@ -131,6 +131,48 @@ public class OnlineMatchTests : GameTest
 		}
 	}
 
+	/// <summary>
+	/// The guest's team throws in and dribbles; the home pad's player tackles the guest's dribbler and
+	/// picks up the loose ball: the authority comes back to the host, the guest's ball follows the new
+	/// dribbler, and the host settles the next restart again.
+	/// </summary>
+	[Fact]
+	public void TheHostsTeamWinsTheBallBackAndTheAuthorityWithIt()
+	{
+		StartOnline();
+		Input("wait 3", "press Select", "wait 2.5", "press pass", "wait 1.5");
+		SimpleGameManager host = Peer<NetworkTestContext>("Host").manager;
+		SimpleGameManager guest = Peer<NetworkTestContext>("Guest").manager;
+		host.Ball.SetState<BallState_Loose>();
+		host.Ball.transform.position = new Vector3(10f, 0.11f, 35f);
+		host.Ball.Rb.velocity = new Vector3(0f, 0f, 10f);
+		while (!(host.Ball.CurrentState is BallState_Dribbling_Remote) || host.Ball.Dribbler == null)
+		{
+			Input("wait 0.1");
+		}
+		// The home pad's player, put at the ball, tackles ("steal") until its team has the ball.
+		GamePlayer tackler = System.Array.Find(host.players[0], player => player.PlayerInput is Input_Human);
+		for (int i = 0; i < 10 && !(host.Ball.CurrentState is BallState_Dribbling && host.Ball.Dribbler.GetTeam() == 0); i++)
+		{
+			tackler.transform.position += host.Ball.transform.position - tackler.tackleCollider.transform.position;
+			Input("press steal", "wait 0.5");
+		}
+
+		Assert.IsType<BallState_Dribbling>(host.Ball.CurrentState);
+		Assert.Equal(0, host.Ball.Dribbler.GetTeam());
+		Assert.Equal(1, host.Ball.networkInfo.GetAuthorityIndex());
+		Assert.Equal(1, guest.Ball.networkInfo.GetAuthorityIndex());
+		Assert.IsType<BallState_Dribbling_Remote>(guest.Ball.CurrentState);
+		Assert.Equal(NetworkSyncOf(host).gamePlayers.IndexOf(host.Ball.Dribbler), NetworkSyncOf(guest).gamePlayers.IndexOf(guest.Ball.Dribbler));
+		// The ball off the side line: the host's throw-in for the guest's team reaches the guest.
+		host.Ball.SetState<BallState_Loose>();
+		host.Ball.transform.position = new Vector3(10f, 0.11f, 35f);
+		host.Ball.Rb.velocity = new Vector3(0f, 0f, 10f);
+		Input("wait 0.5");
+		Assert.IsType<GameManagerState_OutOfBounds>(guest.CurrentState);
+		Assert.Equal(2, guest.Ball.networkInfo.GetAuthorityIndex());
+	}
+
 	[Fact]
 	public void TheGuestShuttingDownEndsTheMatchOnBothSides()
 	{

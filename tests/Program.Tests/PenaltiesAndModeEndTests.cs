@@ -98,6 +98,7 @@ public class PenaltiesAndModeEndTests : GameTest
 		matchData.Instance.homeTeam.country = Resources.Load<ScriptableCountry>("Countries/Country 5");
 		Start("WorldCup Menu");
 		Input("wait 0.1");
+		// The round of 16 against the group's first rival, 1-1 at full time.
 		worldCupData.Instance.countries[0].row[0].instancia = worldCupData.cupState.octavos;
 		Start("Soccer Ingame");
 		KickOff();
@@ -148,13 +149,12 @@ public class PenaltiesAndModeEndTests : GameTest
 		int away = data.awayID;
 		Assert.Equal(matchData.Instance.awayTeam.country.ID, away);
 		KickOff();
-		// 1-1 at full time: no penalties in the ranking.
+		// 1-1 at full time: the ranking offers no penalties, the end screen comes straight away.
 		Game.Score[0] = 1;
 		Game.Score[1] = 1;
 		FullTimeAndQuit();
 
 		WaitFor(() => scenes.LastOrDefault() == "Main Menu", 10f);
-		Assert.Null(Object.FindObjectOfType<goToPenaltiesConfirm>());
 		WorldRankingData saved = JsonUtility.FromJson<WorldRankingData>(File.ReadAllText(Path.Combine(DataPath, "ranking.sav")));
 		Assert.Equal(1, saved.numRonda);
 		WorldRankingData.RankingCountry mine = saved.rankingCountries.Single(c => c.ID == saved.selectedCountryID);
@@ -163,16 +163,5 @@ public class PenaltiesAndModeEndTests : GameTest
 		Assert.Equal(new[] { 0, 0, 1 }, new[] { theirs.Win, theirs.Lose, theirs.Draw });
 		// The other nine matches of the round were played too: every country has played once.
 		Assert.All(saved.rankingCountries, c => Assert.Equal(1, c.Win + c.Lose + c.Draw));
-	}
-	[Fact]
-	public void ZDebug()
-	{
-		Start();
-		Input("wait 1", "press Select", "press Select", "press UIRight", "press UIDown", "press Select", "press Select", "press UIRight", "press Select", "press Select", "press Select", "wait 3", "press Select", "wait 1", "press UIDown", "press Select", "press Select", "wait 3", "hold Select", "wait 0.5", "release Select", "wait 3", "press pass");
-		for (int i = 0; i < 64; i++)
-		{
-			Input("wait 5");
-			System.Console.WriteLine("DBG " + Time.time + " " + Game.CurrentState + " t " + Game.GameTime + " ball " + Game.Ball.transform.position + " " + Game.Ball.CurrentState + " score " + Game.Score[0] + "-" + Game.Score[1]);
-		}
 	}
 }

@@ -95,7 +95,8 @@ namespace UnityEngine
         readonly string tag;
         internal AnimatorStateInfo(string name, float time, string tag = null) { this.name = name; this.time = time; this.tag = tag; }
         public bool IsName(string name) => this.name != null && (name == this.name || name == "Base Layer." + this.name);
-        public bool IsTag(string tag) => tag != null && tag == this.tag;
+        // An untagged state matches the empty (or null) tag, as in Unity where both hash to 0.
+        public bool IsTag(string tag) => (tag ?? "") == (this.tag ?? "");
         public float normalizedTime => time;
         public float length => 1f;
         public int fullPathHash => name == null ? 0 : Animator.StringToHash("Base Layer." + name);
