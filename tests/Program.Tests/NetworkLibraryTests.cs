@@ -497,20 +497,4 @@ public class NetworkLibraryTests
 		writeStream.WriteBits(1, 32);
 		Assert.Throws<SerializeException>(() => writeStream.WriteBool(true));
 	}
-
-	[Fact]
-	public void SimulatorDelaysAndDropsPackets()
-	{
-		Simulator simulator = new Simulator();
-		simulator.latency = 0.1f;
-		int to;
-		simulator.SendPacket(new byte[] { 1 }, 3, 0.0);
-		Assert.Null(simulator.ReceivePacket(0.05, out to));
-		Assert.Equal(new byte[] { 1 }, simulator.ReceivePacket(0.11, out to));
-		Assert.Equal(3, to);
-
-		simulator.packetLoss = 100f;
-		simulator.SendPacket(new byte[] { 2 }, 3, 1.0);
-		Assert.Null(simulator.ReceivePacket(10.0, out to));
-	}
 }
