@@ -71,12 +71,6 @@ namespace Rewired
                     enabled[categoryName] = state;
                 }
                 public void SetMapsEnabled(bool state, string categoryName, string layoutName) { enabled[categoryName + "/" + layoutName] = state; }
-                // stand-in API: true unless disabled by SetMapsEnabled.
-                public bool IsMapEnabled(string categoryName, string layoutName)
-                {
-                    if (enabled.TryGetValue(categoryName + "/" + layoutName, out bool s)) return s;
-                    return !enabled.TryGetValue(categoryName, out s) || s;
-                }
             }
         }
     }

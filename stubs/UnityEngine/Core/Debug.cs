@@ -1,15 +1,14 @@
-// Stand-in for Unity's Debug and Gizmos (UnityEngine): log lines go to Console.Out, or to the
-// stand-in hook Debug.LogWriter when set. Drawing calls and Break do nothing.
+// Stand-in for Unity's Debug and Gizmos (UnityEngine): log lines go to Console.Out. Drawing calls
+// and Break do nothing.
 using System;
 
 namespace UnityEngine
 {
     public static class Debug
     {
-        public static Action<string> LogWriter;   // stand-in API: receives every log line instead of Console.Out
         public static bool isDebugBuild => true;
 
-        static void Write(string line) { if (LogWriter != null) LogWriter(line); else Console.Out.WriteLine(line); }
+        static void Write(string line) { Console.Out.WriteLine(line); }
         static string Text(object message) => message == null ? "Null" : message.ToString();
 
         public static void Log(object message) => Write(Text(message));

@@ -146,7 +146,6 @@ namespace UnityEngine
             SceneManager.ResetScenes();
             Resources.ResetCache();
             PlayerPrefs.ResetCache();
-            Debug.LogWriter = null;
             BeforeMessage = null;
             Resetting?.Invoke();
         }

@@ -34,10 +34,6 @@ namespace UnityEngine
         public static void HoldKey(KeyCode key) { if (held.Add(key)) down.Add(key); }
         // stand-in API
         public static void ReleaseKey(KeyCode key) { if (held.Remove(key)) up.Add(key); }
-        // stand-in API: mouse buttons are KeyCode.Mouse0 + button.
-        public static void PressMouseButton(int button) { PressKey(KeyCode.Mouse0 + button); }
-        // stand-in API
-        public static void SetMousePosition(Vector3 position) { mousePosition = position; }
 
         static void EndFrame()
         {
