@@ -187,6 +187,27 @@ public class OnlineMatchTests : GameTest
 		Assert.Equal(0, host.GetCube(7).GetComponent<NetworkInfo>().GetAuthorityIndex());
 	}
 
+	/// <summary>
+	/// The guest stalls (its network object stops, as a frozen peer): after ConnectionTimeout
+	/// seconds without its packets the host times it out and tells it; the guest, back, reads it.
+	/// </summary>
+	[Fact]
+	public void ATimeoutEndsTheMatchOnBothSides()
+	{
+		StartOnline();
+		Input("wait 0.5");
+		GameObject guest = GameObject.Find("Guest");
+		guest.SetActive(false);
+		Input("wait 5.2");
+		Assert.Equal(NetworkGameFSM.TIMEOUT_ST, State("Host"));
+		guest.SetActive(true);
+		Input("wait 0.1");
+
+		Assert.Equal(NetworkGameFSM.TIMEOUT_ST, State("Guest"));
+		// The host let the guest's slot go: its cubes have no authority any more.
+		Assert.Equal(0, Peer<NetworkTestContext>("Host").GetCube(7).GetComponent<NetworkInfo>().GetAuthorityIndex());
+	}
+
 	static NetworkSync NetworkSyncOf(SimpleGameManager game)
 	{
 		return game.transform.parent.GetComponentInChildren<NetworkSync>();
