@@ -23,7 +23,7 @@ public abstract class EngineTest : IDisposable
 		UnityEngine.Random.InitState(1);
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		EngineLoop.Reset();
 		try { Directory.Delete(DataPath, true); } catch (IOException) { }

@@ -10,22 +10,13 @@ using Xunit;
 /// </summary>
 public class MatchTests : GameTest
 {
-	readonly List<string> scenes = new List<string>();
-
-	SimpleGameManager Game { get { return SimpleGameManager.Instance; } }
-
 	void QuickMatch()
 	{
-		matchData.Instance.gameMode = matchData.GameMode.quickMatch;
+		QuickMatchData();
 		matchData.Instance.duration = matchData.Duration.three;
-		matchData.Instance.homeTeam.country = Resources.Load<ScriptableCountry>("Countries/Country 3");
-		matchData.Instance.awayTeam.country = Resources.Load<ScriptableCountry>("Countries/Country 7");
 		matchData.Instance.homeTeam.formation = 1;
-		matchData.Instance.playersTeam = new[] { matchData.playerTeam.home, matchData.playerTeam.none, matchData.playerTeam.none, matchData.playerTeam.none };
-		SceneManager.sceneLoaded += (scene, mode) => scenes.Add(scene.name);
 		Start("Soccer Ingame");
-		// Delay, then the intro until Select, then the kick-off pass.
-		Input("wait 2", "hold Select", "wait 0.5", "release Select", "wait 3", "press pass", "wait 1");
+		KickOff();
 	}
 
 	/// <summary>
@@ -38,17 +29,6 @@ public class MatchTests : GameTest
 		Game.Ball.Rb.velocity = velocity;
 	}
 
-	/// <summary>
-	/// Runs the game half a second at a time until done holds (at most seconds of game time).
-	/// </summary>
-	void WaitFor(System.Func<bool> done, float seconds)
-	{
-		for (float t = 0f; t < seconds && !done(); t += 0.5f)
-		{
-			Input("wait 0.5");
-		}
-		Assert.True(done(), Game == null ? SceneManager.GetActiveScene().name : Game.CurrentState + " at " + Game.GameTime + ", ball " + Game.Ball.transform.position + " " + Game.Ball.CurrentState + ", second half " + Game.IsSecondTime());
-	}
 
 	[Fact]
 	public void AMatchPlaysThroughBothHalvesToTheEndScreenAndARematch()

@@ -12,10 +12,6 @@ using Xunit;
 /// </summary>
 public class PauseTests : GameTest
 {
-	readonly List<string> scenes = new List<string>();
-
-	SimpleGameManager Game { get { return SimpleGameManager.Instance; } }
-
 	pauseGame Pause { get { return Object.FindObjectOfType<pauseGame>(); } }
 
 	GameObject Panel(string name)
@@ -25,12 +21,8 @@ public class PauseTests : GameTest
 
 	void PausedMatch()
 	{
-		matchData.Instance.gameMode = matchData.GameMode.quickMatch;
-		matchData.Instance.homeTeam.country = Resources.Load<ScriptableCountry>("Countries/Country 3");
-		matchData.Instance.awayTeam.country = Resources.Load<ScriptableCountry>("Countries/Country 7");
+		QuickMatchData();
 		matchData.Instance.homeTeam.formation = 1;
-		matchData.Instance.playersTeam = new[] { matchData.playerTeam.home, matchData.playerTeam.none, matchData.playerTeam.none, matchData.playerTeam.none };
-		SceneManager.sceneLoaded += (scene, mode) => scenes.Add(scene.name);
 		Start("Soccer Ingame");
 		Input("wait 0.5", "press Options");
 		Assert.Equal(0f, Time.timeScale);

@@ -11,19 +11,6 @@ using Xunit;
 /// </summary>
 public class PenaltiesAndModeEndTests : GameTest
 {
-	readonly List<string> scenes = new List<string>();
-
-	SimpleGameManager Game { get { return SimpleGameManager.Instance; } }
-
-	/// <summary>
-	/// The intro until Select, then the kick-off pass.
-	/// </summary>
-	void KickOff()
-	{
-		SceneManager.sceneLoaded += (scene, mode) => scenes.Add(scene.name);
-		Input("wait 2", "hold Select", "wait 0.5", "release Select", "wait 3", "press pass", "wait 1");
-	}
-
 	/// <summary>
 	/// The ball left still at a spot, as the game's own debug keys do.
 	/// </summary>
@@ -32,15 +19,6 @@ public class PenaltiesAndModeEndTests : GameTest
 		Game.Ball.SetState<BallState_Loose>();
 		Game.Ball.transform.position = position + new Vector3(0f, 0.11f, 0f);
 		Game.Ball.Rb.velocity = Vector3.zero;
-	}
-
-	void WaitFor(System.Func<bool> done, float seconds)
-	{
-		for (float t = 0f; t < seconds && !done(); t += 0.5f)
-		{
-			Input("wait 0.5");
-		}
-		Assert.True(done(), Game == null ? SceneManager.GetActiveScene().name : Game.CurrentState + " at " + Game.GameTime);
 	}
 
 	/// <summary>
@@ -57,10 +35,7 @@ public class PenaltiesAndModeEndTests : GameTest
 	[Fact]
 	public void ADrawAtFullTimeOffersPenaltiesAndTheShootOutRunsToAWinner()
 	{
-		matchData.Instance.gameMode = matchData.GameMode.quickMatch;
-		matchData.Instance.homeTeam.country = Resources.Load<ScriptableCountry>("Countries/Country 3");
-		matchData.Instance.awayTeam.country = Resources.Load<ScriptableCountry>("Countries/Country 7");
-		matchData.Instance.playersTeam = new[] { matchData.playerTeam.home, matchData.playerTeam.none, matchData.playerTeam.none, matchData.playerTeam.none };
+		QuickMatchData();
 		Start("Soccer Ingame");
 		KickOff();
 		// Half time at midfield (the sides swap), then 90 minutes with no time added, 0-0.

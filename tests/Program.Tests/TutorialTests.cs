@@ -41,8 +41,6 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void TheShotAtGoalEndsTheLastLessonAndTheCoachsLastLineEndsTheTutorial()
 	{
-		List<string> scenes = new List<string>();
-		SceneManager.sceneLoaded += (scene, mode) => scenes.Add(scene.name);
 		Start("Soccer Tutorial");
 		// The coach's list from the line before the goal lesson on.
 		TutorialManager.instance.text.RemoveRange(0, TutorialManager.instance.text.IndexOf("-goal") - 1);
