@@ -153,6 +153,5 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static bool IsPlaying(this Tween t) { return t.playing; } // used by tests (stand-in API)
     }
 }

@@ -65,8 +65,7 @@ namespace Rewired.Platforms.PS4
 {
     public class PS4GamepadExtension
     {
-        public Color lightColor { get; private set; } // stand-in API
-        public void SetLightColor(Color color) { lightColor = color; }
+        public void SetLightColor(Color color) { }
         // No touchpad: never touched.
         public bool GetTouchPosition(int touchIndex, ref Vector2 position) => false;
     }

@@ -65,11 +65,5 @@ namespace UnityEngine
             names[i] = layerName;
             return i;
         }
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 }

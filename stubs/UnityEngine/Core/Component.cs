@@ -122,15 +122,6 @@ namespace UnityEngine
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
         }
-        internal bool CallMessage(string name, object value)
-        {
-            var m = FindMethod(GetType(), name, 0);
-            if (m != null) { Call(m); return true; }
-            m = FindMethod(GetType(), name, 1);
-            if (m == null || (value != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value))) return false;
-            Call(m, new[] { value });
-            return true;
-        }
 
         internal override void OnEngineAwake() { EngineLoop.behaviours.Add(this); Call(Msgs.Awake); }
         internal override void OnEngineEnable() => Call(Msgs.OnEnable);
@@ -141,18 +132,14 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
 
         // ---- Invoke ----
-        public void Invoke(string methodName, float time) => AddInvoke(methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => AddInvoke(methodName, time, repeatRate);
-        void AddInvoke(string methodName, float time, float rate)
+        public void Invoke(string methodName, float time)
         {
             var m = FindMethod(GetType(), methodName, 0);
             if (m == null) { Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called."); return; }
-            EngineLoop.invokes.Add(new EngineLoop.InvokeEntry { owner = this, name = methodName, method = m, due = EngineLoop.time + time, rate = rate });
+            EngineLoop.invokes.Add(new EngineLoop.InvokeEntry { owner = this, name = methodName, method = m, due = EngineLoop.time + time });
         }
         public void CancelInvoke() => EngineLoop.invokes.RemoveAll(i => i.owner == (object)this);
         public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(i => i.owner == (object)this && i.name == methodName);
-        public bool IsInvoking() => EngineLoop.invokes.Exists(i => i.owner == (object)this);
-        public bool IsInvoking(string methodName) => EngineLoop.invokes.Exists(i => i.owner == (object)this && i.name == methodName);
 
         // ---- coroutines ----
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -174,8 +161,6 @@ namespace UnityEngine
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in EngineLoop.coroutines) if (c.owner == (object)this && c.root == routine) c.done = true; }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == (object)this) routine.done = true; }
         public void StopAllCoroutines() => EngineLoop.StopCoroutines(null, this);
     }
 }

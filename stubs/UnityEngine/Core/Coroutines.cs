@@ -110,7 +110,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
         internal void Finish() { isDone = true; progress = 1f; }
     }
 }

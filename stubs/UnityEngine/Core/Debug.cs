@@ -6,13 +6,11 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild => true;
 
         static void Write(string line) { Console.Out.WriteLine(line); }
         static string Text(object message) => message == null ? "Null" : message.ToString();
 
         public static void Log(object message) => Write(Text(message));
-        public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning: " + Text(message));
         public static void LogError(object message) => Write("Error: " + Text(message));
         public static void LogException(Exception exception) => Write("Exception: " + exception);

@@ -23,9 +23,7 @@ namespace UnityEngine
             set { if (value < 0f) throw new ArgumentException("Time.timeScale is out of range."); scale = value; }
         }
         internal static double realtimeSinceStartupRaw => EngineLoop.unscaledTime;
-        public static float realtimeSinceStartup => (float)EngineLoop.unscaledTime;
         public static int frameCount { get; internal set; }
-        public static float timeSinceLevelLoad => (float)(EngineLoop.time - EngineLoop.levelLoadTime);
     }
 
     public static class EngineLoop   // stand-in API
@@ -37,13 +35,13 @@ namespace UnityEngine
         public static event Action Resetting;                 // Reset(): stand-ins clear their static state
         public static Action<MonoBehaviour> BeforeMessage;    // before each message a behaviour runs (a host sets the owner's scope)
 
-        internal static double time, unscaledTime, fixedTime, levelLoadTime;
+        internal static double time, unscaledTime, fixedTime;
         internal static int fixedSteps, defer, buildingAsset;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<(Object obj, double due)> pendingDestroys = new List<(Object, double)>();
-        internal sealed class InvokeEntry { public MonoBehaviour owner; public string name; public System.Reflection.MethodInfo method; public double due; public float rate; }
+        internal sealed class InvokeEntry { public MonoBehaviour owner; public string name; public System.Reflection.MethodInfo method; public double due; }
         internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static bool quitSent;
 
@@ -108,7 +106,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(inv) || inv.due > time) continue;
                 if (!Object.Alive(inv.owner)) { invokes.Remove(inv); continue; }
-                if (inv.rate > 0f) inv.due += inv.rate; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 inv.owner.Call(inv.method);
             }
         }
@@ -138,7 +136,7 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) if (!g.destroyed && !g.isAsset && g.transform.parent == null) Object.DestroyNow(g);
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroys.Clear(); invokes.Clear();
-            time = unscaledTime = fixedTime = levelLoadTime = 0;
+            time = unscaledTime = fixedTime = 0;
             fixedSteps = defer = buildingAsset = 0;
             Time.dt = Time.udt = 0f; Time.scale = 1f; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0; Time.inFixed = false;
             quitSent = false;

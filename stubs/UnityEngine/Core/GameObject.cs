@@ -7,8 +7,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -153,16 +151,6 @@ namespace UnityEngine
                 if (includeInactive || t.gameObject.ActiveChain)
                     foreach (var c in t.gameObject.components) if (Alive(c) && c is T r) return r;
             return default(T);
-        }
-
-        // Real Unity API; not called by src/ but used by other stand-ins (e.g. physics messages).
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            if (activeInHierarchy)
-                foreach (var c in components.ToArray())
-                    if (Alive(c) && c is MonoBehaviour mb) any |= mb.CallMessage(methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         // ---- look-up ----

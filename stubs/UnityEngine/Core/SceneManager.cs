@@ -69,7 +69,6 @@ namespace UnityEngine.SceneManagement
             while (pending.Count > 0)
             {
                 var (index, mode, op) = pending[0];
-                if (!op.allowSceneActivation) { op.progress = 0.9f; return; }
                 pending.RemoveAt(0);
                 if (mode == LoadSceneMode.Single)
                 {
@@ -81,7 +80,6 @@ namespace UnityEngine.SceneManagement
                 var info = new SceneInfo { name = registered[index].name, buildIndex = index };
                 var previous = active;
                 active = info;
-                if (mode == LoadSceneMode.Single) EngineLoop.levelLoadTime = EngineLoop.time;
                 EngineLoop.defer++;
                 try { registered[index].build(); }
                 catch (Exception e) { Debug.LogException(e); }

@@ -24,7 +24,6 @@ namespace UnityEngine
         public static bool GetKey(string name) { return GetKey(ToKeyCode(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(ToKeyCode(name)); }
         public static bool GetKeyUp(string name) { return GetKeyUp(ToKeyCode(name)); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's VideoPlayer and VideoClip (UnityEngine.Video): there are no frames, so a played
-// video reaches its end on the next frame (loopPointReached); a looping one then keeps playing.
+// video reaches its end on the next frame (loopPointReached).
 using System;
 using System.Collections.Generic;
 
@@ -14,19 +14,11 @@ namespace UnityEngine.Video
         static readonly List<VideoPlayer> all = new List<VideoPlayer>();
 
         public event EventHandler loopPointReached;
-        public event EventHandler prepareCompleted;
 
         public VideoClip clip { get; set; }
-        public string url { get; set; }
         public bool isLooping { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        [field: NonSerialized] public bool isPlaying { get; private set; }
-        [field: NonSerialized] public bool isPrepared { get; private set; }
-        public double time { get; set; }
-        public long frame { get; set; }
 
-        [NonSerialized] bool ending, preparing;
-        [NonSerialized] float since;   // Time.unscaledTime of the last Play or Prepare
+        [NonSerialized] float since;   // Time.unscaledTime of the last Play
 
         static VideoPlayer()
         {
@@ -34,26 +26,12 @@ namespace UnityEngine.Video
             EngineLoop.Resetting += all.Clear;
         }
 
-        // Unity plays a playOnAwake video when it is turned on, and stops any video turned off.
-        internal override void OnEngineEnable() { if (playOnAwake) Play(); }
-        internal override void OnEngineDisable() { Stop(); }
+        // As with Unity's playOnAwake (on by default), a video plays when it is turned on; turned off, it stops.
+        internal override void OnEngineEnable() { Play(); }
+        internal override void OnEngineDisable() { all.Remove(this); }
 
         public void Play()
         {
-            isPlaying = isPrepared = ending = true;
-            since = Time.unscaledTime;
-            preparing = false;
-            if (!all.Contains(this)) all.Add(this);
-        }
-
-        public void Pause() { isPlaying = ending = false; }
-
-        public void Stop() { isPlaying = isPrepared = ending = preparing = false; time = 0; frame = 0; }
-
-        public void Prepare()
-        {
-            if (isPrepared) return;
-            preparing = true;
             since = Time.unscaledTime;
             if (!all.Contains(this)) all.Add(this);
         }
@@ -65,19 +43,8 @@ namespace UnityEngine.Video
             {
                 if (v == null || !v.isActiveAndEnabled) { all.Remove(v); continue; }
                 if (now <= v.since) continue;   // started during this frame: it ends on the next
-                if (v.preparing)
-                {
-                    v.preparing = false;
-                    v.isPrepared = true;
-                    v.prepareCompleted?.Invoke(v);
-                }
-                if (v.ending)
-                {
-                    v.ending = false;
-                    if (!v.isLooping) { v.isPlaying = false; v.time = 0; v.frame = 0; }
-                    v.loopPointReached?.Invoke(v);
-                }
-                if (!v.ending && !v.preparing) all.Remove(v);
+                all.Remove(v);
+                v.loopPointReached?.Invoke(v);
             }
         }
     }
