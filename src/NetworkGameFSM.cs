@@ -26,15 +26,13 @@ public class NetworkGameFSM
 	/// </summary>
 	public class NetworkGameFSMEventArgs : EventArgs
 	{
-		public NetworkGameFSMEventArgs(string action, string previousState, string currentState)
+		public NetworkGameFSMEventArgs(string action, string currentState)
 		{
 			Action = action;
-			PreviousState = previousState;
 			CurrentState = currentState;
 		}
 
 		public string Action { get; private set; }
-		public string PreviousState { get; private set; }
 		public string CurrentState { get; private set; }
 	}
 
@@ -192,7 +190,7 @@ public class NetworkGameFSM
 	/// <summary>
 	/// True if the action moves the machine from its current state.
 	/// </summary>
-	public bool IsActionAllowed(string action)
+	bool IsActionAllowed(string action)
 	{
 		Dictionary<string, string> byAction;
 		return action != null && transitions.TryGetValue(currentState, out byAction) && byAction.ContainsKey(action);
@@ -223,12 +221,11 @@ public class NetworkGameFSM
 					continue;
 				}
 
-				string previousState = currentState;
 				currentState = transitions[currentState][next];
 
 				if (ActionEventReceived != null)
 				{
-					ActionEventReceived(this, new NetworkGameFSMEventArgs(next, previousState, currentState));
+					ActionEventReceived(this, new NetworkGameFSMEventArgs(next, currentState));
 				}
 			}
 		}
