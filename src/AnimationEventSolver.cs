@@ -53,7 +53,7 @@ public class AnimationEventSolver : NetworkEventSolver {
 				Debug.LogWarning("No multiplayer app found in manager");
 				return;
 			}
-			// Authority indices are client index plus one, with 0 meaning no client, so client 0
+			// Authority indices are client index plus one, with 0 meaning the server, so client 0
 			// owns objects marked 1.
 			if (networkInfo.GetAuthorityIndex() != mpApp.GetClientIndex()+1){
 				if (ballFSM!=null){

@@ -330,12 +330,12 @@ public class GameManagerState_End : GameManagerState
             {
                 // hemos empatado, más vale que hayamos metido penaltis, si no hemos perdido
                 // penaltis
-                if (this.game.GetPenaltiesMgr().ActualGoal > 0 && this.game.GetPenaltiesMgr().HomeScore > this.game.GetPenaltiesMgr().AwayScore)
+                if (this.game.GetPenaltiesMgr().AwayTurns > 0 && this.game.GetPenaltiesMgr().HomeScore > this.game.GetPenaltiesMgr().AwayScore)
                 {
                     Singleton<WorldRankingSingleton>.Instance.PostWin(Singleton<WorldRankingSingleton>.Instance.data.selectedCountryID);
                     Singleton<WorldRankingSingleton>.Instance.PostLose(Singleton<WorldRankingSingleton>.Instance.data.awayID);
                 }
-                else if(this.game.GetPenaltiesMgr().ActualGoal > 0 && this.game.GetPenaltiesMgr().HomeScore < this.game.GetPenaltiesMgr().AwayScore)
+                else if(this.game.GetPenaltiesMgr().AwayTurns > 0 && this.game.GetPenaltiesMgr().HomeScore < this.game.GetPenaltiesMgr().AwayScore)
                 {
                     Singleton<WorldRankingSingleton>.Instance.PostLose(Singleton<WorldRankingSingleton>.Instance.data.selectedCountryID);
                     Singleton<WorldRankingSingleton>.Instance.PostWin(Singleton<WorldRankingSingleton>.Instance.data.awayID);
@@ -387,7 +387,7 @@ public class GameManagerState_End : GameManagerState
         {
             // A penalty win counts as a win, with the penalty margin as the goal bonus; for
             // example 4-2 on penalties gives 250 + 2 × 25 = 300.
-            if (this.game.GetPenaltiesMgr().ActualGoal > 0 && this.game.GetPenaltiesMgr().HomeScore > this.game.GetPenaltiesMgr().AwayScore)
+            if (this.game.GetPenaltiesMgr().AwayTurns > 0 && this.game.GetPenaltiesMgr().HomeScore > this.game.GetPenaltiesMgr().AwayScore)
             {
                 totalCoins = winCoins;
                 totalCoins += (game.GetPenaltiesMgr().HomeScore - game.GetPenaltiesMgr().AwayScore) * perGoalCoin;
@@ -397,7 +397,7 @@ public class GameManagerState_End : GameManagerState
             }
 
 
-            else if (this.game.GetPenaltiesMgr().ActualGoal > 0 && this.game.GetPenaltiesMgr().HomeScore < this.game.GetPenaltiesMgr().AwayScore)
+            else if (this.game.GetPenaltiesMgr().AwayTurns > 0 && this.game.GetPenaltiesMgr().HomeScore < this.game.GetPenaltiesMgr().AwayScore)
             {
                 totalCoins = loseCoins;
                 // trofeos

@@ -153,7 +153,7 @@ public class GameManagerState_PenalTopDown : GameManagerState
 		game.SwitchPlayerTo(currentGoalie, game.GetTeamInputID(currentGoalie.GetTeam(), 0), goAuto: false, ignoreBallDribbler: false);
 		if (currentKicker.PlayerInput is Input_Human)
 		{
-			game.SwitchPlayer(currentKicker);
+			game.SwitchPlayer(currentKicker, true);
 		}
 		// Advances the kicking team's input ID so a different controller takes each kick.
 		lastInputID[lastTeam] = game.GetTeamInputID(currentKicker.GetTeam(), lastInputID[lastTeam] + 1);

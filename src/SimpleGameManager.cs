@@ -1119,9 +1119,6 @@ public class SimpleGameManager : MonoBehaviour
 	{
 		int homeFormation = matchData.Instance.homeTeam.formation;
 		Debug.Log("formation team 0 " + homeFormation);
-		// The home formation read from matchData is overridden, so team 0 always loads formation
-		// 0.
-		homeFormation = 0;
 
 		LoadTeam(0, homeFormation.ToString());
 

@@ -68,6 +68,27 @@ public class PenaltiesAndModeEndTests : GameTest
 	}
 
 	[Fact]
+	public void AShootOutWonInTheFifthRoundIsAWin()
+	{
+		QuickMatchData();
+		Start("Soccer Ingame");
+		KickOff();
+		// 0-0, then five rounds of kicks (team 1 is home): home scores all five, away misses the last.
+		penaltiesUI shootOut = Game.GetPenaltiesMgr();
+		for (int round = 0; round < 5; round++)
+		{
+			shootOut.Goal(1, true);
+			shootOut.Goal(0, round < 4);
+		}
+		Game.SetState<GameManagerState_End>();
+		Assert.Equal(1, Singleton<PrefsContainer>.Instance.GetInt("Score_Win"));
+		Assert.Equal(0, Singleton<PrefsContainer>.Instance.GetInt("Score_Draw"));
+		// The win's coins with the one-kick margin as the bonus.
+		GameManagerState_End end = Object.FindObjectOfType<GameManagerState_End>();
+		Assert.Equal(end.winCoins + end.perGoalCoin, end.totalCoins);
+	}
+
+	[Fact]
 	public void ACupKnockoutDrawGoesToPenaltiesWithNoPrompt()
 	{
 		matchData.Instance.homeTeam.country = Resources.Load<ScriptableCountry>("Countries/Country 5");

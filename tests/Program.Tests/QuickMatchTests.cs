@@ -26,6 +26,8 @@ public class QuickMatchTests : GameTest
 		Assert.Equal(1, data.homeTeam.camiseta);
 		Assert.Equal(1, data.homeTeam.camisetaArquero);
 		Assert.Equal(1, data.homeTeam.formation);
+		// The home team stands in formation 1: player 4 is its fourth defender, on the back line.
+		Assert.Equal(-40f, Game.GetPlayers(0)[4].InitialPosition.x, 3);
 		Assert.Equal(3, data.awayTeam.country.ID);
 		Assert.Equal(0, data.awayTeam.camiseta);
 		Assert.Equal(new[] { matchData.playerTeam.home, matchData.playerTeam.none, matchData.playerTeam.none, matchData.playerTeam.none }, data.playersTeam);
