@@ -91,7 +91,6 @@ namespace Rewired
             public int playerCount => all.Count - 1;
             public int allPlayerCount => all.Count;
             public IList<Player> AllPlayers { get; }
-            public Player SystemPlayer => all[0];
             // Null for an id that is no player.
             public Player GetPlayer(int playerId)
             {

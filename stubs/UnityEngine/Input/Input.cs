@@ -23,7 +23,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetKey(string name) { return GetKey(ToKeyCode(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(ToKeyCode(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(ToKeyCode(name)); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 

@@ -91,7 +91,7 @@ namespace UnityEngine.Networking.Match
                 .Select(r => new MatchInfoSnapshot { networkId = r.id, name = r.name }).ToList()));
         }
 
-        /// <summary>For the project's Guest (not in src/ yet). Fails on an unknown or full room or a wrong password.</summary>
+        /// <summary>For the project's Guest. Fails on an unknown or full room or a wrong password.</summary>
         public void JoinMatch(NetworkID netId, string matchPassword, string publicClientAddress, string privateClientAddress,
             int eloScoreForClient, int requestDomain, DataResponseDelegate<MatchInfo> callback)
         {

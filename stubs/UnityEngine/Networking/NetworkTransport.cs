@@ -145,7 +145,7 @@ namespace UnityEngine.Networking
 
         /// <summary>Connects through the relay of a joined match to its network host; both ends receive a
         /// ConnectEvent. Connection ids are the lowest free slot of each host, from 1. For the project's
-        /// Guest (not in src/ yet).</summary>
+        /// Guest.</summary>
         public static int ConnectToNetworkPeer(int hostId, string address, int port, int exceptionConnectionId, int relaySlotId,
             NetworkID network, SourceID source, NodeID node, out byte error)
         {
