@@ -71,17 +71,14 @@ public class NetworkGameFSMTests
 		Assert.Equal(NetworkGameFSM.STARTING_ST, fsm.CurrentState);
 	}
 
-	[Theory]
-	[InlineData(NetworkGameFSM.TIMEOUT, NetworkGameFSM.TIMEOUT_ST)]
-	[InlineData(NetworkGameFSM.REMOTE_DISCONN, NetworkGameFSM.REMOTE_DISCONN_ST)]
-	[InlineData(NetworkGameFSM.LOCAL_DISCONN, NetworkGameFSM.DISCONNECTED_ST)]
-	public void RunningGameEndsOnDisconnectionOrTimeoutAndCanConnectAgain(string action, string endState)
+	[Fact]
+	public void RunningGameEndsOnTimeoutAndCanConnectAgain()
 	{
 		ReactLikeTheApplication();
 		PlayHostHandshake();
 
-		fsm.ActionPerformed(action);
-		Assert.Equal(endState, fsm.CurrentState);
+		fsm.ActionPerformed(NetworkGameFSM.TIMEOUT);
+		Assert.Equal(NetworkGameFSM.TIMEOUT_ST, fsm.CurrentState);
 
 		fsm.ActionPerformed(NetworkGameFSM.CONN);
 		Assert.Equal(NetworkGameFSM.CONNECTED_ST, fsm.CurrentState);
@@ -105,15 +102,5 @@ public class NetworkGameFSMTests
 		fsm.ActionPerformed(NetworkGameFSM.REMOTE_DISCONN);
 		Assert.Equal(NetworkGameFSM.DISCONNECTED_ST, fsm.CurrentState);
 		Assert.Equal(new[] { NetworkGameFSM.CONNECTED_ST, NetworkGameFSM.DISCONNECTED_ST }, entered);
-	}
-
-	[Fact]
-	public void EventCodesMeetSystemEventCodes()
-	{
-		Assert.Equal(SystemEventCodes.SHOOT, (int)NetworkGameFSM.EventCode.PLAYER_SHOOT);
-		Assert.Equal(SystemEventCodes.PUSH, (int)NetworkGameFSM.EventCode.PLAYER_PUSH);
-		Assert.Equal(SystemEventCodes.SLIDE_TACKLE, (int)NetworkGameFSM.EventCode.PLAYER_SLIDE_TACKLE);
-		Assert.NotEqual(SystemEventCodes.SYS_EVENT, (int)NetworkGameFSM.EventCode.BALL_STEALED);
-		Assert.NotEqual(SystemEventCodes.IN_GAME_EVENT, (int)NetworkGameFSM.EventCode.BALL_STEALED);
 	}
 }

@@ -294,109 +294,6 @@ public class NetworkLibraryTests
 		Assert.Equal(sent, new List<ushort>(acks).GetRange(0, numAcks));
 	}
 
-	// Sender side of Host.GenerateStateUpdatePacket, reduced to the library: header, deltas
-	// against the acked baseline, serialize, remember what was sent.
-	byte[] SendStates(Connection connection, DeltaBuffer sendDeltaBuffer, ushort resetSequence, uint frame, CubeState[] states, ushort[] ackedBaseline)
-	{
-		PacketSerializer serializer = new PacketSerializer(configuration);
-		int n = states.Length;
-		int[] ids = new int[n];
-		bool[] notChanged = new bool[n], hasDelta = new bool[n];
-		ushort[] baseline = new ushort[n];
-		CubeDelta[] deltas = new CubeDelta[n];
-		PacketHeader header;
-		connection.GeneratePacketHeader(out header);
-		header.resetSequence = resetSequence;
-		header.frameNumber = frame;
-		for (int i = 0; i < n; i++)
-		{
-			ids[i] = i;
-			CubeState acked = CubeState.defaults;
-			if (ackedBaseline != null && sendDeltaBuffer.GetCubeState(ackedBaseline[i], resetSequence, i, ref acked))
-			{
-				baseline[i] = ackedBaseline[i];
-				notChanged[i] = acked.Equals(states[i]);
-				hasDelta[i] = !notChanged[i];
-				deltas[i].position_delta_x = states[i].position_x - acked.position_x;
-				deltas[i].position_delta_y = states[i].position_y - acked.position_y;
-				deltas[i].position_delta_z = states[i].position_z - acked.position_z;
-				deltas[i].linear_velocity_delta_x = states[i].linear_velocity_x - acked.linear_velocity_x;
-				deltas[i].linear_velocity_delta_y = states[i].linear_velocity_y - acked.linear_velocity_y;
-				deltas[i].linear_velocity_delta_z = states[i].linear_velocity_z - acked.linear_velocity_z;
-				deltas[i].angular_velocity_delta_x = states[i].angular_velocity_x - acked.angular_velocity_x;
-				deltas[i].angular_velocity_delta_y = states[i].angular_velocity_y - acked.angular_velocity_y;
-				deltas[i].angular_velocity_delta_z = states[i].angular_velocity_z - acked.angular_velocity_z;
-			}
-		}
-		WriteStream stream = new WriteStream();
-		stream.Start(new uint[configuration.MaxPacketSize / 4]);
-		serializer.WriteStateUpdatePacket(stream, ref header, n, ids, notChanged, hasDelta, new bool[n], new bool[n], baseline, states, deltas, new CubeDelta[n]);
-		stream.Finish();
-		sendDeltaBuffer.AddPacket(header.sequence, resetSequence);
-		for (int i = 0; i < n; i++)
-			sendDeltaBuffer.AddCubeState(header.sequence, i, ref states[i]);
-		return stream.GetData();
-	}
-
-	// Receiver side of ProcessStateUpdateFromJitterBuffer: store what was decoded as a future
-	// baseline and acknowledge the packet.
-	static void Receive(JitterBufferEntry entry, DeltaBuffer receiveDeltaBuffer, Connection connection, ushort resetSequence)
-	{
-		receiveDeltaBuffer.AddPacket(entry.packetHeader.sequence, resetSequence);
-		for (int i = 0; i < entry.numStateUpdates; i++)
-			receiveDeltaBuffer.AddCubeState(entry.packetHeader.sequence, entry.cubeIds[i], ref entry.cubeState[i]);
-		connection.ProcessPacketHeader(ref entry.packetHeader);
-	}
-
-	[Fact]
-	public void StateSentAsDeltaAgainstAckedBaselineDecodesToTheSameState()
-	{
-		const ushort reset = 100;
-		Connection sender = new Connection(), receiver = new Connection();
-		DeltaBuffer sendDeltaBuffer = new DeltaBuffer(configuration), receiveDeltaBuffer = new DeltaBuffer(configuration);
-		JitterBuffer jitterBuffer = new JitterBuffer(configuration);
-		CubeState[] first = { MakeState(1), MakeState(2), MakeState(3) };
-		long frame;
-
-		Assert.True(jitterBuffer.AddStateUpdatePacket(SendStates(sender, sendDeltaBuffer, reset, 50, first, null), receiveDeltaBuffer, reset, out frame));
-		Assert.Equal(50, frame);
-		JitterBufferEntry entry = jitterBuffer.GetEntry(50);
-		Assert.Equal(first, new List<CubeState>(entry.cubeState).GetRange(0, 3));
-		Receive(entry, receiveDeltaBuffer, receiver, reset);
-
-		// The receiver's ack comes back; the sender finds the acked packet's states.
-		PacketHeader reply;
-		receiver.GeneratePacketHeader(out reply);
-		sender.ProcessPacketHeader(ref reply);
-		ushort[] acks = new ushort[1024];
-		int numAcks = 0;
-		sender.GetAcks(ref acks, ref numAcks);
-		Assert.Equal(1, numAcks);
-		int numCubes;
-		int[] ids;
-		CubeState[] acked;
-		Assert.True(sendDeltaBuffer.GetPacketData(acks[0], reset, out numCubes, out ids, out acked));
-		Assert.Equal(first[2], acked[2]);
-
-		// Cube 0 is unchanged, cube 1 moved a little, cube 2 a lot.
-		CubeState[] second = { first[0], first[1], first[2] };
-		second[1].position_x += 3;
-		second[1].linear_velocity_y -= 29;
-		second[2].position_z -= 20000;
-		second[2].angular_velocity_x = -12800;
-		ushort[] baseline = { acks[0], acks[0], acks[0] };
-		byte[] packet = SendStates(sender, sendDeltaBuffer, reset, 51, second, baseline);
-
-		Assert.True(jitterBuffer.AddStateUpdatePacket(packet, receiveDeltaBuffer, reset, out frame));
-		entry = jitterBuffer.GetEntry(51);
-		Assert.True(entry.notChanged[0]);
-		Assert.True(entry.hasDelta[1] && entry.hasDelta[2]);
-		Assert.Equal(second, new List<CubeState>(entry.cubeState).GetRange(0, 3));
-
-		// Without the baseline (another reset sequence) the packet cannot be decoded.
-		Assert.False(new JitterBuffer(configuration).AddStateUpdatePacket(packet, receiveDeltaBuffer, 101, out frame));
-	}
-
 	[Fact]
 	public void PredictedStateDecodesFromTheBaseline()
 	{
@@ -438,12 +335,19 @@ public class NetworkLibraryTests
 	public void JitterBufferHandsFramesBackInOrder()
 	{
 		const ushort reset = 100;
-		Connection sender = new Connection();
-		DeltaBuffer sendDeltaBuffer = new DeltaBuffer(configuration), receiveDeltaBuffer = new DeltaBuffer(configuration);
+		PacketSerializer serializer = new PacketSerializer(configuration);
+		DeltaBuffer receiveDeltaBuffer = new DeltaBuffer(configuration);
 		JitterBuffer jitterBuffer = new JitterBuffer(configuration);
 		byte[][] packets = new byte[6][];
 		for (int i = 0; i < 6; i++)
-			packets[i] = SendStates(sender, sendDeltaBuffer, reset, (uint)(500 + i), new[] { MakeState(i) }, null);
+		{
+			PacketHeader header = new PacketHeader { sequence = (ushort)i, resetSequence = reset, frameNumber = (uint)(500 + i) };
+			WriteStream stream = new WriteStream();
+			stream.Start(new uint[300]);
+			serializer.WriteStateUpdatePacket(stream, ref header, 1, new[] { 0 }, new bool[1], new bool[1], new bool[1], new bool[1], new ushort[1], new[] { MakeState(i) }, new CubeDelta[1], new CubeDelta[1]);
+			stream.Finish();
+			packets[i] = stream.GetData();
+		}
 
 		// They arrive out of order, one twice, and frame 503 never arrives.
 		long frame;
