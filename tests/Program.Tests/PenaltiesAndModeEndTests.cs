@@ -50,8 +50,11 @@ public class PenaltiesAndModeEndTests : GameTest
 		Game.AditionalTime = 0f;
 		WaitFor(() => Object.FindObjectOfType<goToPenaltiesConfirm>() != null, 10f);
 
-		// Penalties (the first option); the player shoots each kick, the keeper left alone.
-		Input("wait 1", "press Select");
+		// The pad moves the choice; penalties (the first option); the player shoots each kick, the keeper left alone.
+		goToPenaltiesConfirm prompt = Object.FindObjectOfType<goToPenaltiesConfirm>();
+		Input("wait 1", "press UIDown");
+		Assert.Equal(button_state.selected, prompt.buttonRematch.state);
+		Input("press UIUp", "press Select");
 		WaitFor(() => Game.CurrentState is GameManagerState_PenalTopDown, 10f);
 		for (int i = 0; i < 60 && !(Game.CurrentState is GameManagerState_End); i++)
 		{
