@@ -67,12 +67,18 @@ public class MatchTests : GameTest
 		WaitFor(() => Game.CurrentState is GameManagerState_End, 10f);
 		Assert.Equal(1, Singleton<PrefsContainer>.Instance.GetInt("Score_Win"));
 		WaitFor(() => Object.FindObjectOfType<endGameUI>() != null, 6f);
+		// The end screen shows the score and the passes, the pad's two kick-off passes among the home side's.
+		endGameUI end = Object.FindObjectOfType<endGameUI>();
+		Assert.Equal(new[] { "1", "0" }, new[] { end.scoreHome.text, end.scoreAway.text });
+		Assert.True(int.Parse(end.PassesHome.text) >= 2, end.PassesHome.text + " " + end.PassesAway.text);
 
 		// Rematch: the coins are counted and the match starts again.
 		Input("wait 1", "press Select", "wait 2");
 		Assert.Equal(250 + 25, Singleton<PrefsContainer>.Instance.GetInt("Coins"));
 		Input("press Select");
 		WaitFor(() => scenes.Count(n => n == "Soccer Ingame") == 2, 10f);
+		// The rematch's statistics start again from zero.
+		Assert.Equal(new[] { 0, 0 }, GameStats.Instance.Passes);
 	}
 
 	[Fact]
