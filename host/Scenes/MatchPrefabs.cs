@@ -149,7 +149,8 @@ namespace GameHost
 
 		/// <summary>
 		/// The player's animator controller: the tags of the states the code waits for, the trigger
-		/// that starts a shot, and the idle state that a tagged state ends in.
+		/// that starts a shot, the stand-up that each fall ends in, and the idle state that a tagged
+		/// state ends in.
 		/// </summary>
 		static RuntimeAnimatorController PlayerController()
 		{
@@ -170,6 +171,12 @@ namespace GameHost
 				controller.tags[state] = "receive";
 			}
 			controller.triggers["ShootPush"] = "Shoot";
+			controller.tags["Standing Up floor 1"] = "standup";
+			controller.tags["Standing Up 2"] = "standup";
+			controller.ends["Fall Flat 0"] = "Standing Up floor 1";
+			controller.ends["Hit To The Legs"] = "Standing Up floor 1";
+			controller.ends["Hit On Legs 0"] = "Standing Up 2";
+			controller.ends["Kick To The Groin 0"] = "Standing Up 2";
 			return controller;
 		}
 

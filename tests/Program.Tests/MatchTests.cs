@@ -104,6 +104,17 @@ public class MatchTests : GameTest
 		Assert.True(Vector3.Distance(Vector3.zero, Game.Ball.transform.position) < 0.2f);
 	}
 
+	[Fact]
+	public void APlayerHitByTheBallFallsStandsUpAndPlaysOn()
+	{
+		QuickMatch();
+		GamePlayer rival = Game.GetPlayers(1)[3];
+		rival.GetHitByBall();
+		Assert.IsType<GamePlayerState_Hit>(rival.CurrentState);
+		// The fall, then the stand-up; then the computer plays him on.
+		WaitFor(() => !(rival.CurrentState is GamePlayerState_Hit), 3f);
+	}
+
 	/// <summary>
 	/// The ball out by a side line gives a throw-in, by an end line a goal kick or a corner, as the
 	/// last touch decides (the home team's, or the away team's for the pad's corner); the taker (the

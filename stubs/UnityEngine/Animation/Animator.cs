@@ -1,6 +1,6 @@
 // Stand-in for Unity's Animator (UnityEngine): keeps parameters and the state last played; clip infos
 // are empty and each state lasts 1 s. Without a controller tags never match; a controller given by
-// the host names the states' tags, the triggers that lead to a state and where tagged states end.
+// the host names the states' tags, the triggers that lead to a state and where states end.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -37,8 +37,9 @@ namespace UnityEngine
                 if (a.state != null && !a.playback && a.isActiveAndEnabled)
                 {
                     a.stateTime += Time.deltaTime * a.speed;
-                    var c = a.runtimeAnimatorController;   // a tagged state goes on to the exit state when it ends
-                    if (c != null && c.exitState != null && a.stateTime >= 1f && c.tags.ContainsKey(a.state)) a.Enter(c.exitState, 0f);
+                    var c = a.runtimeAnimatorController;   // a state goes on to its end, a tagged one else to the exit state
+                    if (c != null && a.stateTime >= 1f && c.ends.TryGetValue(a.state, out string end)) a.Enter(end, 0f);
+                    else if (c != null && c.exitState != null && a.stateTime >= 1f && c.tags.ContainsKey(a.state)) a.Enter(c.exitState, 0f);
                 }
         }
 
@@ -116,9 +117,10 @@ namespace UnityEngine
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
         // stand-in API: what the controller asset holds: state name -> tag, trigger -> state it leads to,
-        // the state that tagged states go on to when they end.
+        // state name -> the state it goes on to when it ends, the state that other tagged states go on to.
         public Dictionary<string, string> tags = new Dictionary<string, string>();
         public Dictionary<string, string> triggers = new Dictionary<string, string>();
+        public Dictionary<string, string> ends = new Dictionary<string, string>();
         public string exitState;
     }
 
