@@ -187,8 +187,8 @@ public class formacionesMenuIngame : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // There is no input delay or transition check here, so a press is read on the same frame
-        // the panel is enabled.
+        // There is no input delay or transition check here; enabled during another behaviour's
+        // Update, the panel reads input from the next frame, not the press that opened it.
         for (var i = 0; i < controllersMan.connectedCount; i++)
         {
             if (player.Contains(i))

@@ -61,7 +61,7 @@ public class PauseTests : GameTest
 	}
 
 	[Fact]
-	public void ChangeFormationSetsTheHumanTeamsFormation()
+	public void ChangeFormationSetsTheHumanTeamsFormationEachTimeInOnePause()
 	{
 		PausedMatch();
 		Input("press UIDown", "press Select");
@@ -70,6 +70,12 @@ public class PauseTests : GameTest
 		Assert.Equal(2, matchData.Instance.homeTeam.formation);
 		Assert.False(Panel("formacionesOneMenu").activeSelf);
 		Assert.True(Panel("pauseMenu").activeSelf);
+
+		// The second time the picker stays open on the Select that opens it.
+		Input("press Select");
+		Assert.True(Panel("formacionesOneMenu").activeSelf);
+		Input("press UIRight", "press Select");
+		Assert.Equal(3, matchData.Instance.homeTeam.formation);
 	}
 
 	[Fact]

@@ -71,7 +71,9 @@ namespace UnityEngine
                 finally { Time.inFixed = false; }
             }
             RunStarts();
-            foreach (var mb in Snapshot()) if (mb.started && mb.isActiveAndEnabled) mb.Call(mb.Msgs.Update);
+            // Those active and enabled when the pass begins: one switched on during it updates from the next frame.
+            var updating = Snapshot().Where(mb => mb.started && mb.isActiveAndEnabled).ToArray();
+            foreach (var mb in updating) if (mb.isActiveAndEnabled) mb.Call(mb.Msgs.Update);
             foreach (var co in coroutines.ToArray()) if (Runnable(co) && co.ReadyInUpdate()) co.Advance();
             RunInvokes();
             FrameUpdate?.Invoke();
