@@ -154,7 +154,8 @@ namespace GameHost
 
 		/// <summary>
 		/// The options panel (PauseInMenu): opened with Options, its rows hide the tab bar and the
-		/// containers while it shows.
+		/// containers while it shows; closing plays its appear animation backwards, whose rewind
+		/// hides it.
 		/// </summary>
 		static void Options(MenuContext menu, GameObject tabBar)
 		{
@@ -162,6 +163,9 @@ namespace GameHost
 			GameObject panel = Child(menu.Canvas, "Pause Menu");
 			panel.SetActive(false);
 			options.PauseMenu = panel;
+			DOTweenAnimation appear = panel.AddComponent<DOTweenAnimation>();
+			appear.onRewind.AddPersistentListener(options, "onRewind");
+			MenuField(options, "appearAnimation", appear);
 			options.controlllers = menu.Controllers;
 			options.Menus = menu.Containers;
 			options.TabSelect = tabBar;

@@ -1,8 +1,10 @@
 // Stand-in for DOTween Pro's DOTweenPath and DOTweenAnimation components (DG.Tweening). DOTweenPath is real:
 // it moves its transform from where it stands through the waypoints (straight segments, even speed).
-// DOTweenAnimation is plain: its tween runs over its duration but animates no property (no inspector setup).
+// DOTweenAnimation is plain: its tween runs over its duration but animates no property (no inspector setup);
+// its onRewind event is raised when the tween, played backwards, is back at its start.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace DG.Tweening
 {
@@ -62,6 +64,7 @@ namespace DG.Tweening
     {
         public float duration = 1f, delay;
         public bool autoPlay = true;
+        public UnityEvent onRewind = new UnityEvent();
         Tween made;
 
         public Tween tween
@@ -71,6 +74,7 @@ namespace DG.Tweening
                 if (made != null) return made;
                 made = ShortcutExtensions.To(this, duration, () => f => { }).SetDelay(delay);
                 made.autoKill = false;
+                made.onRewind = onRewind.Invoke;
                 made.playing = autoPlay;
                 return made;
             }

@@ -1,6 +1,7 @@
 // Stand-in for DOTween's core (DG.Tweening): DOTween, Tween, Tweener, Sequence, Ease, LoopType, TweenCallback
 // and the settings extensions. Real: tweens advance on each engine frame (scaled or unscaled time), with
-// delay, ease, loops and OnComplete; a tween whose target was destroyed stops.
+// delay, ease, loops, OnComplete and a rewind when played backwards to the start; a tween whose target
+// was destroyed stops.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -38,6 +39,7 @@ namespace DG.Tweening
                 if (t.isBackwards ? t.time <= 0f : t.loops >= 0 && t.time >= t.Full)
                 {
                     t.playing = false;
+                    if (t.isBackwards) t.onRewind?.Invoke();
                     if (!t.isBackwards && t.autoKill) active.Remove(t);
                 }
             }
@@ -76,7 +78,7 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal bool playing = true, autoKill = true, unscaled, started, completed;
-        internal TweenCallback onComplete;
+        internal TweenCallback onComplete, onRewind;
 
         internal float Full => delay + duration * Math.Max(loops, 1);
         internal abstract bool TargetGone { get; }
