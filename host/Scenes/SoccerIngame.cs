@@ -148,6 +148,7 @@ namespace GameHost
 		static void Wire(Component state, MatchContext match)
 		{
 			Set(state, "managers", match.Managers);
+			Set(state, "IntroUI", match.Managers.transform.Find("IntroUI").gameObject);
 			Set(state, "Canvas", match.Canvas);
 			Set(state, "CanvasUI", match.Canvas);
 			Set(state, "Hud", match.Canvas.GetComponent<CanvasGroup>());
@@ -269,6 +270,13 @@ namespace GameHost
 				Child(slot, "icon");
 				Child(slot, "counter").AddComponent<Text>();
 			}
+
+			// The intro's UI, beside the HUD (the intro hides the HUD and shows this): flags, short
+			// names, the coaches and their names, the friendly title (the cup's starts hidden).
+			introGameUI intro = Child(match.Managers, "IntroUI").AddComponent<introGameUI>();
+			intro.controlMan = match.Controllers;
+			Fill(intro, 0).intCupTitle.gameObject.SetActive(false);
+			intro.gameObject.SetActive(false);
 			return canvas;
 		}
 
