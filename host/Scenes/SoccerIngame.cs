@@ -4,6 +4,7 @@
 // states, the AI manager, the HUD, the fade, the pause menu and the match sounds. Match() is shared
 // with "Soccer Tutorial" and "Soccer Ingame Online".
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,7 +38,21 @@ namespace GameHost
 			+ "powerUpSpeed1,powerUpTackle1,powerup,pushTry,relator2goal,relatorMatch,shoot,shoot high,shoot low,shoot mid,shootOnomatopeya2,tackle,tutorialJump1,tutorialJump2,tutorialMove1,"
 			+ "tutorialMove2,tutorialPass1,tutorialPass2,tutorialRun1,tutorialRun2,tutorialShoot1,tutorialShoot2,tutorialSlideTackle,tutorialSpin1,tutorialSpin2,voice,voiceCenter,voiceCorner,"
 			+ "voiceEndMatch,voiceExit,voiceFormations,voiceGoal,voiceGoalKick,voiceHalfTime,voiceHeader,voiceKickOff,voiceNearGoal,voicePause,voicePenaltyKick,voiceReplay,voiceSecondHalf,"
-			+ "voiceShoot,voiceSuperBSave,voiceTackle,voiceThrowIn,voiceTimesUp,vs,weatherAfternoon,weatherNight,weatherRain,weatherSnow,weatherSunny,welcome,whistle,whistle2,whistle3";
+			+ "voiceShoot,voiceSuperBSave,voiceTackle,voiceThrowIn,voiceTimesUp,vs,weatherAfternoon,weatherNight,weatherRain,weatherSnow,weatherSunny,welcome,whistle,whistle2,whistle3,"
+			+ "fast run,run,walk";
+
+		/// <summary>
+		/// The names that the code builds from a stem and a number: the score read out at the end
+		/// (voice0 to voice9), the push, the post's line, the corner and the goal's commentary.
+		/// </summary>
+		static IEnumerable<string> NumberedSoundNames()
+		{
+			return Enumerable.Range(0, 10).Select(i => "voice" + i)
+				.Concat(Enumerable.Range(1, 3).Select(i => "empuja" + i))
+				.Concat(Enumerable.Range(1, 2).Select(i => "postSavedThem" + i))
+				.Concat(Enumerable.Range(1, 4).Select(i => "voiceCorner" + i))
+				.Concat(Enumerable.Range(1, 21).Select(i => "relator2goal" + i));
+		}
 
 		static partial void SoccerIngame()
 		{
@@ -94,7 +109,7 @@ namespace GameHost
 			sounds.music_tutorial = sounds.music;
 			sounds.music_tutorialVolume = sounds.musicVolume;
 			sounds.onomatopeyas = sounds.music;
-			sounds.fxSounds = MatchSoundNames.Split(',').Select(n => new SoundName { key = n, audioClip = AudioClip.Create(n, 44100, 1, 44100, false) }).ToList();
+			sounds.fxSounds = MatchSoundNames.Split(',').Concat(NumberedSoundNames()).Select(n => new SoundName { key = n, audioClip = AudioClip.Create(n, 44100, 1, 44100, false) }).ToList();
 			Child(match.Managers, "Stadium").AddComponent<stadiumManager>().stadium = match.Game.stadium;
 
 			Pitch(match);
@@ -328,7 +343,9 @@ namespace GameHost
 				Box(pitch, "Net" + right, "Net", new Vector3(side * 73f, 1.2f, 0f), new Vector3(1f, 2.4f, 8f));
 				foreach (int post in new[] { 1, -1 })
 				{
-					Box(pitch, "Post" + right + post, "Default", new Vector3(side * 70f, 1.2f, post * 4.1f), new Vector3(0.2f, 2.4f, 0.2f), false).tag = "Post";
+					GameObject goalPost = Box(pitch, "Post" + right + post, "Default", new Vector3(side * 70f, 1.2f, post * 4.1f), new Vector3(0.2f, 2.4f, 0.2f), false);
+					goalPost.tag = "Post";
+					goalPost.AddComponent<GoalPost>();
 				}
 				Spot(pitch, side > 0 ? "rightgoal" : "leftgoal", new Vector3(side * 70f, 0f, 0f));
 				GameObject area = Spot(pitch, "Area" + right, new Vector3(side * 62f, 0f, 0f));
