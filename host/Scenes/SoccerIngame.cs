@@ -412,7 +412,11 @@ namespace GameHost
 			root.AddComponent<TrailRenderer>();
 			Child(root, "SuperShootTrail").AddComponent<TrailRenderer>();
 			Ball ball = root.AddComponent<Ball>();
-			ball.model = Child(root, "model").transform;
+			// The model, with the equipped ball's texture (matchData.Ball) over the locker's balls.
+			GameObject model = Child(root, "model");
+			model.AddComponent<MeshRenderer>();
+			MenuField(model.AddComponent<ballTextureLoader>(), "ballTextures", FootballerTextures("Ball", LockerBalls + 1));
+			ball.model = model.transform;
 			ball.superShootTrail = root.transform.Find("SuperShootTrail").GetComponent<TrailRenderer>();
 			ball.speedDribblingCorrection = 10f;
 			ball.dragOnGround = 0.5f;
