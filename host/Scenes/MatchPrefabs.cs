@@ -110,7 +110,8 @@ namespace GameHost
 
 		/// <summary>
 		/// Formation n: seven spots for the home side (x below 0, the keeper first), each with its
-		/// attack and defence spots; 3, 4, 3 or 2 defenders as CreateNewPlayer counts them.
+		/// attack and defence spots; 3, 4, 3 or 2 defenders as CreateNewPlayer counts them. Formation
+		/// 0's three others stand one behind two, formation 2's two behind one.
 		/// </summary>
 		static GameObject Formation(int n)
 		{
@@ -123,7 +124,8 @@ namespace GameHost
 				int line = defender ? defenders : 6 - defenders;
 				int place = defender ? i - 1 : i - defenders - 1;
 				float z = (place - (line - 1) * 0.5f) * (60f / line);
-				Spot(root, i, new Vector3(defender ? -40f : -12f - (place % 2) * 8f, 0f, z));
+				float x = n == 2 ? -24f + (place % 2) * 16f : -12f - (place % 2) * 8f;
+				Spot(root, i, new Vector3(defender ? -40f : x, 0f, z));
 			}
 			return root;
 		}
