@@ -56,8 +56,9 @@ namespace GameHost
 		}
 
 		/// <summary>
-		/// The kicks' strengths (ball speeds): passes 8 to 25, lobs 8 to 20, shots 25 to 40,
-		/// goalkeeper clearances 20 to 30.
+		/// The kicks' strengths (ball speeds): passes 8 to 25, lobs 8 to 20, shots 25 to 40 lifted at
+		/// 3 to 6 m/s (so that a shot reaches the goal in the air: a fast ball that lands short is
+		/// braked by half), goalkeeper clearances 20 to 30.
 		/// </summary>
 		static Component Tune(Component component)
 		{
@@ -71,6 +72,7 @@ namespace GameHost
 			if (shot != null)
 			{
 				shot.strRange = Enumerable.Repeat(new Vector2(25f, 40f), 4).ToArray();
+				shot.curve = Enumerable.Range(0, 4).Select(i => new AnimationCurve(new Keyframe(0f, 3f), new Keyframe(1f, 6f))).ToArray();
 			}
 			return component;
 		}
