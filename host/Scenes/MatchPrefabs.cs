@@ -56,8 +56,9 @@ namespace GameHost
 		}
 
 		/// <summary>
-		/// The kicks' strengths (ball speeds): passes 8 to 25, lobs 8 to 20, shots 25 to 40,
-		/// goalkeeper clearances 20 to 30.
+		/// The kicks' strengths (ball speeds): passes 8 to 25, lobs 8 to 20, shots 25 to 40 lifted at
+		/// 3 to 6 m/s (so that a shot reaches the goal in the air: a fast ball that lands short is
+		/// braked by half), goalkeeper clearances 20 to 30.
 		/// </summary>
 		static Component Tune(Component component)
 		{
@@ -71,6 +72,7 @@ namespace GameHost
 			if (shot != null)
 			{
 				shot.strRange = Enumerable.Repeat(new Vector2(25f, 40f), 4).ToArray();
+				shot.curve = Enumerable.Range(0, 4).Select(i => new AnimationCurve(new Keyframe(0f, 3f), new Keyframe(1f, 6f))).ToArray();
 			}
 			return component;
 		}
@@ -110,7 +112,8 @@ namespace GameHost
 
 		/// <summary>
 		/// Formation n: seven spots for the home side (x below 0, the keeper first), each with its
-		/// attack and defence spots; 3, 4, 3 or 2 defenders as CreateNewPlayer counts them.
+		/// attack and defence spots; 3, 4, 3 or 2 defenders as CreateNewPlayer counts them. Formation
+		/// 0's three others stand one behind two, formation 2's two behind one.
 		/// </summary>
 		static GameObject Formation(int n)
 		{
@@ -123,7 +126,8 @@ namespace GameHost
 				int line = defender ? defenders : 6 - defenders;
 				int place = defender ? i - 1 : i - defenders - 1;
 				float z = (place - (line - 1) * 0.5f) * (60f / line);
-				Spot(root, i, new Vector3(defender ? -40f : -12f - (place % 2) * 8f, 0f, z));
+				float x = n == 2 ? -24f + (place % 2) * 16f : -12f - (place % 2) * 8f;
+				Spot(root, i, new Vector3(defender ? -40f : x, 0f, z));
 			}
 			return root;
 		}
