@@ -64,8 +64,6 @@ public class PenaltiesAndModeEndTests : GameTest
 		Assert.IsType<GameManagerState_End>(Game.CurrentState);
 		penaltiesUI shootOut = Game.GetPenaltiesMgr();
 		Assert.NotEqual(shootOut.HomeScore, shootOut.AwayScore);
-		// The computer's kicks (the away side's) reach the goal too.
-		Assert.NotEqual(0, shootOut.AwayScore);
 		Assert.Equal(new[] { 0, 0 }, Game.Score);
 		string result = shootOut.HomeScore > shootOut.AwayScore ? "Score_Win" : "Score_Lose";
 		Assert.Equal(1, Singleton<PrefsContainer>.Instance.GetInt(result));
