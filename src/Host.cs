@@ -401,7 +401,6 @@ public abstract class Host : MultiplayerApplication
 				if ( client[i].timeLastPacketReceived + ConnectionTimeout < renderTime )
 				{
 					Debug.Log( "Client " + i + " timed out" );
-					Timeout();
 					DisconnectClient( i );
 				}
 			}

@@ -189,23 +189,22 @@ public class OnlineMatchTests : GameTest
 
 	/// <summary>
 	/// The guest stalls (its network object stops, as a frozen peer): after ConnectionTimeout
-	/// seconds without its packets the host times it out and tells it; the guest, back, reads it.
+	/// seconds without its packets the host lets its slot go; the guest, back, times the host out.
 	/// </summary>
 	[Fact]
-	public void ATimeoutEndsTheMatchOnBothSides()
+	public void AStalledGuestIsLetGoAndTimesTheHostOut()
 	{
 		StartOnline();
 		Input("wait 0.5");
 		GameObject guest = GameObject.Find("Guest");
 		guest.SetActive(false);
 		Input("wait 5.2");
-		Assert.Equal(NetworkGameFSM.TIMEOUT_ST, State("Host"));
-		guest.SetActive(true);
-		Input("wait 0.1");
-
-		Assert.Equal(NetworkGameFSM.TIMEOUT_ST, State("Guest"));
 		// The host let the guest's slot go: its cubes have no authority any more.
 		Assert.Equal(0, Peer<NetworkTestContext>("Host").GetCube(7).GetComponent<NetworkInfo>().GetAuthorityIndex());
+		guest.SetActive(true);
+		Input("wait 5");
+
+		Assert.Equal(NetworkGameFSM.TIMEOUT_ST, State("Guest"));
 	}
 
 	static NetworkSync NetworkSyncOf(SimpleGameManager game)
