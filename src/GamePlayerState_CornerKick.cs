@@ -14,7 +14,13 @@ public class GamePlayerState_CornerKick : GamePlayerState_FreeKick {
 	public override void Leave ()
 	{
 		base.enabled=false;
-		player.manager.SetState<GameManagerState_PlayOn>();
+		// Handing a human team's corner to GamePlayerState_CornerKickHuman is no kick yet: that
+		// state tells the other side when it kicks.
+		if(player.manager.IsTeamIA(player.GetTeam())){
+			PlayOn(player.manager);
+		}else{
+			player.manager.SetState<GameManagerState_PlayOn>();
+		}
 	}
 
 	protected override  void IAUpdate ()

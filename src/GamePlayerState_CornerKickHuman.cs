@@ -61,7 +61,7 @@ public class GamePlayerState_CornerKickHuman : GamePlayerState{
 		CancelInvoke ();
 		player.shootingBarBackground.SetActive(false);
 		player.manager.freeKickDistance.SetActive(false);
-		player.manager.SetState<GameManagerState_PlayOn>();
+		GamePlayerState_FreeKick.PlayOn(player.manager);
 		player.manager.GameCamera.SetTargetGameObject(player.manager.Ball.transform);
 		player.manager.GameCamera.SetNormalZoomUpdate();
 	}

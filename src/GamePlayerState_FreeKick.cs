@@ -82,7 +82,16 @@ public class GamePlayerState_FreeKick : GamePlayerState
     void CallPlayOn()
     {
         player.AnimationDemo.GoIdle();
-        player.manager.SetState<GameManagerState_PlayOn>(null);
+        PlayOn(player.manager);
+    }
+
+    /// <summary>
+    /// Play resumes on this side; in multiplayer the side with authority over the ball tells the
+    /// others (the corner kick states leave the same way).
+    /// </summary>
+    public static void PlayOn(SimpleGameManager manager)
+    {
+        manager.SetState<GameManagerState_PlayOn>(null);
         if (SimpleGameManager.Instance.isMultiplayer)
         {
             // Only the client with authority over the ball broadcasts the switch to play-on, so
