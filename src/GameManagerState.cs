@@ -65,7 +65,7 @@ public class GameManagerState : State
                 // The first pass past the limit in the second half calls AdditionalTime; only when
                 // TimeAdd is already set does the half really end.
                 if (game.TimeAdd == false) game.AdditionalTime();
-                else game.SetState<GameManagerState_SecondTimeEnd>();
+                else game.gameSolver.SecondTimeEnd();
             }
         }
         else
@@ -75,7 +75,7 @@ public class GameManagerState : State
             game.GetHudManager().SetClock(2700f);
             if (!IsBallNearGoal())
             {
-                game.SetState<GameManagerState_FirstTimeEnd>();
+                game.gameSolver.FirstTimeEnd();
             }
         }
     }
