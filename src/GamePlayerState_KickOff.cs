@@ -77,7 +77,7 @@ public class GamePlayerState_KickOff : GamePlayerState
         timeCounter -= Time.deltaTime ;
 
         // Holding pass, or letting the auto-release timer run out, starts the kick-off. In
-        // multiplayer the clients are told first.
+        // multiplayer this side takes the ball's authority and tells the clients first.
         if (player.PlayerInput.GetButton("pass") || timeCounter<0)
         {
             if (SimpleGameManager.Instance.isMultiplayer)
@@ -87,7 +87,7 @@ public class GamePlayerState_KickOff : GamePlayerState
 
                 if (applicationReference)
                 {
-
+                    applicationReference.context.TakeAuthorityOverObject(player.manager.Ball.networkInfo);
                     applicationReference.BroadCastMessageToConnectedClients(400, NetworkGameFSM.KICK_OFF);
 
                 }
@@ -105,6 +105,7 @@ public class GamePlayerState_KickOff : GamePlayerState
         fsmData.GamePlayerData = player.manager.players[player.GetTeam()][5];
         if (SimpleGameManager.Instance.isMultiplayer)
         {
+            SimpleGameManager.Instance.multiplayerApp.context.TakeAuthorityOverObject(player.manager.Ball.networkInfo);
             SimpleGameManager.Instance.multiplayerApp.BroadCastMessageToConnectedClients(400, NetworkGameFSM.KICK_OFF);
         }
         player.SetState<GamePlayerState_LoosePassing>(fsmData);
