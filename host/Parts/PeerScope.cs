@@ -1,8 +1,8 @@
 // Stands in for the two game instances of an online match. On two machines each peer's code sees its
 // own singletons (SimpleGameManager.Instance, NetworkSync.instance, Fade.Instance, replayManager.Instance,
-// IAManager.Instance, GameSoundManager.Instance); with both peers in one process, before each message a
-// behaviour runs (Update, a trigger, a coroutine step...) those already set are set to the parts of the
-// peer the behaviour belongs to: the root objects that peer's builder made, or for cubes made later,
+// IAManager.Instance, GameSoundManager.Instance, matchData.Instance); with both peers in one process, before
+// each message a behaviour runs (Update, a trigger, a coroutine step...) those already set are set to the parts
+// of the peer the behaviour belongs to: the root objects that peer's builder made, or for cubes made later,
 // the peer whose context their NetworkInfo joined. Objects of neither peer leave them as they are. The
 // two peers' colliders never touch each other (on two machines they are in two worlds).
 // The component hides an object while the rest of its peer wakes (on the peer's root, it wakes first)
@@ -28,6 +28,7 @@ namespace GameHost
 			typeof(SimpleGameManager).GetField("instance", Static), typeof(NetworkSync).GetField("instance", Static),
 			typeof(Fade).GetField("instance", Static), typeof(replayManager).GetField("instance", Static),
 			typeof(IAManager).GetField("Instance", Static), typeof(GameSoundManager).GetField("instance", Static),
+			typeof(Singleton<matchData>).GetField("instance", Static),
 		};
 		static readonly Dictionary<GameObject, SimpleGameManager> peers = new Dictionary<GameObject, SimpleGameManager>();
 		static readonly Dictionary<SimpleGameManager, Component[]> parts = new Dictionary<SimpleGameManager, Component[]>();
@@ -74,7 +75,8 @@ namespace GameHost
 				peers[root] = game;
 			}
 			Component[] own = game.transform.parent.GetComponentsInChildren<Component>(true);
-			parts[game] = singletons.Select(field => own.FirstOrDefault(c => field.FieldType.IsInstanceOfType(c))).ToArray();
+			// A peer without a matchData of its own (the host) keeps the menus' one.
+			parts[game] = singletons.Select(field => own.FirstOrDefault(c => field.FieldType.IsInstanceOfType(c)) ?? (field.FieldType == typeof(matchData) ? matchData.Instance : null)).ToArray();
 		}
 
 		static SimpleGameManager Peer(GameObject root)

@@ -32,6 +32,12 @@ namespace GameHost
 			MultiplayerManager multiplayer = Child(match.Managers, "MultiplayerManager").AddComponent<MultiplayerManager>();
 			multiplayer.managersParent = match.Managers;
 			multiplayer.isHost = isHost;
+			if (!isHost)
+			{
+				// The guest's machine has its own matchData, the menus' one as it stands; its pad,
+				// here the second player (input lines "press 1 ...", "axis 1 ..."), plays the away team.
+				Object.Instantiate(matchData.Instance, match.Managers.transform).playersTeam[1] = matchData.playerTeam.away;
+			}
 			PeerScope.Add(match.Game, before);
 			return match;
 		}

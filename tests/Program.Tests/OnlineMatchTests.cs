@@ -49,8 +49,8 @@ public class OnlineMatchTests : GameTest
 
 		Assert.Equal(NetworkGameFSM.RUNNING_ST, State("Host"));
 		Assert.Equal(NetworkGameFSM.RUNNING_ST, State("Guest"));
-		// Each side sent its own values (the away team, with no pad, got a formation drawn by the match).
-		int awayFormation = matchData.Instance.awayTeam.formation;
+		// Each side sent its own values (the guest's from its own matchData).
+		int awayFormation = GameObject.Find("Guest").GetComponentInChildren<matchData>().awayTeam.formation;
 		foreach (string side in new[] { "Host", "Guest" })
 		{
 			MultiplayerContextConfiguration configuration = Configuration(side);
@@ -122,8 +122,9 @@ public class OnlineMatchTests : GameTest
 		Assert.Equal(authority, guest.Ball.networkInfo.GetAuthorityIndex());
 		if (state == typeof(GameManagerState_OutOfBounds))
 		{
-			// The guest's team throws in and plays on; the host's ball follows its dribbler.
-			Input("wait 3");
+			// The guest's pad (the second player) throws in and its team plays on; the host's ball
+			// follows its dribbler.
+			Input("wait 3", "press 1 pass", "wait 2");
 			Assert.IsType<BallState_Dribbling>(guest.Ball.CurrentState);
 			Assert.Equal(1, guest.Ball.Dribbler.GetTeam());
 			Assert.IsType<BallState_Dribbling_Remote>(host.Ball.CurrentState);
