@@ -1,9 +1,10 @@
 // The start: does Unity's part for the game. It registers the scenes and prefabs (built in code,
 // see Scenes.cs), loads "Main Menu", then runs frames and reads input lines from standard input:
 //   press [player] Action | hold [player] Action | release [player] Action
-//   axis [player] Name value | key KeyCode | connect PadName | disconnect padId | wait seconds | quit
+//   axis [player] Name value | key KeyCode | connect PadName | disconnect padId | wait seconds | show | quit
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -85,6 +86,9 @@ namespace GameHost
 				case "wait":
 					EngineLoop.RunFor(float.Parse(words[1], CultureInfo.InvariantCulture));
 					return true;
+				case "show":
+					Show();
+					return true;
 				default:
 					Console.WriteLine("unknown input line: " + line);
 					return true;
@@ -92,6 +96,23 @@ namespace GameHost
 
 			EngineLoop.Step();
 			return true;
+		}
+
+		/// <summary>
+		/// Prints what the screen shows of each match in the scene (an online match has one a peer):
+		/// its state, score (home:away) and clock, and where each team's players stand, a player that
+		/// a pad plays marked with the pad's number.
+		/// </summary>
+		static void Show()
+		{
+			foreach (SimpleGameManager game in UnityEngine.Object.FindObjectsOfType<SimpleGameManager>())
+			{
+				Console.WriteLine(game.transform.root.name + ": " + game.CurrentState.GetType().Name + ", score " + game.Score[1] + ":" + game.Score[0] + ", time " + Mathf.FloorToInt(game.GameTime));
+				for (int team = 0; team < game.players.Length; team++)
+				{
+					Console.WriteLine("  team " + team + ":" + string.Concat(game.players[team].Select(player => string.Format(CultureInfo.InvariantCulture, " ({0:0.0}, {1:0.0})", player.transform.position.x, player.transform.position.z) + (player.PlayerInput is Input_Human ? "*" + player.PlayerInput.GetId() : ""))));
+				}
+			}
 		}
 
 		/// <summary>
