@@ -19,6 +19,20 @@ public class OnlineMatchTests : GameTest
 		Start("Soccer Ingame Online");
 	}
 
+	/// <summary>
+	/// The online match kicked off by the home pad, then the host's ball sent off from a point with
+	/// a velocity, as the game's debug keys do.
+	/// </summary>
+	void SendTheHostsBallAfterTheKickOff(Vector3 position, Vector3 velocity)
+	{
+		StartOnline();
+		Input("wait 3", "press Select", "wait 2.5", "press pass", "wait 1.5");
+		SimpleGameManager host = Peer<NetworkTestContext>("Host").manager;
+		host.Ball.SetState<BallState_Loose>();
+		host.Ball.transform.position = position;
+		host.Ball.Rb.velocity = velocity;
+	}
+
 	static T Peer<T>(string side) where T : Component
 	{
 		return GameObject.Find(side).GetComponent<T>();
@@ -97,8 +111,8 @@ public class OnlineMatchTests : GameTest
 	}
 
 	/// <summary>
-	/// The host's ball sent off as the game's debug keys do: a goal counts on both sides; a throw-in,
-	/// a goal kick or a corner for the guest's team reaches the guest, which takes the ball's authority.
+	/// The host's ball sent off: a goal counts on both sides; a throw-in, a goal kick or a corner for
+	/// the guest's team reaches the guest, which takes the ball's authority.
 	/// </summary>
 	[Theory]
 	[InlineData(66f, 0f, 10f, 0f, typeof(GameManagerState_Goal), 1)]
@@ -107,13 +121,9 @@ public class OnlineMatchTests : GameTest
 	[InlineData(-66f, 20f, -10f, 0f, typeof(GameManagerState_CornerKick_Prepare), 2)]
 	public void TheHostsGoalsAndRestartsReachTheGuest(float x, float z, float vx, float vz, System.Type state, int authority)
 	{
-		StartOnline();
-		Input("wait 3", "press Select", "wait 2.5", "press pass", "wait 1.5");
+		SendTheHostsBallAfterTheKickOff(new Vector3(x, 0.11f, z), new Vector3(vx, 0f, vz));
 		SimpleGameManager host = Peer<NetworkTestContext>("Host").manager;
 		SimpleGameManager guest = Peer<NetworkTestContext>("Guest").manager;
-		host.Ball.SetState<BallState_Loose>();
-		host.Ball.transform.position = new Vector3(x, 0.11f, z);
-		host.Ball.Rb.velocity = new Vector3(vx, 0f, vz);
 		Input("wait 0.5");
 
 		Assert.IsType(state, guest.CurrentState);
@@ -140,13 +150,9 @@ public class OnlineMatchTests : GameTest
 	[Fact]
 	public void TheHostsTeamWinsTheBallBackAndTheAuthorityWithIt()
 	{
-		StartOnline();
-		Input("wait 3", "press Select", "wait 2.5", "press pass", "wait 1.5");
+		SendTheHostsBallAfterTheKickOff(new Vector3(10f, 0.11f, 35f), new Vector3(0f, 0f, 10f));
 		SimpleGameManager host = Peer<NetworkTestContext>("Host").manager;
 		SimpleGameManager guest = Peer<NetworkTestContext>("Guest").manager;
-		host.Ball.SetState<BallState_Loose>();
-		host.Ball.transform.position = new Vector3(10f, 0.11f, 35f);
-		host.Ball.Rb.velocity = new Vector3(0f, 0f, 10f);
 		while (!(host.Ball.CurrentState is BallState_Dribbling_Remote) || host.Ball.Dribbler == null)
 		{
 			Input("wait 0.1");
@@ -206,6 +212,38 @@ public class OnlineMatchTests : GameTest
 		Input("wait 5");
 
 		Assert.Equal(NetworkGameFSM.TIMEOUT_ST, State("Guest"));
+	}
+
+	/// <summary>
+	/// The host's team puts the ball over its own goal line: the guest's pad (the second player)
+	/// takes the corner, and both sides play on. The home team wins the ball back; the host ends the
+	/// first half on its clock, and the guest, its own clock far from the end, changes half with it,
+	/// then kicks the second half off.
+	/// </summary>
+	[Fact]
+	public void TheGuestsCornerAndTheHalfTimeReachTheOtherSide()
+	{
+		SendTheHostsBallAfterTheKickOff(new Vector3(-66f, 0.11f, 20f), new Vector3(-10f, 0f, 0f));
+		SimpleGameManager host = Peer<NetworkTestContext>("Host").manager;
+		SimpleGameManager guest = Peer<NetworkTestContext>("Guest").manager;
+		Input("wait 3");
+		Assert.IsType<GameManagerState_Corner>(host.CurrentState);
+		Assert.IsType<GameManagerState_Corner>(guest.CurrentState);
+		Input("press 1 pass", "wait 0.5");
+		Assert.IsType<GameManagerState_PlayOn>(host.CurrentState);
+		Assert.IsType<GameManagerState_PlayOn>(guest.CurrentState);
+
+		WaitFor(() => host.Ball.CurrentState is BallState_Dribbling && host.Ball.Dribbler.GetTeam() == 0, 10f);
+		Assert.True(guest.GameTime < guest.GetRealTotalTime(0) - 100f);
+		host.GameTime = host.GetRealTotalTime(0);
+		Input("wait 0.5");
+		Assert.IsType<GameManagerState_FirstTimeEnd>(host.CurrentState);
+		Assert.IsType<GameManagerState_FirstTimeEnd>(guest.CurrentState);
+		// The guest's team kicks the second half off: it takes the ball, and both balls stay in
+		// the middle (not at the corner, where the host last heard of the guest's ball).
+		WaitFor(() => host.IsSecondTime() && host.CurrentState is GameManagerState_PlayOn && guest.CurrentState is GameManagerState_PlayOn, 30f);
+		Input("wait 0.5");
+		Assert.True(Mathf.Abs(host.Ball.transform.position.x) < 20f && Vector3.Distance(host.Ball.transform.position, guest.Ball.transform.position) < 0.5f, host.Ball.transform.position + " " + guest.Ball.transform.position);
 	}
 
 	static NetworkSync NetworkSyncOf(SimpleGameManager game)
