@@ -233,9 +233,17 @@ public class OnlineMatchTests : GameTest
 		Assert.IsType<GameManagerState_PlayOn>(host.CurrentState);
 		Assert.IsType<GameManagerState_PlayOn>(guest.CurrentState);
 
-		WaitFor(() => host.Ball.CurrentState is BallState_Dribbling && host.Ball.Dribbler.GetTeam() == 0, 10f);
-		Assert.True(guest.GameTime < guest.GetRealTotalTime(0) - 100f);
-		host.GameTime = host.GetRealTotalTime(0);
+		// The side whose team holds the ball has its authority: its clock ends the first half (the
+		// ball left at midfield, away from the goals), and the other side, its own clock far from
+		// the end, follows.
+		WaitFor(() => host.Ball.CurrentState is BallState_Dribbling, 10f);
+		SimpleGameManager ending = host.Ball.Dribbler.GetTeam() == 0 ? host : guest;
+		SimpleGameManager following = ending == host ? guest : host;
+		Assert.True(following.GameTime < following.GetRealTotalTime(0) - 100f);
+		ending.Ball.SetState<BallState_Loose>();
+		ending.Ball.transform.position = new Vector3(0f, 0.11f, 10f);
+		ending.Ball.Rb.velocity = Vector3.zero;
+		ending.GameTime = ending.GetRealTotalTime(0);
 		Input("wait 0.5");
 		Assert.IsType<GameManagerState_FirstTimeEnd>(host.CurrentState);
 		Assert.IsType<GameManagerState_FirstTimeEnd>(guest.CurrentState);
