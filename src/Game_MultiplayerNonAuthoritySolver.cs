@@ -160,14 +160,17 @@ public class Game_MultiplayerNonAuthoritySolver : MonoBehaviour, IGameSolver
         }
     }
 
+    /// <summary>
+    /// The clock holds at the end of the half until the side with authority ends it.
+    /// </summary>
     public void FirstTimeEnd()
     {
-        SimpleGameManager.Instance.GameTime = 1f;
+        SimpleGameManager.Instance.GameTime -= Time.deltaTime * SimpleGameManager.Instance.TimeMultiplier;
     }
 
     public void SecondTimeEnd()
     {
-        SimpleGameManager.Instance.GameTime = 1f;
+        SimpleGameManager.Instance.GameTime -= Time.deltaTime * SimpleGameManager.Instance.TimeMultiplier;
     }
 
     public void BallShoot(Vector3 velocity, Vector3 position, Vector3 currentGravityShoot)

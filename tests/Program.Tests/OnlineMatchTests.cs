@@ -234,15 +234,19 @@ public class OnlineMatchTests : GameTest
 		Assert.IsType<GameManagerState_PlayOn>(guest.CurrentState);
 
 		// The side whose team holds the ball has its authority: its clock ends the first half (the
-		// ball left at midfield, away from the goals), and the other side, its own clock far from
-		// the end, follows.
+		// ball left at midfield, away from the goals). The other side's clock, run out first, holds
+		// at the end of the half until then, and that side follows.
 		WaitFor(() => host.Ball.CurrentState is BallState_Dribbling, 10f);
 		SimpleGameManager ending = host.Ball.Dribbler.GetTeam() == 0 ? host : guest;
 		SimpleGameManager following = ending == host ? guest : host;
-		Assert.True(following.GameTime < following.GetRealTotalTime(0) - 100f);
 		ending.Ball.SetState<BallState_Loose>();
 		ending.Ball.transform.position = new Vector3(0f, 0.11f, 10f);
 		ending.Ball.Rb.velocity = Vector3.zero;
+		Input("wait 0.5");
+		following.GameTime = following.GetRealTotalTime(0);
+		Input("wait 0.5");
+		Assert.IsType<GameManagerState_PlayOn>(following.CurrentState);
+		Assert.InRange(following.GameTime, following.GetRealTotalTime(0) - 1f, following.GetRealTotalTime(0) + 1f);
 		ending.GameTime = ending.GetRealTotalTime(0);
 		Input("wait 0.5");
 		Assert.IsType<GameManagerState_FirstTimeEnd>(host.CurrentState);
