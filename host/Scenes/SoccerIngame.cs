@@ -340,6 +340,9 @@ namespace GameHost
 				Box(pitch, "GoalSide" + right + "Down", "GoalSide" + right, new Vector3(side * 71.5f, 5f, -23f), new Vector3(2f, 20f, 38f));
 				Box(pitch, "GoalSide" + right + "Over", "GoalSide" + right, new Vector3(side * 71.5f, 13f, 0f), new Vector3(2f, 20f, 8f));
 				Box(pitch, "Lateral" + (side > 0 ? "Up" : "Down"), "Lateral", new Vector3(0f, 5f, side * 39.6f), new Vector3(160f, 20f, 3.2f));
+				// The stand at the ground's edge sends a ball that crossed the touchline unseen back
+				// through it.
+				Box(pitch, "Stand" + (side > 0 ? "Up" : "Down"), "Default", new Vector3(0f, 20f, side * 71f), new Vector3(200f, 40f, 2f), false);
 				Box(pitch, "Net" + right, "Net", new Vector3(side * 73f, 1.2f, 0f), new Vector3(1f, 2.4f, 8f));
 				foreach (int post in new[] { 1, -1 })
 				{

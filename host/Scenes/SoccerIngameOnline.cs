@@ -28,6 +28,9 @@ namespace GameHost
 			GameObject[] before = PeerScope.Roots();
 			MatchContext match = Match(false, name, ballName);
 			match.Game.isMultiplayer = true;
+			// No fouls online: no message hands a free kick or a penalty to the other side.
+			match.Game.foulEnable = false;
+			match.Game.onlyPenalty = false;
 			match.Ball.gameObject.AddComponent<NetworkInfo>();
 			MultiplayerManager multiplayer = Child(match.Managers, "MultiplayerManager").AddComponent<MultiplayerManager>();
 			multiplayer.managersParent = match.Managers;

@@ -258,6 +258,24 @@ public class OnlineMatchTests : GameTest
 		Assert.True(Mathf.Abs(host.Ball.transform.position.x) < 20f && Vector3.Distance(host.Ball.transform.position, guest.Ball.transform.position) < 0.5f, host.Ball.transform.position + " " + guest.Ball.transform.position);
 	}
 
+	[Fact]
+	public void FullTimeThatComesDuringTheOtherSidesThrowInStays()
+	{
+		// The ball off the side line: the guest's team throws in.
+		SendTheHostsBallAfterTheKickOff(new Vector3(10f, 0.11f, 35f), new Vector3(0f, 0f, 10f));
+		SimpleGameManager host = Peer<NetworkTestContext>("Host").manager;
+		SimpleGameManager guest = Peer<NetworkTestContext>("Guest").manager;
+		WaitFor(() => System.Array.Exists(guest.players[1], player => player.CurrentState is GamePlayerState_Lateral), 5f);
+		// Meanwhile the host's side, with the authority (its team has taken the ball there), reaches
+		// full time; the thrower, stopped by the end, leaves the match ended.
+		typeof(SimpleGameManager).GetField("isSecondTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(host, true);
+		host.SetSolver(true);
+		host.GameTime = 10000f;
+		Input("wait 1");
+		Assert.IsType<GameManagerState_SecondTimeEnd>(host.CurrentState);
+		Assert.IsType<GameManagerState_SecondTimeEnd>(guest.CurrentState);
+	}
+
 	static NetworkSync NetworkSyncOf(SimpleGameManager game)
 	{
 		return game.transform.parent.GetComponentInChildren<NetworkSync>();
