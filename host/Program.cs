@@ -24,7 +24,17 @@ namespace GameHost
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{
-				if (!Run(line))
+				bool running = true;
+				try
+				{
+					running = Run(line);
+				}
+				catch (Exception e)
+				{
+					// As the engine does with a script's exception: logged, and the next line runs.
+					Debug.LogException(e);
+				}
+				if (!running)
 				{
 					break;
 				}

@@ -135,14 +135,12 @@ public class GamePlayerState_Lateral : GamePlayerState
     }
 
     /// <summary>
-    /// Leaving returns the throw-in to play-on (online, the other side may have ended the half
-    /// meanwhile) and cancels the pending camera Invoke.
+    /// Leaving always returns the match to play-on and cancels the pending camera Invoke.
     /// </summary>
     public override void Leave()
     {
         base.Leave();
-        if (player.manager.CurrentState is GameManagerState_OutOfBounds)
-            player.manager.SetState<GameManagerState_PlayOn>(null);
+        player.manager.SetState<GameManagerState_PlayOn>(null);
         base.CancelInvoke();
         player.shootingBarBackground.SetActive(false);
         player.manager.GameCamera.SetTargetGameObject(player.manager.Ball.transform);

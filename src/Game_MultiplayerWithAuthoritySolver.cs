@@ -251,5 +251,7 @@ public class Game_MultiplayerWithAuthoritySolver : MonoBehaviour, IGameSolver
         // The team that touched last is sent to its defence waypoints for the throw-in.
         SimpleGameManager.Instance.SendTeamToDefWaypoints(SimpleGameManager.Instance.Ball.LastPlayerTouched.GetTeam());
         SimpleGameManager.Instance.ForceTeamDefense(SimpleGameManager.Instance.Ball.LastPlayerTouched.GetTeam());
+        // This side sets the throw-in up too, as it does a corner or goal kick it sends.
+        SimpleGameManager.Instance.Lateral(otherPlayerPosition);
     }
 }

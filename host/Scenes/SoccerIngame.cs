@@ -339,7 +339,9 @@ namespace GameHost
 				Box(pitch, "GoalSide" + right + "Up", "GoalSide" + right, new Vector3(side * 71.5f, 5f, 23f), new Vector3(2f, 20f, 38f));
 				Box(pitch, "GoalSide" + right + "Down", "GoalSide" + right, new Vector3(side * 71.5f, 5f, -23f), new Vector3(2f, 20f, 38f));
 				Box(pitch, "GoalSide" + right + "Over", "GoalSide" + right, new Vector3(side * 71.5f, 13f, 0f), new Vector3(2f, 20f, 8f));
-				Box(pitch, "Lateral" + (side > 0 ? "Up" : "Down"), "Lateral", new Vector3(0f, 5f, side * 39.6f), new Vector3(160f, 20f, 3.2f));
+				// The touchline trigger lies outside its line, where the thrower stands: a ball thrown
+				// from there is not inside it, and is seen again if it leaves over that line.
+				Box(pitch, "Lateral" + (side > 0 ? "Up" : "Down"), "Lateral", new Vector3(0f, 5f, side * 39.6f), new Vector3(160f, 20f, 3.2f)).GetComponent<BoxCollider>().center = new Vector3(0f, 0f, side * 1.8f);
 				// The stand at the ground's edge sends a ball that crossed the touchline unseen back
 				// through it.
 				Box(pitch, "Stand" + (side > 0 ? "Up" : "Down"), "Default", new Vector3(0f, 20f, side * 71f), new Vector3(200f, 40f, 2f), false);

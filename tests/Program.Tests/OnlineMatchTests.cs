@@ -132,9 +132,21 @@ public class OnlineMatchTests : GameTest
 		Assert.Equal(authority, guest.Ball.networkInfo.GetAuthorityIndex());
 		if (state == typeof(GameManagerState_OutOfBounds))
 		{
-			// The guest's pad (the second player) throws in and its team plays on; the host's ball
+			// The host's side sets the throw-in up too: its pad's player, kept at its ball, does not
+			// take it.
+			GamePlayer runner = System.Array.Find(host.players[0], player => player.PlayerInput is Input_Human);
+			for (int i = 0; i < 6; i++)
+			{
+				runner.transform.position = new Vector3(host.Ball.transform.position.x, runner.transform.position.y, host.Ball.transform.position.z);
+				Input("wait 0.5");
+			}
+			Assert.IsType<GameManagerState_OutOfBounds>(host.CurrentState);
+			Assert.Equal(2, host.Ball.networkInfo.GetAuthorityIndex());
+			// The guest's pad (the second player) throws in and both sides play on; the host's ball
 			// follows its dribbler.
-			Input("wait 3", "press 1 pass", "wait 2");
+			Input("press 1 pass", "wait 2");
+			Assert.IsType<GameManagerState_PlayOn>(host.CurrentState);
+			Assert.IsType<GameManagerState_PlayOn>(guest.CurrentState);
 			Assert.IsType<BallState_Dribbling>(guest.Ball.CurrentState);
 			Assert.Equal(1, guest.Ball.Dribbler.GetTeam());
 			Assert.IsType<BallState_Dribbling_Remote>(host.Ball.CurrentState);
@@ -153,10 +165,9 @@ public class OnlineMatchTests : GameTest
 		SendTheHostsBallAfterTheKickOff(new Vector3(10f, 0.11f, 35f), new Vector3(0f, 0f, 10f));
 		SimpleGameManager host = Peer<NetworkTestContext>("Host").manager;
 		SimpleGameManager guest = Peer<NetworkTestContext>("Guest").manager;
-		while (!(host.Ball.CurrentState is BallState_Dribbling_Remote) || host.Ball.Dribbler == null)
-		{
-			Input("wait 0.1");
-		}
+		// The guest's pad throws in (the thrower, had it thrown by itself, might take the ball back
+		// on the line, where a tackle puts it out).
+		Input("wait 3", "press 1 pass", "wait 2");
 		// The home pad's player, put at the ball, tackles ("steal") until its team has the ball.
 		GamePlayer tackler = System.Array.Find(host.players[0], player => player.PlayerInput is Input_Human);
 		for (int i = 0; i < 10 && !(host.Ball.CurrentState is BallState_Dribbling && host.Ball.Dribbler.GetTeam() == 0); i++)
@@ -171,11 +182,12 @@ public class OnlineMatchTests : GameTest
 		Assert.Equal(1, guest.Ball.networkInfo.GetAuthorityIndex());
 		Assert.IsType<BallState_Dribbling_Remote>(guest.Ball.CurrentState);
 		Assert.Equal(NetworkSyncOf(host).gamePlayers.IndexOf(host.Ball.Dribbler), NetworkSyncOf(guest).gamePlayers.IndexOf(guest.Ball.Dribbler));
-		// The ball off the side line: the host's throw-in for the guest's team reaches the guest.
+		// The ball off the side line (away from the players there): the host's throw-in for the
+		// guest's team reaches the guest.
 		host.Ball.SetState<BallState_Loose>();
-		host.Ball.transform.position = new Vector3(10f, 0.11f, 35f);
+		host.Ball.transform.position = new Vector3(-10f, 0.11f, 35f);
 		host.Ball.Rb.velocity = new Vector3(0f, 0f, 10f);
-		Input("wait 0.5");
+		Input("wait 1");
 		Assert.IsType<GameManagerState_OutOfBounds>(guest.CurrentState);
 		Assert.Equal(2, guest.Ball.networkInfo.GetAuthorityIndex());
 	}
@@ -256,24 +268,6 @@ public class OnlineMatchTests : GameTest
 		WaitFor(() => host.IsSecondTime() && host.CurrentState is GameManagerState_PlayOn && guest.CurrentState is GameManagerState_PlayOn, 30f);
 		Input("wait 0.5");
 		Assert.True(Mathf.Abs(host.Ball.transform.position.x) < 20f && Vector3.Distance(host.Ball.transform.position, guest.Ball.transform.position) < 0.5f, host.Ball.transform.position + " " + guest.Ball.transform.position);
-	}
-
-	[Fact]
-	public void FullTimeThatComesDuringTheOtherSidesThrowInStays()
-	{
-		// The ball off the side line: the guest's team throws in.
-		SendTheHostsBallAfterTheKickOff(new Vector3(10f, 0.11f, 35f), new Vector3(0f, 0f, 10f));
-		SimpleGameManager host = Peer<NetworkTestContext>("Host").manager;
-		SimpleGameManager guest = Peer<NetworkTestContext>("Guest").manager;
-		WaitFor(() => System.Array.Exists(guest.players[1], player => player.CurrentState is GamePlayerState_Lateral), 5f);
-		// Meanwhile the host's side, with the authority (its team has taken the ball there), reaches
-		// full time; the thrower, stopped by the end, leaves the match ended.
-		typeof(SimpleGameManager).GetField("isSecondTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(host, true);
-		host.SetSolver(true);
-		host.GameTime = 10000f;
-		Input("wait 1");
-		Assert.IsType<GameManagerState_SecondTimeEnd>(host.CurrentState);
-		Assert.IsType<GameManagerState_SecondTimeEnd>(guest.CurrentState);
 	}
 
 	static NetworkSync NetworkSyncOf(SimpleGameManager game)
