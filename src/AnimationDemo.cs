@@ -408,6 +408,7 @@ public class AnimationDemo
 
         // Only the player with iid 0 feeds BallAngle, the dot between its movement and the
         // direction to the ball.
+        movDir = movementDir;
         if (iid == 0)
         {
             Animator.SetFloat("BallAngle", GetDotAngleGK());
