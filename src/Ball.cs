@@ -202,7 +202,7 @@ public class Ball : MonoBehaviour
 			return this.lastPlayerTouched; 
 		}
 		set {
-			if (this.lastPlayerTouched != null) { 
+			if (this.lastPlayerTouched != null && value != null) { 
 
 				if (lastPlayerTouched != value) {
 					var teamAux = lastTeamDebug;
@@ -364,7 +364,7 @@ public class Ball : MonoBehaviour
 	private void Start()
 	{
 		this.initialYZoom = transform.localScale.y;
-		this.SetPosition(transform.position);
+		this.initialPosition = transform.position;
 		this.initialRotation = model.transform.rotation;
 		// The ball starts out of bounds. The loose state is set only by ResetPosition or a shot.
 		this.SetState<BallState_OutOfBounds>();
@@ -535,7 +535,7 @@ public class Ball : MonoBehaviour
 		// the teams differ.
 		this.b4LastPlayerTouched = this.lastPlayerTouched;
 
-		if (this.lastPlayerTouched != null) {
+		if (this.lastPlayerTouched != null && p != null) {
 
             if (p.GetTeam() != this.lastPlayerTouched.GetTeam())
                 EventManager.TriggerEvent("ball recover", EventManager.Instance.GetEventData(p, InputType.None, Vector3.zero, null, "", 0f, null));
