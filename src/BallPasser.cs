@@ -120,7 +120,7 @@ public class BallPasser: PlayerBehaviour
 				diff = Target - Ball.transform.position;
 				diff.Normalize();
 				// A single impulse on one frame; the pass then runs on physics alone.
-				Rigidbody.AddForce(diff * Thrust);
+				Rigidbody.AddForce(diff * Thrust, ForceMode.Impulse);
 				this.State = PasserState.Returning;
     			// Takes the passer back so its return walk is owned here.
     			CurrentContext.TakeAuthorityOverObject(PasserNetworkInfo);
