@@ -51,10 +51,12 @@ public class CameraManager : MonoBehaviour
         } while (onlyNavegable && !NavegableCameras[selectedCamera]);
         for (int i = 0; i < Cameras.Length; i++)
         {
-            Cameras[i].enabled = false;
+            if(Cameras[i] != null)
+                Cameras[i].enabled = false;
         }
 
-        Cameras[selectedCamera].enabled = true;
+        if(Cameras[selectedCamera] != null)
+            Cameras[selectedCamera].enabled = true;
     }
 
     public void NextCam(bool onlyNavegable){
@@ -67,10 +69,12 @@ public class CameraManager : MonoBehaviour
         } while (onlyNavegable && !NavegableCameras[selectedCamera]);
         for (int i = 0; i < Cameras.Length; i++)
         {
-            Cameras[i].enabled = false;
+            if(Cameras[i] != null)
+                Cameras[i].enabled = false;
         }
 
-        Cameras[selectedCamera].enabled = true;
+        if(Cameras[selectedCamera] != null)
+            Cameras[selectedCamera].enabled = true;
     }
 
     public void changeToCam(string cameraTag)
