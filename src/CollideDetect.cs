@@ -75,7 +75,7 @@ public class CollideDetect : MonoBehaviour
                 var eball = player.manager.Ball;
                 if (!(player.CurrentState is GamePlayerState_WaitAnimation || player.CurrentState is GamePlayerState_Saving))
                 {
-                    if (!player.CanTouchBall || !(eball.CurrentState is BallState_OutOfBounds))
+                    if (player.CanTouchBall && !(eball.CurrentState is BallState_OutOfBounds))
                     {
                         if (eball.CurrentState is BallState_Loose && !player.Rb.useGravity)
                         {

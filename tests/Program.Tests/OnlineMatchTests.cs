@@ -33,6 +33,20 @@ public class OnlineMatchTests : GameTest
 		host.Ball.Rb.velocity = velocity;
 	}
 
+	/// <summary>
+	/// The guest's pad throws in; the thrower may not take its own throw back, so the pad's player
+	/// (the receiver) is put at the ball and takes it. Returns the thrower.
+	/// </summary>
+	GamePlayer TheGuestsPadThrowsIn(SimpleGameManager guest)
+	{
+		GamePlayer thrower = System.Array.Find(guest.players[1], player => player.CurrentState is GamePlayerState_Lateral);
+		Input("press 1 pass", "wait 1");
+		GamePlayer receiver = System.Array.Find(guest.players[1], player => player.PlayerInput is Input_Human);
+		receiver.transform.position = new Vector3(guest.Ball.transform.position.x, receiver.transform.position.y, guest.Ball.transform.position.z);
+		Input("wait 1");
+		return thrower;
+	}
+
 	static T Peer<T>(string side) where T : Component
 	{
 		return GameObject.Find(side).GetComponent<T>();
@@ -144,11 +158,12 @@ public class OnlineMatchTests : GameTest
 			Assert.Equal(2, host.Ball.networkInfo.GetAuthorityIndex());
 			// The guest's pad (the second player) throws in and both sides play on; the host's ball
 			// follows its dribbler.
-			Input("press 1 pass", "wait 2");
+			GamePlayer thrower = TheGuestsPadThrowsIn(guest);
 			Assert.IsType<GameManagerState_PlayOn>(host.CurrentState);
 			Assert.IsType<GameManagerState_PlayOn>(guest.CurrentState);
 			Assert.IsType<BallState_Dribbling>(guest.Ball.CurrentState);
 			Assert.Equal(1, guest.Ball.Dribbler.GetTeam());
+			Assert.NotSame(thrower, guest.Ball.Dribbler);
 			Assert.IsType<BallState_Dribbling_Remote>(host.Ball.CurrentState);
 			Assert.Equal(NetworkSyncOf(guest).gamePlayers.IndexOf(guest.Ball.Dribbler), NetworkSyncOf(host).gamePlayers.IndexOf(host.Ball.Dribbler));
 		}
@@ -165,9 +180,9 @@ public class OnlineMatchTests : GameTest
 		SendTheHostsBallAfterTheKickOff(new Vector3(10f, 0.11f, 35f), new Vector3(0f, 0f, 10f));
 		SimpleGameManager host = Peer<NetworkTestContext>("Host").manager;
 		SimpleGameManager guest = Peer<NetworkTestContext>("Guest").manager;
-		// The guest's pad throws in (the thrower, had it thrown by itself, might take the ball back
-		// on the line, where a tackle puts it out).
-		Input("wait 3", "press 1 pass", "wait 2");
+		// The guest's pad throws in and its team takes the ball.
+		Input("wait 3");
+		TheGuestsPadThrowsIn(guest);
 		// The home pad's player, put at the ball, tackles ("steal") until its team has the ball.
 		GamePlayer tackler = System.Array.Find(host.players[0], player => player.PlayerInput is Input_Human);
 		for (int i = 0; i < 10 && !(host.Ball.CurrentState is BallState_Dribbling && host.Ball.Dribbler.GetTeam() == 0); i++)
