@@ -106,7 +106,7 @@ public class FiniteStateMachine<T> where T : State
             return Codificate(1, (ushort) data.IntData);
         if (data.GamePlayerData != null)
         {
-            NetworkInfo info = currentState.GetComponentInParent<NetworkInfo>();
+            NetworkInfo info = data.GamePlayerData.GetComponentInParent<NetworkInfo>();
             if(info != null)
                 return Codificate(2, (ushort)info.m_cubeId);
             else
@@ -150,7 +150,7 @@ public class FiniteStateMachine<T> where T : State
             return Codificate(9, 0);
         if (data.MonoData != null)
         {
-            NetworkInfo info = currentState.GetComponentInParent<NetworkInfo>();
+            NetworkInfo info = data.MonoData.GetComponentInParent<NetworkInfo>();
             if (info != null)
                 return Codificate(10, (ushort)info.GetCubeId());
             else 
@@ -184,7 +184,7 @@ public class FiniteStateMachine<T> where T : State
                     if (cubeIndex > 6)
                     {
                         team = 1;
-                        InverseIndex = 7 - cubeIndex;
+                        InverseIndex = cubeIndex - 7;
                     }
                     // The team size is counted before indexing, so an id outside the team leaves
                     // GamePlayerData null instead of throwing.
