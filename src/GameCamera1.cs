@@ -662,7 +662,8 @@ public class GameCamera1 : MonoBehaviour {
         offset = offsetPenalty;
         // The camera is placed directly at a fixed height of 20 and depth of -40, offset along X
         // from the target. targetGameObject must be set by then.
-        transform.position = Vector3.right * (targetGameObject.position.x + offset.x) + 20 * Vector3.up + -40 * Vector3.forward;
+        desiredPosition = Vector3.right * (targetGameObject.position.x + offset.x) + 20 * Vector3.up + -40 * Vector3.forward;
+        transform.position = desiredPosition;
         mainCamera.fieldOfView = penaltyFov;
     }
 
