@@ -48,8 +48,7 @@ public class GameManagerState_Intro : GameManagerState
 
 
 
-        // Null checks here guard against empty slots; Leave does not have them, so every player
-        // there must have a Rb.
+        // Null checks here and in Leave guard against empty slots.
         for (int i = 0; i < 2; i++)
         {
             foreach (GamePlayer p in game.players[i])
@@ -177,7 +176,10 @@ public class GameManagerState_Intro : GameManagerState
         {
             foreach (GamePlayer p in game.players[i])
             {
-                p.Rb.isKinematic = false;
+                if (p != null && p.Rb != null)
+                {
+                    p.Rb.isKinematic = false;
+                }
             }
         }
     }
