@@ -17,7 +17,7 @@ public class GameManagerState_PlayOn_Remote : GameManagerState_PlayOn
 	}
 
 	/// <summary>
-	/// Calls base.Update, which is PlayOn's, so the clock and power-ups advance twice per frame
+	/// Calls base.Update, which is PlayOn's, so the clock and power-ups advance once per frame
 	/// while updateClock is set.
 	/// </summary>
 	protected override void Update()
@@ -25,9 +25,11 @@ public class GameManagerState_PlayOn_Remote : GameManagerState_PlayOn
 		if (updateClock)
 		{
 			base.Update();
-			RunTime();
 		}
-		game.PowerUpsManager.UpdatePowerUps();
+		else
+		{
+			game.PowerUpsManager.UpdatePowerUps();
+		}
 	}
 
 	public override void Leave()
