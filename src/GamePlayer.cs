@@ -1049,6 +1049,7 @@ public class GamePlayer : Human
     {
         rb = this.transform.GetComponent<Rigidbody>();
         transform.position = transform.position.x * Vector3.right + transform.position.z * Vector3.forward;
+        initialRotation = transform.rotation;
         if (GetID() > 0)
         {
             playerTrail = GetComponentInChildren<InstantiateTrail>();
@@ -1065,11 +1066,11 @@ public class GamePlayer : Human
     }
 
     /// <summary>
-    /// Assumes Start found a trail; unlike the stop method this does not check for null.
+    /// Does nothing when Start found no trail, like the stop method.
     /// </summary>
     public void StartPlayerTrail()
     {
-        if (GetID() > 0)
+        if (GetID() > 0 && playerTrail != null)
         {
             playerTrail.EnableTrail();
         }
@@ -1085,7 +1086,7 @@ public class GamePlayer : Human
 
     public void StartSuperTackleFx()
     {
-        if (GetID() > 0)
+        if (GetID() > 0 && superTackleFx != null)
         {
             superTackleFx.StartEffect();
         }
