@@ -172,7 +172,7 @@ public class GamePlayerState_Chase : GamePlayerState {
 				}else{
 					float distNode=distanceSqrToNode;
 					if(player.IsDefender){
-						if(player.transform.position.x>(ball.transform.position.x+offset*player.CourtSide)*player.CourtSide){
+						if(player.transform.position.x*player.CourtSide>(ball.transform.position.x+offset*player.CourtSide)*player.CourtSide){
 							distNode=distanceSqrToNodeDefenseBackWards;
 						}
 					}
