@@ -20,9 +20,9 @@ public class GamePlayerState_DeepPass : GamePlayerState_Passing {
 		Vector3 vel= base.GetBallVelocityOnKick (chargeFactor);
 		lastAutoAimPosition+= Vector3.right*centerOffset*player.CourtSide;
 
-		// Adds strength per axis with the sign of vel. A zero component gives 0/0, which is NaN.
-		float magx = Mathf.Abs (player.transform.position.x - lastAutoAimPosition.x) * distanceStrMultiplierX*(vel.x / Mathf.Abs(vel.x));
-		float magz = Mathf.Abs (player.transform.position.z - lastAutoAimPosition.z) * distanceStrMultiplierZ*(vel.z / Mathf.Abs(vel.z));
+		// Adds strength per axis with the sign of vel. A zero component adds nothing.
+		float magx = Mathf.Abs (player.transform.position.x - lastAutoAimPosition.x) * distanceStrMultiplierX*System.Math.Sign(vel.x);
+		float magz = Mathf.Abs (player.transform.position.z - lastAutoAimPosition.z) * distanceStrMultiplierZ*System.Math.Sign(vel.z);
 		vel += Vector3.right * magx+ Vector3.forward * magz;
 		return vel;
 	}
