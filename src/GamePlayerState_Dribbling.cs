@@ -712,6 +712,7 @@ public class GamePlayerState_Dribbling : GamePlayerState
             Vector3 pathTargetDir = gp.transform.position - player.transform.position;
             Vector3 pathTargetForward = pathTargetDir.normalized;
             var count = enemyList.Count;
+            var discarded = false;
             for (int i = 0; i < count; i++)
             {
                 var toEnemy = enemyList[i].transform.position - player.transform.position;
@@ -734,13 +735,16 @@ public class GamePlayerState_Dribbling : GamePlayerState
                                 return true;
                             }
                             list.RemoveAt(list.Count - 1);
+                            discarded = true;
                             break;
                         }
                     }
                 }
             }
-            // This returns after the first candidate with no blocker, or after a discard; the loop
-            // never checks the next candidate.
+            // After a discard the loop checks the next candidate; otherwise this returns with the
+            // first candidate that has no blocker.
+            if (discarded)
+                continue;
             return false;
         }
         return false;
