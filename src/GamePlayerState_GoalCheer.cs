@@ -68,6 +68,10 @@ public class GamePlayerState_GoalCheer : GamePlayerState
    
     public void Update()
     {
+        if (onUpdate != null)
+        {
+            onUpdate();
+        }
 
 		player.LookAtDirection (player.FacingDirection);
 
