@@ -425,8 +425,8 @@ public class GamePlayerState_Lobbing : GamePlayerState_Kicking
     /// </summary>
     protected override float IaRandomCharge()
     {
-        // aiAimPlayer is read here before the null check that follows.
-        float sqrMagnitude = (aiAimPlayer.transform.position - player.transform.position).sqrMagnitude;
+        // With no aim target the distance counts as zero.
+        float sqrMagnitude = aiAimPlayer != null ? (aiAimPlayer.transform.position - player.transform.position).sqrMagnitude : 0f;
         if (aiAimPlayer != null && sqrMagnitude > 400f)
         {
             return 1f;
