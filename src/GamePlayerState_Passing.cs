@@ -142,6 +142,11 @@ public class GamePlayerState_Passing : GamePlayerState_Kicking
 
     protected override float IaRandomCharge()
     {
+        if (aiAimPlayer == null)
+        {
+            return UnityEngine.Random.Range(0.2f, 0.3f);
+        }
+
         float distance = (aiAimPlayer.transform.position - player.transform.position).sqrMagnitude;
         if (aiAimPlayer != null && distance > 400)
         {
