@@ -117,6 +117,8 @@ public class GamePlayerState_Saving : GamePlayerState
         catchBall = false;
         alreadyHit = false;
         jump = false;
+        centerDown = false;
+        bottomSave = false;
         player.Rb.velocity = Vector3.zero;
         // Casting difficulty to int and comparing it with Random.Range(1, 2) always compares
         // against 1, because the int overload excludes the upper bound. The quick chest clear
@@ -848,10 +850,10 @@ public class GamePlayerState_Saving : GamePlayerState
 
 
 
-                    // ballSpeed is a squared speed and is at least catchSpeed here, so the ball
-                    // always gets an upward push. For example, a squared speed of 80 with
+                    // ballSpeed is a squared speed; when it exceeds catchSpeed the ball gets an
+                    // upward push, otherwise none. For example, a squared speed of 80 with
                     // catchSpeed 50 adds 9 units per second upward.
-                    float velDif = ballSpeed - catchSpeed;
+                    float velDif = Mathf.Max(ballSpeed - catchSpeed, 0f);
                     player.manager.Ball.Rb.velocity += velDif * Vector3.up * 0.3f;
 
 
