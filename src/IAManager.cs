@@ -39,6 +39,8 @@ public class IAManager : MonoBehaviour
 
     private bool aloneCheck;
 
+    private int chaserFrame = -1;
+
     public GamePlayer Chaser { get { return chaser; } set { chaser = value; } }
 
     private void Awake()
@@ -92,9 +94,10 @@ public class IAManager : MonoBehaviour
     {
         List<GamePlayer> sortedPlayerList = new List<GamePlayer>();
         manager.GetClosetPlayersToPoint(manager.Ball.transform.position, currentTeamDefending, manager.players[currentTeamDefending][0].CourtSide == 1, 0.0f, float.MaxValue, ref sortedPlayerList); 
-        // The list is walked from the back, so with nearest-first sorting the farthest eligible
-        // defender is picked.
-        for (int i = sortedPlayerList.Count - 1; i >= 0; i--)
+        Vector3 ballPosition = manager.Ball.transform.position;
+        sortedPlayerList.Sort((a, b) => (a.transform.position - ballPosition).sqrMagnitude.CompareTo((b.transform.position - ballPosition).sqrMagnitude));
+        // Sorted nearest-first and walked from the front, so the nearest eligible defender is picked.
+        for (int i = 0; i < sortedPlayerList.Count; i++)
         {
             if (sortedPlayerList[i].CurrentState as GamePlayerState_AutoDefense != null && sortedPlayerList[i].Iidd != 0)
             {
@@ -129,7 +132,8 @@ public class IAManager : MonoBehaviour
             currentTeamPosesion = teamPosetion;
             currentTeamDefending = (teamPosetion + 1) % 2;
             if (manager.IsTeamIA(currentTeamDefending))
-                goalVariation = manager.Score[0] - manager.Score[1];
+                // Score[1] holds team 0's goals and Score[0] team 1's, so this is the defending side's lead.
+                goalVariation = manager.Score[currentTeamPosesion] - manager.Score[currentTeamDefending];
         }
         else
         {
@@ -328,7 +332,7 @@ public class IAManager : MonoBehaviour
 
     private bool FindChaserNHelper(List<GamePlayer> list, int startIndex, int chaserTeam, int maxindex)
     {
-        bool check = false;
+        bool check = chaserFrame == Time.frameCount;
         bool check2 = false;
         
         if (!aloneCheck)
@@ -357,6 +361,7 @@ public class IAManager : MonoBehaviour
                     {
                         chaser = list[startIndex];
                         check = true;
+                        chaserFrame = Time.frameCount;
                         FSMData data = new FSMData();
                         data.GamePlayerData = ball.Dribbler;
                         data.BoolData = true;
@@ -390,7 +395,7 @@ public class IAManager : MonoBehaviour
                 }
             }
         }
-        return check2;
+        return check && check2;
     }
 
     public void GoBallLoose()
