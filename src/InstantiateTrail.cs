@@ -75,6 +75,7 @@ public class InstantiateTrail : MonoBehaviour
             // Squared speed above 0.8 means a speed above about 0.89 units per second.
             if (gp.Rb.velocity.sqrMagnitude > 0.8f && gp.manager.PowerUpsManager.IsPowerUpActive<PowerUp_Speed>(gp.GetTeam()))
             {
+                StopAllCoroutines();
                 trail.time = initialTrailTime;
                 fxlines.SetActive(true);
                 trail.enabled = true;
