@@ -91,7 +91,11 @@ public class MovieClip : MonoBehaviour{
 		InternalMc.SetVisible(visible);		
 		// Deactivating the backend object also stops its animation, since its components stop
 		// updating.
-		InternalMc.GetGameObject().SetActive(visible);		
+		// When the backend lives on this object, culling only hides its renderer, so Update keeps
+		// running.
+		GameObject backendObj = InternalMc.GetGameObject();
+		backendObj.SetActive(backendObj != gameObject ? visible : userSetVisibility);		
+		if (backendObj == gameObject && mcRenderer != null) mcRenderer.enabled = visible;
 	}		
 
 	/// <summary>
