@@ -39,12 +39,16 @@ public class NetCollider : MonoBehaviour
 	void CopyVertices() {
 		// This index access throws when the shared mesh has 30 vertices or fewer.
 		Debug.Log("skinnedMeshRenderer.sharedMesh.vertices[30]: " + skinnedMeshRenderer.sharedMesh.vertices[30]);
+		Mesh previousMesh = meshCollider.sharedMesh;
 		Mesh collisionMesh = new Mesh();
 		skinnedMeshRenderer.BakeMesh(collisionMesh);
 
 		meshCollider.inflateMesh = true;
 		meshCollider.sharedMesh = null;
 		meshCollider.sharedMesh = collisionMesh;
+		if (previousMesh != null) {
+			Destroy (previousMesh);
+		}
 	}
 
 	void Update()
