@@ -79,6 +79,17 @@ public class OneTeamPlayerSelect : MonoBehaviour
 		OnChangeLanguage(lm);
 	}
 
+	void OnDestroy ()
+	{
+		Rewired.ReInput.ControllerConnectedEvent -= updateInputs;
+		Rewired.ReInput.ControllerDisconnectedEvent -= updateInputs;
+
+		if (SmartLocalization.LanguageManager.HasInstance)
+		{
+			SmartLocalization.LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+		}
+	}
+
 	private void OnChangeLanguage(SmartLocalization.LanguageManager languageManager)
 	{
 		for(int i = 0; i < playerText.Length; i++)

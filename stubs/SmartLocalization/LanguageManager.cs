@@ -28,6 +28,7 @@ namespace SmartLocalization
                 return instance;
             }
         }
+        public static bool HasInstance { get { return instance != null; } }
 
         readonly Dictionary<string, string> texts = new Dictionary<string, string>();
         readonly Dictionary<string, Font> fonts = new Dictionary<string, Font>();
