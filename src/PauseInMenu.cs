@@ -337,7 +337,7 @@ public class PauseInMenu : MonoBehaviour {
             return;
         }
 
-        if(player.controllers.joystickCount > 0) {
+        if(player != null && player.controllers.joystickCount > 0) {
             if(player.controllers.Joysticks[0].name.Contains("XInput")) {
                 joyXbox.SetActive(true);
             } else if(player.controllers.Joysticks[0].name.Contains("Sony DualShock")) {
@@ -617,6 +617,7 @@ public class PauseInMenu : MonoBehaviour {
                 updateJoysticks(args);
             }
 
+            bool menuWasOpen = PauseMenu.activeInHierarchy;
             //If press the back button (B xbox botton) go to the previous section or cancel (close) this menu
             if(player.GetButtonDown("Back") || (!InGame && PauseMenu.activeInHierarchy && player.GetButtonDown("Options") && !inCredits)) {
                 // From the general level, closing restores whatever screen was hidden when the
@@ -710,7 +711,7 @@ public class PauseInMenu : MonoBehaviour {
             }
 
             //If press the rigth button (A xbox button) open the options menu if there is one
-            if(player.GetButtonDown("Options") && !inCredits && canPause && !InGame && !PauseMenu.activeInHierarchy) {
+            if(player.GetButtonDown("Options") && !inCredits && canPause && !InGame && !menuWasOpen && !PauseMenu.activeInHierarchy) {
                 EventManager.TriggerEvent("options", EventManager.Instance.GetEventData());
                 InPause = true;
                 PauseMenu.SetActive(true);
