@@ -46,8 +46,8 @@ public class PowerUp_Speed : PowerUp
         {
             if (player.Iidd != 0)
             {
-                player.speed = initialSpeed;
-                player.dribblingSpeed = initialDribblingSpeed;
+                player.speed -= speedAdd;
+                player.dribblingSpeed -= speedAdd;
                 SkinnedMeshRenderer SMR = player.modelTransform.Find("polySurface191").GetComponent<SkinnedMeshRenderer>();
                 Material[] materials = SMR.materials;
                 materials[2] = initialMaterial;
