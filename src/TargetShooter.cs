@@ -136,6 +136,7 @@ public class TargetShooter : PlayerBehaviour
                 {
                     // Final position should be the ball
                     Vector3 direction = new Vector3(Ball.transform.position.x, 0, Ball.transform.position.z) - gameObject.transform.position;
+                    direction.y = 0;
 
                     if (direction.magnitude < BallThreshold)
                     {
