@@ -758,9 +758,9 @@ public class WRankingMenu : MonoBehaviour
 
     void changeCamiseta(bool down)
     {
-        // The unlock count is taken from the saved season country, not from the country being
-        // browsed. During browsing, that ID is still -1.
-        int lockedCount = lockerData.CheckJersey(WorldRankingSingleton.Instance.data.selectedCountryID);
+        // The unlock count is taken from the saved season country, or from the country being
+        // browsed while no season country is saved yet.
+        int lockedCount = lockerData.CheckJersey(WorldRankingSingleton.Instance.data.selectedCountryID == -1 ? countriesMan.selectByContinentAndCountry(continentSelectedP1, countrySelectedP1).ID : WorldRankingSingleton.Instance.data.selectedCountryID);
 
         // The cycle skips jerseys that the count does not unlock. For example, with a count of 1,
         // going down runs 0, 1, 2 and back to 0, and jersey 3 is never reached.
