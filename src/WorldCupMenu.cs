@@ -125,7 +125,7 @@ public class WorldCupMenu : MonoBehaviour {
 
     private menuSection activeSection;
     private countriesUtilities.continent continentSelectedP1;
-    private int countrySelectedP1;
+    private int countrySelectedP1 = -1;
     private int maxCountry;
     private bool countrySelectSection;
     private float continentP1ForAnimationInitialPos;
