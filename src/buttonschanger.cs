@@ -23,6 +23,12 @@ public class buttonschanger : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        Rewired.ReInput.ControllerConnectedEvent -= updateInputs;
+        Rewired.ReInput.ControllerDisconnectedEvent -= updateInputs;
+    }
+
     /// <summary>
     /// Every set is hidden first, so only one set can end up visible.
     /// </summary>
@@ -56,7 +62,7 @@ public class buttonschanger : MonoBehaviour
         }
         // Only the first joystick's name decides the set; unknown pads fall back to the Xbox
         // icons.
-        if(player.controllers.joystickCount > 0){
+        if(player != null && player.controllers.joystickCount > 0){
             if(player.controllers.Joysticks[0].name.Contains("XInput")){
                 for (int i = 0; i < xboxButtons.Length; i++)
                 {
