@@ -122,6 +122,8 @@ public class formacionesMenu : MonoBehaviour
     /// </summary>
     public void Initialize()
     {
+        timerInput = 0f;
+
         // Initialize countries if null
         if (matchData.Instance.awayTeam.country == null)
             matchData.Instance.awayTeam.country = defaultCountryAway;
