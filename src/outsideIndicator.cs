@@ -87,11 +87,13 @@ public class outsideIndicator : MonoBehaviour
         else if (left)
         {
             imageLeft.enabled = true;
+            imageRight.enabled = false;
             imageDown.enabled = false;
         }
         else
         {
             imageRight.enabled = true;
+            imageLeft.enabled = false;
             imageDown.enabled = false;
         }
 
