@@ -323,7 +323,7 @@ public class pauseGame : MonoBehaviour
         {
             // Only one inactive option is skipped, so two inactive options in a row are not both
             // passed over.
-            selectedOption++;
+            selectedOption = (selectedOption + 1) % opciones.Length;
         }
     }
 
@@ -785,13 +785,15 @@ public class pauseGame : MonoBehaviour
             // Desactivar estado de los jugadores de ambos equipos
             for (int i = 0; i < SimpleGameManager.Instance.GetPlayers(0).Length; i++)
             {
-                // Unlike the other loops, these two do not skip empty player slots.
-                SimpleGameManager.Instance.GetPlayers(0)[i].CurrentState.enabled = false;
+                // Like the other loops, these two skip empty player slots.
+                if (SimpleGameManager.Instance.GetPlayers(0)[i] != null)
+                    SimpleGameManager.Instance.GetPlayers(0)[i].CurrentState.enabled = false;
             }
 
             for (int j = 0; j < SimpleGameManager.Instance.GetPlayers(1).Length; j++)
             {
-                SimpleGameManager.Instance.GetPlayers(1)[j].CurrentState.enabled = false;
+                if (SimpleGameManager.Instance.GetPlayers(1)[j] != null)
+                    SimpleGameManager.Instance.GetPlayers(1)[j].CurrentState.enabled = false;
             }
 
             // Estado de juego en general
@@ -828,12 +830,14 @@ public class pauseGame : MonoBehaviour
 
             for (int i = 0; i < SimpleGameManager.Instance.GetPlayers(0).Length; i++)
             {
-                SimpleGameManager.Instance.GetPlayers(0)[i].CurrentState.enabled = true;
+                if (SimpleGameManager.Instance.GetPlayers(0)[i] != null)
+                    SimpleGameManager.Instance.GetPlayers(0)[i].CurrentState.enabled = true;
             }
 
             for (int j = 0; j < SimpleGameManager.Instance.GetPlayers(1).Length; j++)
             {
-                SimpleGameManager.Instance.GetPlayers(1)[j].CurrentState.enabled = true;
+                if (SimpleGameManager.Instance.GetPlayers(1)[j] != null)
+                    SimpleGameManager.Instance.GetPlayers(1)[j].CurrentState.enabled = true;
             }
 
             // Estado de juego en general
