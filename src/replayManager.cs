@@ -172,8 +172,8 @@ public class replayManager : MonoBehaviour {
             recordIndex = 0;
             if (interrupted == true) {
                 recordIndex = interruptedIdx + 2;
-                if (recordIndex > MaxRecords) {
-                    recordIndex = 0;
+                if (recordIndex >= lastRecord) {
+                    recordIndex = Mathf.Max(lastRecord - 1, 0);
                 }
                 interrupted = false;
             }
