@@ -902,6 +902,7 @@ public class skinner : MonoBehaviour
         // camiseta is reused here for the body mesh, whose slot 0 takes the face texture from
         // caras.
         camiseta = player.Find("T-Pose_player(Clone)/polySurface61/").gameObject;
+        piel = camiseta;
 
         camiseta.GetComponent<SkinnedMeshRenderer>().materials[0].SetTexture("_BaseMap", caras[n]);
         camiseta.GetComponent<SkinnedMeshRenderer>().materials[0].SetTexture("_1st_ShadeMap", caras[n]);
@@ -1623,6 +1624,7 @@ public class skinner : MonoBehaviour
         n = jugadorActual.cara;
 
         camiseta = player.Find("T-Pose_player(Clone)/polySurface61/").gameObject;
+        piel = camiseta;
 
         camiseta.GetComponent<SkinnedMeshRenderer>().materials[0].SetTexture("_BaseMap", caras[n]);
         camiseta.GetComponent<SkinnedMeshRenderer>().materials[0].SetTexture("_1st_ShadeMap", caras[n]);
@@ -1801,13 +1803,13 @@ public class skinner : MonoBehaviour
             }
         }
 
-        // Relies on accessories and wristbandleft having been filled by an earlier setup call on
-        // this component.
+        // Relies on accessories and both wristband lists having been filled by an earlier setup
+        // call on this component.
         for (int i = 0; i < accessories.Length; i++)
         {
             if (destroyParts)
             {
-                Destroy(accessories[i]);
+                Destroy(accessories[i].gameObject);
             }
             else
             {
@@ -1818,11 +1820,13 @@ public class skinner : MonoBehaviour
         {
             if (destroyParts)
             {
-                Destroy(wristbandleft[i]);
+                Destroy(wristbandleft[i].gameObject);
+                Destroy(wristbandright[i].gameObject);
             }
             else
             {
                 wristbandleft[i].gameObject.SetActive(false);
+                wristbandright[i].gameObject.SetActive(false);
             }
         }
 
@@ -1915,6 +1919,7 @@ public class skinner : MonoBehaviour
         n = UnityEngine.Random.Range(0, caras.Length - 1);
 
         camiseta = player.Find("T-Pose_player(Clone)/polySurface61/").gameObject;
+        piel = camiseta;
 
         camiseta.GetComponent<SkinnedMeshRenderer>().materials[0].SetTexture("_BaseMap", caras[n]);
         camiseta.GetComponent<SkinnedMeshRenderer>().materials[0].SetTexture("_1st_ShadeMap", caras[n]);
@@ -1972,14 +1977,13 @@ public class skinner : MonoBehaviour
         }
     }
     /// <summary>
-    /// Shows exactly one entry, so only one part is visible. Index 0 is the container, and hiding
-    /// it also hides its children.
+    /// Shows the entry at index and the container at 0, so only one part is visible.
     /// </summary>
     void activateHair(int index)
     {
         for (int i = 0; i < pelos.Length; i++)
         {
-            pelos[i].gameObject.SetActive(i == index);
+            pelos[i].gameObject.SetActive(i == index || i == 0);
 
         }
     }
@@ -1989,7 +1993,7 @@ public class skinner : MonoBehaviour
     {
         for (int i = 0; i < accesorios.Length; i++)
         {
-            accesorios[i].gameObject.SetActive(i == index);
+            accesorios[i].gameObject.SetActive(i == index || i == 0);
 
         }
     }
@@ -1997,7 +2001,7 @@ public class skinner : MonoBehaviour
     {
         for (int i = 0; i < narices.Length; i++)
         {
-            narices[i].gameObject.SetActive(i == index);
+            narices[i].gameObject.SetActive(i == index || i == 0);
 
         }
     }
