@@ -54,12 +54,12 @@ public class skinnerForCustomizator : MonoBehaviour
     }
 
     /// <summary>
-    /// camiseta is passed into index and camArquero into numCamiseta, so InitialSetup's own
-    /// camArquero stays 0.
+    /// The GamePlayer index is passed into index, camiseta into numCamiseta and camArquero into
+    /// camArquero.
     /// </summary>
     public void InitialTeamSelect(int team, int camiseta = 0, int camArquero = 0)
     {
-        InitialSetup(transform, ConvertTeam(team), camiseta, camArquero);
+        InitialSetup(transform, ConvertTeam(team), transform.GetComponent<GamePlayer>().GetIndex(), camiseta, camArquero);
     }
     /// <summary>
     /// Team 0 reads homeTeam and any other value reads awayTeam. An index of 0 gets the
@@ -92,6 +92,7 @@ public class skinnerForCustomizator : MonoBehaviour
         // itself.
         narices = player.Find("T-Pose_player(Clone)/mixamorig:Hips/mixamorig:Spine/mixamorig:Spine1/mixamorig:Spine2/mixamorig:Neck/mixamorig:Head/mixamorig:HeadTop_End/NOSE/").GetComponentsInChildren<Transform>(true);
         pelos = player.Find("T-Pose_player(Clone)/mixamorig:Hips/mixamorig:Spine/mixamorig:Spine1/mixamorig:Spine2/mixamorig:Neck/mixamorig:Head/mixamorig:HeadTop_End/HAIR/").GetComponentsInChildren<Transform>(true);
+        accesorios = player.Find("T-Pose_player(Clone)/mixamorig:Hips/mixamorig:Spine/mixamorig:Spine1/mixamorig:Spine2/mixamorig:Neck/mixamorig:Head/mixamorig:HeadTop_End/ACCESSORY/").GetComponentsInChildren<Transform>(true);
 
         nariz = _jug.nariz;
 
@@ -200,10 +201,10 @@ public class skinnerForCustomizator : MonoBehaviour
 
 
         int cara = _jug.cara;
-        // The camiseta field now points at polySurface61 and keeps pointing there after this
+        // The piel field now points at polySurface61 and keeps pointing there after this
         // returns.
-        camiseta = player.Find("T-Pose_player(Clone)/polySurface61/").gameObject;
-        camiseta.GetComponent<SkinnedMeshRenderer>().materials[0].mainTexture = caras[cara];
+        this.piel = player.Find("T-Pose_player(Clone)/polySurface61/").gameObject;
+        this.piel.GetComponent<SkinnedMeshRenderer>().materials[0].mainTexture = caras[cara];
 
 
 
@@ -254,13 +255,14 @@ public class skinnerForCustomizator : MonoBehaviour
 
     }
     /// <summary>
-    /// Leaves only the entry at index active. An out-of-range index hides every entry.
+    /// Leaves only the entry at index and the container at 0 active. An out-of-range index hides
+    /// every entry but the container.
     /// </summary>
     void activateHair(int index)
     {
         for (int i = 0; i < pelos.Length; i++)
         {
-            pelos[i].gameObject.SetActive(i == index);
+            pelos[i].gameObject.SetActive(i == index || i == 0);
         }
 
 
@@ -269,7 +271,7 @@ public class skinnerForCustomizator : MonoBehaviour
     {
         for (int i = 0; i < accesorios.Length; i++)
         {
-            accesorios[i].gameObject.SetActive(i == index);
+            accesorios[i].gameObject.SetActive(i == index || i == 0);
         }
 
 
@@ -278,7 +280,7 @@ public class skinnerForCustomizator : MonoBehaviour
     {
         for (int i = 0; i < narices.Length; i++)
         {
-            narices[i].gameObject.SetActive(i == index);
+            narices[i].gameObject.SetActive(i == index || i == 0);
         }
     }
     void activateCamiseta(int index)
