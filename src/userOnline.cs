@@ -139,7 +139,7 @@ public class userOnline : Singleton<userOnline> {
 		texto.text += "users basedata " + hs_get.text;
 		getText = hs_get.text;
 		Debug.Log ("texto:" + hs_get.text);
-		if (hs_get.text != null && hs_get.text != string.Empty && hs_get.text != "0 results") {
+		if (hs_get.error == null && hs_get.text != null && hs_get.text != string.Empty && hs_get.text != "0 results") {
 			Parsear (hs_get.text);
 		} 
 	}
