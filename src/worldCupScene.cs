@@ -459,12 +459,14 @@ public class worldCupScene : MonoBehaviour {
 
 	IEnumerator IsEliminatedVoiceCuartos(float seconds) {
 		yield return new WaitForSecondsRealtime (seconds);
-		AudioClip country = awayLastMatch.audios [UnityEngine.Random.Range (0, 2)];
-		Singleton<UISoundManager>.Instance.PlaySoundClip (country);
-		yield return new WaitForSecondsRealtime (country.length);
-		AudioClip isElim = isEliminatedClips [UnityEngine.Random.Range (0, 2)];
-		Singleton<UISoundManager>.Instance.PlaySoundClip (isElim);
-		yield return new WaitForSecondsRealtime (isElim.length);
+		if (awayLastMatch != null) {
+			AudioClip country = awayLastMatch.audios [UnityEngine.Random.Range (0, 2)];
+			Singleton<UISoundManager>.Instance.PlaySoundClip (country);
+			yield return new WaitForSecondsRealtime (country.length);
+			AudioClip isElim = isEliminatedClips [UnityEngine.Random.Range (0, 2)];
+			Singleton<UISoundManager>.Instance.PlaySoundClip (isElim);
+			yield return new WaitForSecondsRealtime (isElim.length);
+		}
 		
 		StartCoroutine (WaitAndSayNextMatch(0));
 	}
