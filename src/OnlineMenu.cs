@@ -121,6 +121,13 @@ public class OnlineMenu : MonoBehaviour
         LanguageManager tLM = LanguageManager.Instance;
         tLM.OnChangeLanguage += OnChangeLanguage;
     }
+
+    void OnDestroy()
+    {
+        if (LanguageManager.HasInstance)
+            LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+    }
+
     void OnChangeLanguage(LanguageManager thisLanguageManager)
     {
         // Only the continent section is redrawn on a language change. The country short name is

@@ -319,6 +319,13 @@ public class PauseInMenu : MonoBehaviour {
         // From here on, every change made in the menu is written through to storage.
         saveChangesToFS = true;
     }
+
+    void OnDestroy()
+    {
+        Rewired.ReInput.ControllerConnectedEvent -= updateJoysticks;
+        Rewired.ReInput.ControllerDisconnectedEvent -= updateJoysticks;
+    }
+
     /// <summary>
     /// Shows exactly one input icon. All four are hidden first, then one is enabled, so only one
     /// can be visible at a time. A keyboard event wins outright. A joystick whose name matches

@@ -2705,5 +2705,8 @@ public class SimpleGameManager : MonoBehaviour
 		instance = null;
 		EventManager.StopListening("firsttimeend", OnFirstTimeEnd);
 		EventManager.StopListening("finalPenalties", OnFinalPenalties);
+		Rewired.ReInput.ControllerConnectedEvent -= OnControllerConnected;
+		Rewired.ReInput.ControllerDisconnectedEvent -= OnControllerDisconnected;
+		Rewired.ReInput.ControllerPreDisconnectEvent -= OnControllerPreDisconnect;
 	}
 }

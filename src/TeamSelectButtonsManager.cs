@@ -280,6 +280,12 @@ public class TeamSelectButtonsManager : MonoBehaviour
         SmartLocalization.LanguageManager.Instance.OnChangeLanguage += OnChangeLanguage;
     }
 
+    void OnDestroy()
+    {
+        if (SmartLocalization.LanguageManager.HasInstance)
+            SmartLocalization.LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+    }
+
     void Start()
     {
         joysticks = 0;

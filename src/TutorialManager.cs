@@ -292,6 +292,14 @@ public class TutorialManager : MonoBehaviour
 		onUpdate = OnUpdate;
 	}
 
+	void OnDestroy()
+	{
+		ReInput.ControllerConnectedEvent -= OnControllerConnected;
+		ReInput.ControllerDisconnectedEvent -= OnControllerDisconnected;
+		if (SmartLocalization.LanguageManager.HasInstance)
+			SmartLocalization.LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+	}
+
 	private void OnControllerConnected(ControllerStatusChangedEventArgs args)
 	{
 		Debug.Log("-A controller was connected! Name = " + args.name + " Id = " + args.controllerId + " Type = " + args.controllerType);

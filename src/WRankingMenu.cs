@@ -245,6 +245,12 @@ public class WRankingMenu : MonoBehaviour
         weekCountryObtained = false;
     }
 
+    void OnDestroy()
+    {
+        if (LanguageManager.HasInstance)
+            LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+    }
+
 
     // Use this for initialization
     void Start()

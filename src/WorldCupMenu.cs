@@ -187,6 +187,12 @@ public class WorldCupMenu : MonoBehaviour {
 		languageManager.OnChangeLanguage += OnChangeLanguage;
 	}
 
+	void OnDestroy()
+	{
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+	}
+
 	private void OnChangeLanguage(LanguageManager thisLanguageManager)
 	{
 		// The country and press-start views show a country name instead of the continent text, so

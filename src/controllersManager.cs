@@ -36,8 +36,7 @@ public class controllersManager : MonoBehaviour
         disconnectedJoy = false;
         DisconnectedJoysticks = new List<int>();
 
-        // Subscribed in Awake and never removed in the code shown, so the handlers stay on
-        // Rewired's static events after this object is gone.
+        // Subscribed in Awake and removed in OnDestroy.
         ReInput.ControllerConnectedEvent += updateJoysticks;
         ReInput.ControllerDisconnectedEvent += disconnected;
 
@@ -89,6 +88,12 @@ public class controllersManager : MonoBehaviour
             pl.controllers.maps.SetMapsEnabled(true, "Game", "Default");
             pl.controllers.maps.SetMapsEnabled(false, "Game", "Type2");
         }
+    }
+
+    void OnDestroy()
+    {
+        ReInput.ControllerConnectedEvent -= updateJoysticks;
+        ReInput.ControllerDisconnectedEvent -= disconnected;
     }
 
     public void DisableInput()

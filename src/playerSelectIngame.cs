@@ -75,6 +75,12 @@ public class playerSelectIngame : MonoBehaviour
 		ReInput.ControllerDisconnectedEvent += updateJoysticks;
 	}
 
+	void OnDestroy()
+	{
+		ReInput.ControllerConnectedEvent -= updateJoysticks;
+		ReInput.ControllerDisconnectedEvent -= updateJoysticks;
+	}
+
 	private void OnEnable()
 	{
 		// Rebuilds joystickStates before it is read below; the loop then restores each slot's
