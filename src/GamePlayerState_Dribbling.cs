@@ -811,9 +811,8 @@ public class GamePlayerState_Dribbling : GamePlayerState
             }
 
             var xu = 1f - Mathf.Clamp01(Mathf.Abs(player.InitialAtkPosition.z / 60f));
-            // The centre-line bias scales with xu. At z = 0 the division gives NaN, and
-            // normalizing then yields a NaN direction.
-            dir = (t + xu * Vector3.back * (player.transform.position.z / Mathf.Abs(player.transform.position.z))).normalized;
+            // The centre-line bias scales with xu. At z = 0 there is no bias.
+            dir = (t + xu * Vector3.back * System.Math.Sign(player.transform.position.z)).normalized;
         }
         t = dir;
         var closetMeToGoalU = (player.manager.GetClosetPlayerToPoint(1 - player.GetTeam(), player.transform.position).transform.position - player.transform.position).sqrMagnitude * 0.8f;

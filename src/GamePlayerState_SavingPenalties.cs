@@ -76,9 +76,8 @@ public class GamePlayerState_SavingPenalties : GamePlayerState {
 			InitialPositionY = player.manager.gamePlayerY;
 			player.SetGravity(true);
 			Vector3 ballDirectionForAddToGround = (player.manager.Ball.transform.position - player.transform.position);
-			// Unit vector toward the ball on x only. If the ball shares the keeper's x this
-			// divides zero by zero and gives NaN.
-			ballDirectionForAddToGround = Vector3.right * (Mathf.Abs(ballDirectionForAddToGround.x)/(ballDirectionForAddToGround.x));
+			// Unit vector toward the ball on x only; zero if the ball shares the keeper's x.
+			ballDirectionForAddToGround = Vector3.right * System.Math.Sign(ballDirectionForAddToGround.x);
 
 			// Sideways dives (|y| above centerOffset) get the stronger diagonal jump; near-center
 			// ones use centerJumpStr.

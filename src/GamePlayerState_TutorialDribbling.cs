@@ -707,7 +707,7 @@ public class GamePlayerState_TutorialDribbling : GamePlayerState
 			if (num < 0.15f)
 			{
 				forcePass = true;
-				lastDirection = Vector3.Slerp(player.modelTransform.forward.x * Vector3.right + player.modelTransform.forward.z * Vector3.forward, vector3 + Vector3.back * (player.transform.position.z / Mathf.Abs(player.transform.position.z)), Time.deltaTime * iaMoveInterpolation).normalized;
+				lastDirection = Vector3.Slerp(player.modelTransform.forward.x * Vector3.right + player.modelTransform.forward.z * Vector3.forward, vector3 + Vector3.back * System.Math.Sign(player.transform.position.z), Time.deltaTime * iaMoveInterpolation).normalized;
 				return lastDirection;
 			}
 		}
