@@ -27,7 +27,7 @@ public class OnlineMenu : MonoBehaviour
     /// Index into the selected continent's country list, or -1 when no country is chosen. -1 blocks
     /// the ranked match and skips the restore in OnEnable.
     /// </summary>
-    public int countrySelected;
+    public int countrySelected = -1;
     [SerializeField] private Renderer banderaP1;
     [SerializeField]private GameObject playersContainer;
     public VTextInterface continentText;
