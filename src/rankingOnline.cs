@@ -120,7 +120,7 @@ public class rankingOnline : Singleton<rankingOnline> {
             print( "There was an error getting the high score: " + hs_get.error +" - get text:"+hs_get.text);
         }
 
-        if (hs_get.text != null && hs_get.text != string.Empty) {
+        if (hs_get.error == null && hs_get.text != null && hs_get.text != string.Empty) {
             texto.text += "ranking online: " + hs_get.text;
 			
 			parseScores(hs_get.text);	
@@ -139,7 +139,7 @@ public class rankingOnline : Singleton<rankingOnline> {
             print( "There was an error getting the high score: " + hs_get.error +" - get text:"+hs_get.text);
         }
 
-        if (hs_get.text != null && hs_get.text != string.Empty && hs_get.text != "0 results") {
+        if (hs_get.error == null && hs_get.text != null && hs_get.text != string.Empty && hs_get.text != "0 results") {
             texto.text += "ranking online: " + hs_get.text;
 			
 			parseLastScores(hs_get.text);	
