@@ -125,7 +125,7 @@ public class WorldCupMenu : MonoBehaviour {
 
     private menuSection activeSection;
     private countriesUtilities.continent continentSelectedP1;
-    private int countrySelectedP1;
+    private int countrySelectedP1 = -1;
     private int maxCountry;
     private bool countrySelectSection;
     private float continentP1ForAnimationInitialPos;
@@ -185,6 +185,12 @@ public class WorldCupMenu : MonoBehaviour {
 		LanguageManager languageManager = LanguageManager.Instance;
 		// Changing the language re-renders the continent label through OnChangeLanguage.
 		languageManager.OnChangeLanguage += OnChangeLanguage;
+	}
+
+	void OnDestroy()
+	{
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
 	}
 
 	private void OnChangeLanguage(LanguageManager thisLanguageManager)
