@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// A quick match in "Soccer Ingame" (issue 7, jobs 1 to 3), with matchData as the quick match menus
+/// A quick match in "Soccer Ingame", with matchData as the quick match menus
 /// leave it: player 0 on the home team.
 /// </summary>
 public class MatchTests : GameTest

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The pause menu of a quick match (issue 7, job 5): Options pauses; the menu's five options are
+/// The pause menu of a quick match: Options pauses; the menu's five options are
 /// resume, change formation, change sides, options and quit, browsed with UIUp/UIDown and taken
 /// with Select.
 /// </summary>

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The end of a match (issue 7, jobs 4 and 7): a draw at full time goes to penalties, and a cup or
+/// The end of a match: a draw at full time goes to penalties, and a cup or
 /// world ranking match records its result and goes back to that mode.
 /// </summary>
 public class PenaltiesAndModeEndTests : GameTest
