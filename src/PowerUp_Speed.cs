@@ -3,7 +3,6 @@ using UnityEngine;
 public class PowerUp_Speed : PowerUp
 {
     public float speedAdd;
-    private float initialSpeed, initialDribblingSpeed;
     private Material initialMaterial;
 
     public Material material;
@@ -11,9 +10,6 @@ public class PowerUp_Speed : PowerUp
     public override void Enter(GamePlayer[] players, System.Collections.Generic.List<PowerUp> powerUps)
     {
         base.Enter(players, powerUps);
-
-        initialSpeed = players[1].speed;
-        initialDribblingSpeed = players[1].dribblingSpeed;
 
         foreach (GamePlayer player in players)
         {
