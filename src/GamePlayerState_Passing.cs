@@ -142,12 +142,8 @@ public class GamePlayerState_Passing : GamePlayerState_Kicking
 
     protected override float IaRandomCharge()
     {
-        if (aiAimPlayer == null)
-        {
-            return UnityEngine.Random.Range(0.2f, 0.3f);
-        }
-
-        float distance = (aiAimPlayer.transform.position - player.transform.position).sqrMagnitude;
+        // With no aim target the distance counts as zero, as in the lob.
+        float distance = aiAimPlayer != null ? (aiAimPlayer.transform.position - player.transform.position).sqrMagnitude : 0f;
         if (aiAimPlayer != null && distance > 400)
         {
             return 1f;
