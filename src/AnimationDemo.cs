@@ -146,6 +146,7 @@ public class AnimationDemo
     public void Awake(Transform transform, Human humanParent)
     {
         human = humanParent;
+        networkInfo = humanParent.networkInfo;
         this.transform = transform;
         animator = transform.GetComponent<Animator>();
         // Zero means "no stored facing", so UpdateMovement leaves the rotation alone until a

@@ -124,10 +124,10 @@ public class AnimatorMovieClip : IMovieClipInternal{
 	}
 
 	public void PauseAnimation(){
-		animator.StopPlayback();
+		animator.StartPlayback();
 	}
 
 	public void ResumeAnimation(){		
-		animator.StartPlayback();
+		animator.StopPlayback();
 	}
 }

@@ -733,7 +733,7 @@ public abstract class Host : MultiplayerApplication
             if (!isBroadcast)
             {
                 bool clientFound = false;
-                for (int j = 1; j < configuration.MaxClients; j++)
+                for (int j = 0; j < clientUserIds.Length; j++)
                 {
                     if (client[i].userId == clientUserIds[j])
                     {
