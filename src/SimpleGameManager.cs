@@ -242,7 +242,7 @@ public class SimpleGameManager : MonoBehaviour
 	}
 	public bool FirstPenaltyTutorial
 	{
-		get { return Singleton<PrefsContainer>.Instance.GetInt("firsPenalty", 0) == 0; }
+		get { return Singleton<PrefsContainer>.Instance.GetInt("firsPenalty", 0) != 0; }
 		set { Singleton<PrefsContainer>.Instance.SetInt("firsPenalty", value ? 1 : 0, true); }
 	}
 

@@ -56,12 +56,16 @@ public class PenaltiesAndModeEndTests : GameTest
 		Assert.Equal(button_state.selected, prompt.buttonRematch.state);
 		Input("press UIUp", "press Select");
 		WaitFor(() => Game.CurrentState is GameManagerState_PenalTopDown, 10f);
+		// The pad's keeper is shown the penalty tutorial once; pass ends it.
+		bool tutorial = false;
 		for (int i = 0; i < 60 && !(Game.CurrentState is GameManagerState_End); i++)
 		{
+			tutorial |= Game.showingPenaltyTutorial;
 			GameManagerState_PenalTopDown kick = Game.CurrentState as GameManagerState_PenalTopDown;
-			Input(kick != null && kick.currentKicker.PlayerInput is Input_Human ? new[] { "hold shot", "wait 0.3", "release shot" } : new[] { "wait 0.5" });
+			Input(kick != null && kick.currentKicker.PlayerInput is Input_Human ? new[] { "hold shot", "wait 0.3", "release shot" } : Game.showingPenaltyTutorial ? new[] { "wait 4", "press pass" } : new[] { "wait 0.5" });
 		}
 		Assert.IsType<GameManagerState_End>(Game.CurrentState);
+		Assert.True(tutorial);
 		penaltiesUI shootOut = Game.GetPenaltiesMgr();
 		Assert.NotEqual(shootOut.HomeScore, shootOut.AwayScore);
 		Assert.Equal(new[] { 0, 0 }, Game.Score);
