@@ -2404,8 +2404,7 @@ public class SimpleGameManager : MonoBehaviour
             currentPlayer.SetState<GamePlayerState_Auto>();   
         }
 
-        // The index recorded is the current player's own slot, not nextPlayer's.
-        gameInputIndex[humanInput.GetId()] = nextId;
+        gameInputIndex[humanInput.GetId()] = nextPlayer.Iidd;
         ApplyPlayerToUI(nextPlayer);
     }
 
@@ -2560,12 +2559,13 @@ public class SimpleGameManager : MonoBehaviour
 		}
 
 
-		// A null current player is only logged here; the code further down still dereferences it.
+		// A controller with no current player is logged and left as it is.
 		GamePlayer gPlayerToSwitch = gameInput[controlID].currentPlayer;
 
 		if (gPlayerToSwitch == null)
 		{
 			Debug.Log("controlID " + controlID);
+			return;
 		}
 
 		if ((nextPlayer.PlayerInput is Input_Human == false) && 
@@ -2582,7 +2582,7 @@ public class SimpleGameManager : MonoBehaviour
 				nextPlayer.CancelInvoke();
 
 
-				// Unlike SwitchPlayer, this records the target's Iidd as the controller's current
+				// As in SwitchPlayer, this records the target's Iidd as the controller's current
 				// slot.
 				int nextId = nextPlayer.Iidd;
 
