@@ -132,8 +132,9 @@ public class IAManager : MonoBehaviour
             currentTeamPosesion = teamPosetion;
             currentTeamDefending = (teamPosetion + 1) % 2;
             if (manager.IsTeamIA(currentTeamDefending))
-                // Score[1] holds team 0's goals and Score[0] team 1's, so this is the defending side's lead.
-                goalVariation = manager.Score[currentTeamPosesion] - manager.Score[currentTeamDefending];
+                // Score[1] holds the home side's goals, team 0 in the first half and team 1 in the second,
+                // so this is the defending side's lead.
+                goalVariation = manager.IsSecondTime() ? manager.Score[currentTeamDefending] - manager.Score[currentTeamPosesion] : manager.Score[currentTeamPosesion] - manager.Score[currentTeamDefending];
         }
         else
         {

@@ -675,9 +675,7 @@ public class SimpleGameManager : MonoBehaviour
 		{
             if (gameInput[i] != null)
             {
-                // Uses i % 2 as the team for controller i, so it assumes even slots are team 0 and
-                // odd slots team 1.
-                GamePlayer cgp = GetGamePlayerFromHumanController(gameInput[i].RewiredPlayer, i % 2);
+                GamePlayer cgp = GetGamePlayerFromHumanController(gameInput[i].RewiredPlayer, gameInput[i].team);
 
                 if (cgp != null)
                 {
@@ -794,8 +792,10 @@ public class SimpleGameManager : MonoBehaviour
 					HumanTeam = 1;
 				}
 				// IsTeamIA(IAteam) == false means that team has a human. The names here are the
-				// inverse of what each team holds.
-				if (IsTeamIA(IAteam) == false && IsTeamIA(HumanTeam) == true && score[IAteam] < score[HumanTeam])
+				// inverse of what each team holds. The teams' indices swap in the second half, the
+				// score's do not.
+				int half = IsSecondTime() ? 1 : 0;
+				if (IsTeamIA((IAteam + half) % 2) == false && IsTeamIA((HumanTeam + half) % 2) == true && score[IAteam] < score[HumanTeam])
 				{
 					iaDificultyIncremented = true;
 					if (Singleton<matchData>.Instance.difficulty < matchData.Difficulty.hard)

@@ -81,6 +81,38 @@ public class MatchTests : GameTest
 		Assert.Equal(new[] { 0, 0 }, GameStats.Instance.Passes);
 	}
 
+	/// <summary>
+	/// In the second half, with the sides swapped: a goal that puts the pad's team two up raises
+	/// the computer's difficulty, and at the computer's throw-in the pad keeps its player.
+	/// </summary>
+	[Fact]
+	public void InTheSecondHalfATwoGoalLeadRaisesTheDifficultyAndThePadKeepsItsPlayerAtAThrowIn()
+	{
+		QuickMatch();
+		Game.GameTime = 2695f;
+		Kick(new Vector3(0f, 0.11f, 0f), Vector3.zero);
+		WaitFor(() => Game.IsSecondTime() && Game.CurrentState is GameManagerState_InitialKick, 15f);
+		Input("wait 2", "press pass");
+		WaitFor(() => Game.CurrentState is GameManagerState_PlayOn, 10f);
+
+		matchData.Difficulty difficulty = matchData.Instance.difficulty;
+		Game.Score[1] = 1;
+		Kick(new Vector3(-66f, 0.11f, 0f), new Vector3(-10f, 0f, 0f));
+		Input("wait 0.5");
+		Assert.Equal(new[] { 0, 2 }, Game.Score);
+		Assert.Equal(difficulty + 1, matchData.Instance.difficulty);
+		WaitFor(() => Game.CurrentState is GameManagerState_PlayOn, 20f);
+
+		// The home team is team 1 now; the pad's player is down when the ball goes out.
+		GamePlayer human = Game.GetPlayers(1).Single(p => p.PlayerInput is Input_Human);
+		human.GetHitByBall();
+		Game.Ball.LastPlayerTouched = Game.GetPlayers(1)[3];
+		Kick(new Vector3(10f, 0.11f, 37f), new Vector3(0f, 0f, 10f));
+		Input("wait 0.5");
+		Assert.IsType<GameManagerState_OutOfBounds>(Game.CurrentState);
+		Assert.IsType<GamePlayerState_PlayerControlled>(human.CurrentState);
+	}
+
 	[Fact]
 	public void QuitFromTheEndScreenSavesTheDrawAndGoesToTheMainMenu()
 	{
